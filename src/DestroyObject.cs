@@ -74,7 +74,7 @@ public class DestroyObject : genericDestroyObject
 	/// <summary>
 	/// Takes the first free slot; when all 25 are taken the worker is silently not added.
 	/// </summary>
-	public override void addWorker(FollowerControllerWorker mWoker){
+	public virtual void addWorker(FollowerControllerWorker mWoker){
 		var wLen = 25;
 		for(var i = 0; i < wLen; i ++){
 			if(numWorkersIndex[i] == 0){
@@ -98,7 +98,7 @@ public class DestroyObject : genericDestroyObject
 			}
 		}
 	}
-	public override IEnumerator resetFutureNum(){
+	public virtual IEnumerator resetFutureNum(){
 		// With the default of 4 workers this waits 1 second before clearing the pending count.
 		yield return new WaitForSeconds(minNumWorkers * 0.25f);
 		if(numWorkers < minNumWorkers)
@@ -108,7 +108,7 @@ public class DestroyObject : genericDestroyObject
 	/// Plays sc10 one second later if the goal is not met yet and some worker has a destroyState
 	/// other than 1 or 2.
 	/// </summary>
-	public override IEnumerator CheckWorkers(){
+	public virtual IEnumerator CheckWorkers(){
 		bool found = false;
 		if(numWorkers < minNumWorkers){
 			var mWorkers = FindObjectsOfType(typeof(FollowerControllerWorker));
@@ -127,7 +127,7 @@ public class DestroyObject : genericDestroyObject
 			secretCountSound[10].Play();
 		}
 	}
-	public override void removeWorker(int indexOfWorker){
+	public virtual void removeWorker(int indexOfWorker){
 		FollowerControllerWorker mWorker = null;
 		mWorker =  workersArray[indexOfWorker];
 		workersArray[indexOfWorker].restartStateWithoutDeleting();
@@ -144,7 +144,7 @@ public class DestroyObject : genericDestroyObject
 		// restartStateWithoutDeleting has run.
 		StartCoroutine(waitAndCallAgain(mWorker));
 	}
-	public override IEnumerator waitAndCallAgain(FollowerControllerWorker mWorker){
+	public virtual IEnumerator waitAndCallAgain(FollowerControllerWorker mWorker){
 		yield return new WaitForSeconds(0.1f);
 
 		if(!mWorker.shouldFollow){
@@ -157,7 +157,7 @@ public class DestroyObject : genericDestroyObject
 	/// Shows the two plant pieces at double speed, hides the obstacle renderers, then sinks the
 	/// pieces 2 units at 0.4 units/s (about 5 s) before hiding them.
 	/// </summary>
-	public override IEnumerator waitForDisable(){
+	public virtual IEnumerator waitForDisable(){
 		//enable the zarza floor thingies
 		zarzaAnim01.gameObject.active = true;
 		zarzaAnim02.gameObject.active = true;
@@ -238,7 +238,7 @@ public class DestroyObject : genericDestroyObject
 	/// agent's walkable mask. The agent is resumed so the change applies, then stopped again 0.01 s
 	/// later.
 	/// </summary>
-	public override IEnumerator waitAndMask(NavMeshAgent agent){
+	public virtual IEnumerator waitAndMask(NavMeshAgent agent){
 		var doorName = "Door";
 		if(mNavLayer < 10)
 			doorName += "0"+mNavLayer;

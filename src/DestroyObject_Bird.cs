@@ -152,7 +152,7 @@ public class DestroyObject_Bird : DestroyObject {
 		yield return new WaitForSeconds(0.01f);
 		agent.Stop(true);
 	}
-	public override IEnumerator fallNormalRock(){
+	public virtual IEnumerator fallNormalRock(){
 		if(fallBallTransport.active){yield break;}
 		fallBallTransport.active = true;
 		

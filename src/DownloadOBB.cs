@@ -200,10 +200,11 @@ public class DownloadOBB : MonoBehaviour
             File.WriteAllBytes(futureFile, bytes);
             Debug.Log("file created" + futureFile);
         }
-        // After the write no scene is loaded here; checkPath only logs the data path every half
-        // second for as long as this object lives.
+        // After the write the main menu loads two seconds later; checkPath logs the data path every
+        // half second for as long as this object lives.
         GooglePlayDownloader.resetPath();
 		StartCoroutine(checkPath());
+		StartCoroutine(__loadMainLevel(futureFile));
 
 		
     }

@@ -104,7 +104,7 @@ public class EnemyBirdShadow : EnemyController
         
     }
 
-    public override IEnumerator _Start()
+    public virtual IEnumerator _Start()
     {
         yield return new WaitForSeconds(1);
 
@@ -116,7 +116,7 @@ public class EnemyBirdShadow : EnemyController
     /// Zeroes every state timer so the next state's coroutine passes its "time &lt;= 0" guard once.
     /// Any state change must call this, or the new state never starts.
     /// </summary>
-    public override IEnumerator RestartState()
+    public virtual IEnumerator RestartState()
     {
         idleTime = 0;
         moveTime = 0;
@@ -150,7 +150,7 @@ public class EnemyBirdShadow : EnemyController
             StartCoroutine(damageState());
     }
 
-    public override void tutoState01()
+    public virtual void tutoState01()
     {
         agent.Stop();
         anim.CrossFade("Idle", 0.1f);
@@ -168,7 +168,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override void tutoState02()
+    public virtual void tutoState02()
     {
         agent.Stop();
         anim.CrossFade("Idle", 0.1f);
@@ -186,7 +186,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override void tutoState03()
+    public virtual void tutoState03()
     {
         agent.Stop();
         anim.CrossFade("Idle", 0.1f);
@@ -204,7 +204,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator idleState()
+    public virtual IEnumerator idleState()
     {
         // After four wounds idle becomes the ending path. onceEnd keeps the save and the scene
         // load to a single run, even though Update keeps starting this coroutine.
@@ -259,7 +259,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator damageState()
+    public virtual IEnumerator damageState()
     {
         if (damageTime <= 0)
         {
@@ -287,7 +287,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator stunState()
+    public virtual IEnumerator stunState()
     {
         if (stunTime <= 0)
         {
@@ -308,7 +308,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator moveState()
+    public virtual IEnumerator moveState()
     {
         if (moveTime <= 0)
         {
@@ -343,7 +343,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator attackState()
+    public virtual IEnumerator attackState()
     {
         if (attackTime <= 0)
         {
@@ -557,7 +557,7 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override IEnumerator lookAt(Vector3 mLookAt)
+    public virtual IEnumerator lookAt(Vector3 mLookAt)
     {
         Vector3 horizontalVel = mLookAt;
         horizontalVel.y = 0;
@@ -577,17 +577,17 @@ public class EnemyBirdShadow : EnemyController
         }
     }
 
-    public override void animation()
+    public virtual void animation()
     {
 
     }
 
-    public override void _normalMove()
+    public virtual void _normalMove()
     {
 
     }
 
-    public override Transform checkFruit()
+    public virtual Transform checkFruit()
     {
         Collider[] hitColliders = null;
         int layerMask;
@@ -602,7 +602,7 @@ public class EnemyBirdShadow : EnemyController
         return null;
     }
 
-    public override bool checkDistance()
+    public virtual bool checkDistance()
     {
         Collider[] hitColliders = null;
         int layerMask;
@@ -649,14 +649,14 @@ public class EnemyBirdShadow : EnemyController
         return false;
     }
 
-    public override IEnumerator activeSpehreRender()
+    public virtual IEnumerator activeSpehreRender()
     {
         sphereRender.active = true;
         yield return new WaitForSeconds(1);
         sphereRender.active = false;
     }
 
-    public override IEnumerator addSpot()
+    public virtual IEnumerator addSpot()
     {
         // Lowers the plant count that the attack uses to limit live plants to 2.
         numPlantaNace--;

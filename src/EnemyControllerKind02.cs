@@ -133,7 +133,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override void checkDistanceToMayaAndAttack()
+	public virtual void checkDistanceToMayaAndAttack()
 	{
 		// Distances are squared: 5 here means a hit lands only within about 2.24 units.
 		float num = (transform.position - mayaTransform.position).sqrMagnitude;
@@ -144,7 +144,7 @@ public class EnemyControllerKind02 : EnemyController
 		((MayaController)(mayaTransform.GetComponent(typeof(MayaController)))).Damage();
 	}
 
-	public override void animation()
+	public virtual void animation()
 	{
 		if (atackAnim)
 		{
@@ -180,7 +180,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override void goToMaya()
+	public virtual void goToMaya()
 	{
 		checkForAnts();
 		if (mAnt != null)
@@ -214,7 +214,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override IEnumerator AttackMaya()
+	public virtual IEnumerator AttackMaya()
 	{
 		Debug.Log("AttackMaya");
 		// The charge aims at where the player stood when it began, not at the player's current
@@ -269,7 +269,7 @@ public class EnemyControllerKind02 : EnemyController
 		moving = true;
 	}
 
-	public override void goToAnt()
+	public virtual void goToAnt()
 	{
 		if (mAnt == null)
 		{
@@ -312,7 +312,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override IEnumerator waitEndAnimAndDamage( Transform mAnt )
+	public virtual IEnumerator waitEndAnimAndDamage( Transform mAnt )
 	{
 		while(true)
 		{
@@ -327,7 +327,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override IEnumerator lookAt( Vector3 mLookAt )
+	public virtual IEnumerator lookAt( Vector3 mLookAt )
 	{
 		Vector3 horizontalVel = mLookAt;
 		horizontalVel.y = 0.0f;
@@ -344,7 +344,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override void checkForMaya()
+	public virtual void checkForMaya()
 	{
 		Collider[] array = null;
 		int mask;
@@ -361,7 +361,7 @@ public class EnemyControllerKind02 : EnemyController
 		mayaTransform = null;
 	}
 
-	public override void checkForAnts()
+	public virtual void checkForAnts()
 	{
 		if (numWarriors > 0)
 		{
@@ -432,7 +432,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 	}
 
-	public override IEnumerator WaitAndNextAntOrMove()
+	public virtual IEnumerator WaitAndNextAntOrMove()
 	{
 		yield return new WaitForSeconds(1f);
 		enemyState = 0;
@@ -442,7 +442,7 @@ public class EnemyControllerKind02 : EnemyController
 		moving = true;
 	}
 
-	public override IEnumerator waitAndMove()
+	public virtual IEnumerator waitAndMove()
 	{
 		yield return new WaitForSeconds(2f);
 		int num = currentPoint;

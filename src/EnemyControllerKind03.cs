@@ -204,7 +204,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override IEnumerator goOutState(){
+	public virtual IEnumerator goOutState(){
 		//Make GoOut
 		if(goOutTime <= 0){
 
@@ -228,7 +228,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override IEnumerator waitForAttack(){
+	public virtual IEnumerator waitForAttack(){
 		// Only one wait runs at a time; while it runs, normalMove starts no new search, which
 		// gives 3 s of rest after a hit.
 		if(isWaitForAttack)
@@ -239,7 +239,7 @@ public class EnemyControllerKind03 : EnemyController
 		isWaitForAttack = false;
 	}
 
-	public override void standByState(){
+	public virtual void standByState(){
 		//If isn't in normall animation wait 
 		if(anim.IsPlaying("Attack")){
 		if(anim["Attack"].normalizedTime < 0.9f)
@@ -257,7 +257,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override IEnumerator checkDistanceToMayaAndAttack(){
+	public virtual IEnumerator checkDistanceToMayaAndAttack(){
 		bool hasHit = false;
 
 		//Maya
@@ -324,7 +324,7 @@ public class EnemyControllerKind03 : EnemyController
 		isDamaging = true;
 	}
 
-	public override void animation(){
+	public virtual void animation(){
 
 		if(enemyState == 10 ){
 
@@ -383,7 +383,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override void boomParticle(){
+	public virtual void boomParticle(){
 		if(particleAttack.isStopped){
 
 			//audio
@@ -402,7 +402,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override void goToMaya(){
+	public virtual void goToMaya(){
 
 		if(currentColor != 1){
 		mMaterial.SetColor("_RimColor", originalColor);
@@ -443,7 +443,7 @@ public class EnemyControllerKind03 : EnemyController
 
 	}
 
-	public override IEnumerator AttackMaya(){
+	public virtual IEnumerator AttackMaya(){
 	// The target is the player's position at launch, so the charge does not track later movement.
 	Vector3 mGoToPoint = mayaTransform.position;
 		while(enemyState == 2){
@@ -480,7 +480,7 @@ public class EnemyControllerKind03 : EnemyController
 			}
 	}
 
-	public override void goToWarriorAnt(){
+	public virtual void goToWarriorAnt(){
 
 	if(currentColor != 2){
 		mMaterial.SetColor("_RimColor", Color.red);
@@ -496,7 +496,7 @@ public class EnemyControllerKind03 : EnemyController
 		StartCoroutine_Auto(waitEndAnimAndDamage());
 	}
 
-	public override void goToAnt(){
+	public virtual void goToAnt(){
 
 	if(isAttacking)//CLEAN VAR
 	return;	
@@ -529,7 +529,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override void waitEndAnimAndDamageNormalAnt(){
+	public virtual void waitEndAnimAndDamageNormalAnt(){
 
 		if(isAttacking)//CLEAN VAR
 			return;	
@@ -539,7 +539,7 @@ public class EnemyControllerKind03 : EnemyController
 		atackAnim = true;
 	}
 
-	public override IEnumerator waitEndAnimAndDamage(){
+	public virtual IEnumerator waitEndAnimAndDamage(){
 
 		if(isAttacking)//CLEAN VAR
 			yield break;	
@@ -573,7 +573,7 @@ public class EnemyControllerKind03 : EnemyController
 		}
 	}
 
-	public override IEnumerator lookAt(Vector3 mLookAt){
+	public virtual IEnumerator lookAt(Vector3 mLookAt){
 			Vector3 horizontalVel = mLookAt;
 			horizontalVel.y = 0;
 
@@ -586,7 +586,7 @@ public class EnemyControllerKind03 : EnemyController
 			}
 		}
 
-	public override IEnumerator checkForMaya(){
+	public virtual IEnumerator checkForMaya(){
 	if(isCheckingMaya)
 	yield break;
 
@@ -674,7 +674,7 @@ public class EnemyControllerKind03 : EnemyController
 	}
 
 	//Instead of having 2 collider search with this... huge usless search only for ants!
-	public override bool checkForAnts(){
+	public virtual bool checkForAnts(){
 		Collider[] hit2;
 		int layer2;
 
@@ -773,14 +773,14 @@ public class EnemyControllerKind03 : EnemyController
 }
 
 //Walking...
-public override IEnumerator WaitAndNextAntOrMove(){
+public virtual IEnumerator WaitAndNextAntOrMove(){
 yield return new WaitForSeconds(1);
 enemyState = 0;
 RestartState();
 }
 
 	//WAIT FUNCTION
-public override IEnumerator waitAndMove(){
+public virtual IEnumerator waitAndMove(){
 	yield return new WaitForSeconds(2);
 
 		int mLastPosition = currentPoint;
@@ -795,7 +795,7 @@ public override IEnumerator waitAndMove(){
 	/// This resets the per-target timers and search flags so the next state starts a fresh search
 	/// and a new random attack delay of 2 to 5 s.
 	/// </summary>
-	public override void RestartState(){
+	public virtual void RestartState(){
 	antLooking = true;
 	mTimeAttack = 0;
 	mRandTime = Random.Range(2,6);

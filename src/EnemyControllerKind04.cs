@@ -177,7 +177,7 @@ public class EnemyControllerKind04 : EnemyController
         }
     }
 
-    public override void checkDistanceToMayaAndAttack()
+    public virtual void checkDistanceToMayaAndAttack()
     {
         float maya_distance;
         // Distances here are squared. A value under 5 means a real distance under about 2.24
@@ -199,7 +199,7 @@ public class EnemyControllerKind04 : EnemyController
     /// Animation priority: Attack, then Damaged, then Run, then Idle. While attacking, isDamaging
     /// is cleared so a hit taken during the attack does not play afterwards.
     /// </summary>
-    public override void animation()
+    public virtual void animation()
     {
         if(atackAnim)
         {
@@ -274,7 +274,7 @@ public class EnemyControllerKind04 : EnemyController
     /// the window does not restart it. Unparenting it keeps the effect in place while the wasp
     /// turns.
     /// </summary>
-    public override void boomParticle()
+    public virtual void boomParticle()
     {
         if(this.particleAttack.isStopped)
         {
@@ -295,7 +295,7 @@ public class EnemyControllerKind04 : EnemyController
     /// a random 2 to 5 seconds and then charges. Setting mTimeAttack to -1 makes both earlier
     /// branches fail, so AttackMaya only starts once.
     /// </summary>
-    public override void goToMaya()
+    public virtual void goToMaya()
     {
         checkForAnts();
         if(mAnt)
@@ -335,7 +335,7 @@ public class EnemyControllerKind04 : EnemyController
     /// attack animation starts once the squared distance drops below 40, and the charge ends below
     /// 10.
     /// </summary>
-    public override IEnumerator AttackMaya()
+    public virtual IEnumerator AttackMaya()
     {
         Vector3 a_position;
         float maya_distance;
@@ -391,7 +391,7 @@ public class EnemyControllerKind04 : EnemyController
     /// Warrior ants that are carried by the wasp are attacked without moving toward them.
     /// isAttacking makes sure the coroutine only runs its body once per state.
     /// </summary>
-    public override void goToWarriorAnt()
+    public virtual void goToWarriorAnt()
     {
         if(antLooking)
         {
@@ -407,7 +407,7 @@ public class EnemyControllerKind04 : EnemyController
     /// The destination is set again every frame, so the wasp keeps chasing a moving ant at triple
     /// speed. It strikes once the squared distance is 7 or less.
     /// </summary>
-    public override void goToAnt()
+    public virtual void goToAnt()
     {
         agent.speed = speed * 3;
         agent.Resume();
@@ -436,7 +436,7 @@ public class EnemyControllerKind04 : EnemyController
         }
     }
 
-    public override IEnumerator waitEndAnimAndDamageNormalAnt()
+    public virtual IEnumerator waitEndAnimAndDamageNormalAnt()
     {
         if(!isAttacking)
         {
@@ -485,7 +485,7 @@ public class EnemyControllerKind04 : EnemyController
     /// This has the same strike as the one for normal ants, but with a 3 s delay first. The clip is
     /// also slowed to 0.1 speed between 30% and 40% to make a visible wind-up before the sting.
     /// </summary>
-    public override IEnumerator waitEndAnimAndDamage()
+    public virtual IEnumerator waitEndAnimAndDamage()
     {
         if(!isAttacking)
         {
@@ -559,7 +559,7 @@ public class EnemyControllerKind04 : EnemyController
     /// Turns the mesh toward a direction on the horizontal plane and stops within 2 degrees. A
     /// direction of zero would make LookRotation fail, so it is skipped.
     /// </summary>
-    public override IEnumerator lookAt(Vector3 mLookAt)
+    public virtual IEnumerator lookAt(Vector3 mLookAt)
     {
         var horizontalVel = mLookAt;
         horizontalVel.y = 0;
@@ -579,7 +579,7 @@ public class EnemyControllerKind04 : EnemyController
     /// player is only partial, the player is ignored, so the wasp never chases someone it cannot
     /// reach.
     /// </summary>
-    public override void checkForMaya()
+    public virtual void checkForMaya()
     {
         Collider[] hit;
         int layer = 262144;
@@ -611,7 +611,7 @@ public class EnemyControllerKind04 : EnemyController
     /// busy, not going home, and fully reachable on the navmesh. kindOfAnt 1 means a warrior, 2
     /// means a normal ant, and 0 means none.
     /// </summary>
-    public override void checkForAnts()
+    public virtual void checkForAnts()
     {
         int a;
         if(this.numWarriors > 0)
@@ -726,7 +726,7 @@ public class EnemyControllerKind04 : EnemyController
         }
     }
 
-    public override IEnumerator WaitAndNextAntOrMove()
+    public virtual IEnumerator WaitAndNextAntOrMove()
     {
         yield return new WaitForSeconds(1);
         this.enemyState = 0;
@@ -736,7 +736,7 @@ public class EnemyControllerKind04 : EnemyController
     /// <summary>
     /// After a 2 s pause the wasp picks a waypoint different from the last one and patrols again.
     /// </summary>
-    public override IEnumerator waitAndMove()
+    public virtual IEnumerator waitAndMove()
     {
         yield return new WaitForSeconds(2);
         int lastPoint = this.currentPoint;
@@ -752,7 +752,7 @@ public class EnemyControllerKind04 : EnemyController
     /// Resets the attack timers and flags when the state changes. StopAllCoroutines also ends any
     /// charge, strike or look-at that is still running, including the one that called this.
     /// </summary>
-    public override void RestartState()
+    public virtual void RestartState()
     {
         antLooking = true;
         mTimeAttack = 0;
@@ -763,7 +763,7 @@ public class EnemyControllerKind04 : EnemyController
         StopAllCoroutines();
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

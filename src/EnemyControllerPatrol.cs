@@ -46,7 +46,7 @@ public class EnemyControllerPatrol : EnemyController
 	}
 
 
-	public override System.Collections.IEnumerator waitForAttack (){
+	public virtual System.Collections.IEnumerator waitForAttack (){
 		if(isWaitForAttack)
 			yield break;
 		isWaitForAttack = true;
@@ -183,7 +183,7 @@ public class EnemyControllerPatrol : EnemyController
 	/// Runs once per frame while enemyState is 99, because Update restarts it every frame; the
 	/// goOutTime check lets only the first run go on, later ones exit at once.
 	/// </summary>
-	public override System.Collections.IEnumerator goOutState (){
+	public virtual System.Collections.IEnumerator goOutState (){
 		if(goOutTime > 0)
 			yield break;
 
@@ -202,11 +202,11 @@ public class EnemyControllerPatrol : EnemyController
 		gameObject.active = false;
 	}
 
-	public override void die (){
+	public virtual void die (){
 		enemyState = 99;
 	}
 
-	public override void standByState (){
+	public virtual void standByState (){
 		
 		state10Time += Time.deltaTime;
 
@@ -218,7 +218,7 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override System.Collections.IEnumerator checkForMaya()
+	public virtual System.Collections.IEnumerator checkForMaya()
 	{
 		if (isCheckingMaya)
 			yield break;
@@ -273,7 +273,7 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override void goToMaya (){
+	public virtual void goToMaya (){
 		// For the first half second after spotting the target, the enemy holds still and turns the
 		// mesh toward it. Setting mTimeAttack to -1 then starts AttackMaya once; RestartState sets
 		// it back to 0.
@@ -298,7 +298,7 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override System.Collections.IEnumerator AttackMaya (){
+	public virtual System.Collections.IEnumerator AttackMaya (){
 		
 		var mDistanceMaya = (transform.position - attackTransform.position).sqrMagnitude;
 		while (enemyState == 2){
@@ -354,7 +354,7 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override System.Collections.IEnumerator checkDistanceToMayaAndAttack (){
+	public virtual System.Collections.IEnumerator checkDistanceToMayaAndAttack (){
 		isAttacking = false;
 		var mDistanceMaya = (transform.position - attackTransform.position).sqrMagnitude;
 		
@@ -416,11 +416,11 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override void waitToEndBoom (){
+	public virtual void waitToEndBoom (){
 		boomParticle();
 	}
 
-	public override void checkForAnts (){
+	public virtual void checkForAnts (){
 		kindOfAnt = 0;
 		mAnt = null;
 	}
@@ -430,7 +430,7 @@ public class EnemyControllerPatrol : EnemyController
 		isDamaging = true;
 	}
 
-	public override  void animation (){
+	public virtual  void animation (){
 		
 		if (this.enemyState == -1){
 			anim.CrossFade("Damaged", 0.1f);
@@ -504,7 +504,7 @@ public class EnemyControllerPatrol : EnemyController
 			anim.CrossFade("Idle", 0.1f);
 	}
 
-	public override void boomParticle (){
+	public virtual void boomParticle (){
 		if (particleAttack.isStopped){
 			if (UnityEngine.Random.value > 0.5f)
 				enemyHit1.Play();
@@ -521,11 +521,11 @@ public class EnemyControllerPatrol : EnemyController
 		}
 	}
 
-	public override  void waitEndAnimAndDamage (){
+	public virtual  void waitEndAnimAndDamage (){
 		
 	}
 
-	public override System.Collections.IEnumerator lookAt (Vector3 mLookAt){
+	public virtual System.Collections.IEnumerator lookAt (Vector3 mLookAt){
 		var horizontalVel = mLookAt;
 		horizontalVel.y = 0;
 		
@@ -591,7 +591,7 @@ public class EnemyControllerPatrol : EnemyController
 		
 	}
 
-	public override System.Collections.IEnumerator waitAndMove (){
+	public virtual System.Collections.IEnumerator waitAndMove (){
 		yield return new WaitForSeconds(UnityEngine.Random.Range(1,4));
 		var mCurrentPoint = currentPoint;
 		while (mCurrentPoint == currentPoint){
@@ -605,7 +605,7 @@ public class EnemyControllerPatrol : EnemyController
 		moving = true;
 	}
 
-	public override void RestartState (){
+	public virtual void RestartState (){
 		antLooking = true;
 		mTimeAttack = 0;
 		state10Time = 0;

@@ -223,7 +223,7 @@ public class EnemyControllerPatrol02 : EnemyController
 
 		}
 
-		public override IEnumerator goOutState(){
+		public virtual IEnumerator goOutState(){
 			// Only the first call goes on; goOutTime is raised before the first yield, so calls in
 			// later frames see it above zero.
 			if(goOutTime > 0)
@@ -243,7 +243,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			}
 			gameObject.active = false;
 		}
-		public override IEnumerator waitForAttack(){
+		public virtual IEnumerator waitForAttack(){
 			if(isWaitForAttack)
 				yield break;
 			isWaitForAttack = true;
@@ -251,7 +251,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			isWaitForAttack = false;
 		}
 		
-		public override void standByState()
+		public virtual void standByState()
 		{
 			if(anim.IsPlaying("Attack") && anim["Attack"].normalizedTime < 0.9f)
 					return;
@@ -263,7 +263,7 @@ public class EnemyControllerPatrol02 : EnemyController
 				RestartState();
 			}
 		}
-		public override IEnumerator checkDistanceToMayaAndAttack(){
+		public virtual IEnumerator checkDistanceToMayaAndAttack(){
 			bool hitTarget = false;
 			// Squared distance: 10 means about 3.16 units from the target.
 			float mDistanceToMaya = (transform.position - mayaTransform.position).sqrMagnitude;
@@ -334,7 +334,7 @@ public class EnemyControllerPatrol02 : EnemyController
 		}
 		
 		//Controla la animacion, por cada frame
-		public override void animation()
+		public virtual void animation()
 		{
 						//Por si esta en el estado 10 o has sido aturdido y debes esperar
 			if(enemyState ==10){
@@ -389,7 +389,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			}
 		}
 		
-		public override void boomParticle()
+		public virtual void boomParticle()
 		{
 			// The sound and placement run only when no burst is playing, so one sound plays per
 			// burst.
@@ -408,7 +408,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			}
 		}
 		
-		public override void goToMaya()
+		public virtual void goToMaya()
 		{
 			if(checkForAnts()){
 				enemyState = 0;
@@ -446,7 +446,7 @@ public class EnemyControllerPatrol02 : EnemyController
         } 
 		
 		
-		public override IEnumerator AttackMaya()
+		public virtual IEnumerator AttackMaya()
         { 
 			Vector3 mGoToPoint = mayaTransform.position;
 			while(enemyState == 2)
@@ -483,7 +483,7 @@ public class EnemyControllerPatrol02 : EnemyController
 				 yield return null;
 			}
         }
-		public override void goToWarriorAnt()
+		public virtual void goToWarriorAnt()
 		{	
 
 			if(antLooking){
@@ -494,7 +494,7 @@ public class EnemyControllerPatrol02 : EnemyController
 
 			StartCoroutine( waitEndAnimAndDamage());
 		}
-		public override void goToAnt()
+		public virtual void goToAnt()
 		{	
 			// While an attack is under way the wasp neither moves nor re-aims.
 			if(isAttacking)
@@ -519,7 +519,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			}
 		}
 
-		public override void  waitEndAnimAndDamageNormalAnt()
+		public virtual void  waitEndAnimAndDamageNormalAnt()
 		{
 			if(isAttacking)
 				return;
@@ -528,7 +528,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			atackAnim = true;
 		}
 		//This only process the ants that is in warrior state
-		public override IEnumerator waitEndAnimAndDamage()
+		public virtual IEnumerator waitEndAnimAndDamage()
 		{
 			//Wait for the last attack
 			if(isAttacking)
@@ -561,7 +561,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			}
 		}
 		//Calling every time stay looking to the maya to Ant
-		public override IEnumerator lookAt(Vector3 mLookAt){
+		public virtual IEnumerator lookAt(Vector3 mLookAt){
 			Vector3 horizontalVel = mLookAt;
 			
 			horizontalVel.y = 0f;
@@ -577,7 +577,7 @@ public class EnemyControllerPatrol02 : EnemyController
 
 
 		//Realizar comprovaciones para detectar si maya es detectada
-		public override IEnumerator checkForMaya()
+		public virtual IEnumerator checkForMaya()
 		{
 			// Only one search runs at a time. The order sets the priority: attached warriors
 			// first, then busy ants on a full path, then the player if not already damaged. The
@@ -657,7 +657,7 @@ public class EnemyControllerPatrol02 : EnemyController
 
 
 		//Similar para que puedan patrullar y atacar a las hormigas
-		public override bool checkForAnts()
+		public virtual bool checkForAnts()
 		{
 			//Check for animals
 			Collider [] hit ;
@@ -753,14 +753,14 @@ public class EnemyControllerPatrol02 : EnemyController
 			
 		}
 		
-		public override IEnumerator WaitAndNextAntOrMove()
+		public virtual IEnumerator WaitAndNextAntOrMove()
 		{
 			yield return new WaitForSeconds(1f);
 			enemyState = 0;
 			RestartState();
 		}
 		//Wait to attack or patrol
-		public override IEnumerator waitAndMove()
+		public virtual IEnumerator waitAndMove()
 		{
 				yield return new WaitForSeconds(2f);
 				int aux = currentPoint;
@@ -776,7 +776,7 @@ public class EnemyControllerPatrol02 : EnemyController
 		/// <summary>
 		/// Clears the target and attack flags so the next normalMove starts a new search.
 		/// </summary>
-		public override void RestartState()
+		public virtual void RestartState()
 		{
 			antLooking = true;
 			mTimeAttack=0;

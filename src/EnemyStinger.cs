@@ -58,7 +58,7 @@ public class EnemyStinger : EnemyController
         lifeBeforeAttack = (int) this.currentLife;
     }
 
-    public override System.Collections.IEnumerator waitForAttack()
+    public virtual System.Collections.IEnumerator waitForAttack()
     {
         if (this.isWaitForAttack)
         {
@@ -164,7 +164,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override System.Collections.IEnumerator goOut()
+    public virtual System.Collections.IEnumerator goOut()
     {
         // goOutTime is raised above zero on the first run, so any later start of this coroutine
         // exits here.
@@ -226,7 +226,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void standByState()
+    public virtual void standByState()
     {
         this.agent.speed = this.speed * 3;
         this.moving = true;
@@ -272,7 +272,7 @@ public class EnemyStinger : EnemyController
     /// Same hovering and facing as stand-by, but the boss stays here until the tutorial sets
     /// tuto01Finish.
     /// </summary>
-    public override void tutoState01()
+    public virtual void tutoState01()
     {
         this.agent.speed = this.speed * 3;
         this.moving = true;
@@ -301,7 +301,7 @@ public class EnemyStinger : EnemyController
     /// <summary>
     /// The 15 second timer only starts counting once the second tutorial is finished.
     /// </summary>
-    public override void tutoState02()
+    public virtual void tutoState02()
     {
         if (!this.tuto02Finish)
         {
@@ -321,7 +321,7 @@ public class EnemyStinger : EnemyController
     /// <summary>
     /// The rest window lasts 9 seconds before going back to stand-by.
     /// </summary>
-    public override void windowTime()
+    public virtual void windowTime()
     {
         if (!(this.mTimeAttack >= 9))
         {
@@ -334,7 +334,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void damagedState()
+    public virtual void damagedState()
     {
         // On the first stunned frame the current life is recorded. The timer stays at zero until
         // then.
@@ -373,7 +373,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void goToMaya()
+    public virtual void goToMaya()
     {
         // For the first half second the agent is held still and the mesh turns toward the target.
         if (this.mTimeAttack < 0.5f && this.mTimeAttack >= 0)
@@ -399,7 +399,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override System.Collections.IEnumerator AttackMaya()
+    public virtual System.Collections.IEnumerator AttackMaya()
     {
         UnityEngine.Vector3 horizontalVel = default(UnityEngine.Vector3);
         UnityEngine.Vector3 attackDirection = (this.attackTransform.position - this.transform.position).normalized;
@@ -458,7 +458,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override UnityEngine.Transform checkForBusyAnt()
+    public virtual UnityEngine.Transform checkForBusyAnt()
     {
         UnityEngine.Collider[] antColliders = null;
         int mask;
@@ -502,7 +502,7 @@ public class EnemyStinger : EnemyController
         return (null);
     }
 
-    public override void checkDistanceToMayaAndAttack(UnityEngine.Vector3 toPoint)
+    public virtual void checkDistanceToMayaAndAttack(UnityEngine.Vector3 toPoint)
     {
         bool hit = false;
         // Squared distance below 10 means closer than about 3.16 units.
@@ -642,7 +642,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void waitToEndBoom()
+    public virtual void waitToEndBoom()
     {
         this.boomParticle();
     }
@@ -705,7 +705,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void animation()
+    public virtual void animation()
     {
         if (this.enemyState == 99)
         {
@@ -800,7 +800,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void boomParticle()
+    public virtual void boomParticle()
     {
         // A new impact only plays once the previous particle has stopped, so overlapping hits
         // share one effect.
@@ -825,7 +825,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override System.Collections.IEnumerator lookAt(UnityEngine.Vector3 mLookAt)
+    public virtual System.Collections.IEnumerator lookAt(UnityEngine.Vector3 mLookAt)
     {
         UnityEngine.Vector3 horizontalVel = mLookAt;
         horizontalVel.y = 0;
@@ -841,7 +841,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override void _normalMove()
+    public virtual void _normalMove()
     {
         // After three charges the boss rests. On the second rest, if it still has full life, the
         // second tutorial is shown instead.
@@ -875,7 +875,7 @@ public class EnemyStinger : EnemyController
     /// Every state change goes through here, so timers and per-state flags always start from zero
     /// in the new state.
     /// </summary>
-    public override void RestartState()
+    public virtual void RestartState()
     {
         this.antLooking = true;
         mTimeAttack = 0;
@@ -934,7 +934,7 @@ public class EnemyStinger : EnemyController
         }
     }
 
-    public override System.Collections.IEnumerator waitAndMask(UnityEngine.NavMeshAgent agent)
+    public virtual System.Collections.IEnumerator waitAndMask(UnityEngine.NavMeshAgent agent)
     {
         string doorName = "Door00";
         // Enabled agents are resumed for 0.01 seconds so the new mask takes effect, then they are

@@ -20,7 +20,7 @@ public class FollowerControllerNavMesh : FollowerController {
 		animation();
 	}
 	
-	public override void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 	}
 	

@@ -120,7 +120,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		inPlatform = false;
 	}
 	
-	public override System.Collections.IEnumerator waitAndDesactive() {
+	public virtual System.Collections.IEnumerator waitAndDesactive() {
 		// Short delay before rebinding so the ant has left the platform.
 		yield return new UnityEngine.WaitForSeconds(0.1f);
 		agent.enabled = false;
@@ -170,7 +170,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	/// <summary>
 	/// Empty override, so no base FixedUpdate work runs for this ant.
 	/// </summary>
-	public override void FixedUpdate() {
+	public virtual void FixedUpdate() {
 	}
 	
 	public override void animation() {
@@ -235,7 +235,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	/// Returns true while this method is moving the ant across an off-mesh link, so normalMove
 	/// skips its own steering that frame.
 	/// </summary>
-	public override bool offMeshMovement() {
+	public virtual bool offMeshMovement() {
 		if (agent.isOnOffMeshLink) {
 			// horizontalVelocity doubles as the seconds spent on the link. Zero marks the first
 			// frame, when the flat jump direction is captured.
@@ -337,7 +337,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		}
 	}
 	
-	public override void goHomeMove() {
+	public virtual void goHomeMove() {
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
 		// Retreat uses tighter squared thresholds: about 1.73 and 1 unit.
 		if (shouldFollow && !(mDistance <= 3)) {
@@ -412,7 +412,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		agent.Stop(true);
 	}
 	
-	public override void toObjectMove() {
+	public virtual void toObjectMove() {
 		goToPoint = enemyObject.position;
 		if (atackWarriorState == 1) {
 			// Charging runs at double the follow speed.
@@ -473,14 +473,14 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		}
 	}
 	
-	public override System.Collections.IEnumerator waitPlay(UnityEngine.AudioSource toWait) {
+	public virtual System.Collections.IEnumerator waitPlay(UnityEngine.AudioSource toWait) {
 		while (toWait.isPlaying) {
 			yield return null;
 		}
 		waitToPlayNext = false;
 	}
 	
-	public override void inObject() {
+	public virtual void inObject() {
 		EnemyController component = enemyObject.GetComponent<EnemyController>();
 		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
 			restartStateWithoutDeleting();
@@ -545,7 +545,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		}
 	}
 	
-	public override System.Collections.IEnumerator atackAndWait() {
+	public virtual System.Collections.IEnumerator atackAndWait() {
 		// Repeated starts while a hit is pending exit at once.
 		if (attacking)
 		{

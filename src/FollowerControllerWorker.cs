@@ -26,12 +26,12 @@ public class FollowerControllerWorker : FollowerController {
 		indexOnObject = -1;
 	}
 	
-	public override void restartDestroyState() {
+	public virtual void restartDestroyState() {
 	}
 	
-	public override void goToDestroyObjet(UnityEngine.GameObject mObject) {
+	public virtual void goToDestroyObjet(UnityEngine.GameObject mObject) {
 	}
 	
-	public override void restartStateWithoutDeleting() {
+	public virtual void restartStateWithoutDeleting() {
 	}
 }

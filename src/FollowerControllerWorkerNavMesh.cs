@@ -22,7 +22,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 	public FollowerControllerWorkerNavMesh() {
 	}
 
-	public virtual void  Start() {
+	public override void  Start() {
             // Detached from any spawn parent, because normalMove does nothing while the ant has a
             // parent.
             transform.parent = null;
@@ -51,7 +51,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 			damageSound = ((AudioSource)(GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource))));
 	}
 	
-	public virtual void  goHome() {
+	public override void  goHome() {
 		// Frees the follower slot only if this ant still holds it.
 		if (((MayaController)(toFollow.GetComponent(typeof(MayaController)))).numFollowers[numFollower] == 1) {
 			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).numFollowers[numFollower] = 0;
@@ -79,7 +79,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		mRender.material = damageMat;
 	}
 	
-	public virtual IEnumerator activePlatform(Transform mPlatform) {
+	public override IEnumerator activePlatform(Transform mPlatform) {
 		shouldFollow = false;
 		restartDestroyState();
 		agent.Stop(true);
@@ -92,7 +92,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
 	}
 	
-	public virtual void  desactivePlatform() {
+	public override void  desactivePlatform() {
 		transform.parent = null;
 		agent.enabled = false;
 		agent.enabled = true;
@@ -105,7 +105,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		agent.enabled = true;
 	}
 	
-	public virtual void  Update() {
+	public override void  Update() {
 		if (!agent.enabled) {
 			return;
 		}
@@ -139,7 +139,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 	public virtual void  FixedUpdate() {
 	}
 	
-	public virtual void  animation() {
+	public override void  animation() {
 		if (moving) {
 			// mDistance is squared, so 7 and 1 mean about 2.6 and 1 units. At or under 1 the
 			// previous speed is kept.
@@ -220,7 +220,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		}
 	}
 	
-	public virtual void  normalMove() {
+	public override void  normalMove() {
 		if (offMeshMovement()) {
 			return;
 		}
@@ -313,7 +313,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		}
 	}
 
-	public virtual void  goToDestroyObjet(GameObject mObject) {
+	public override void  goToDestroyObjet(GameObject mObject) {
 		shouldFollow = false;
 		destroyObject = ((Transform)(mObject.GetComponent(typeof(Transform))));
 		// Two points 0.1 units either side of the object, and the ant heads for the nearer one. If
@@ -332,7 +332,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		destroyState = 1;
 	}
 	
-	public virtual void  restartDestroyState() {
+	public override void  restartDestroyState() {
 		// The object drops this worker only if addWorker was already called for it.
 		if (((bool)destroyObject) && alreadyAdded) {
 			destroyObject.parent.GetComponent<DestroyObject>().removeWorker(indexOnObject);
@@ -340,7 +340,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		restartStateWithoutDeleting();
 	}
 	
-	public virtual IEnumerator waitToLive() {
+	public override IEnumerator waitToLive() {
 		yield return new WaitForSeconds(2.0f);
 		shouldFollow = false;
 		goToHome = 3;
@@ -348,7 +348,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		mRender.material = normalMat;
 	}
 	
-	public virtual void  restartStateWithoutDeleting() {
+	public override void  restartStateWithoutDeleting() {
 			// Turning the agent off and on drops its current path.
 			agent.enabled = false;
 			agent.enabled = true;
@@ -422,7 +422,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		}
 	}
 	
-	public virtual void  OnCollisionEnter(Collision collision) {
+	public override void  OnCollisionEnter(Collision collision) {
 	}
 }
  #pragma warning restore 219

@@ -112,7 +112,7 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 		}
 	}
 
-	public override void checkAgentAnts(int mCase) {
+	public virtual void checkAgentAnts(int mCase) {
 		bool mBool = true;
 		//Desactiva los Agentes cuando se para
 		if(mCase == 1 && agent.enabled == false){

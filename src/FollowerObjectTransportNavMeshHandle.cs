@@ -113,7 +113,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 	/// This returns the removed helper. With shouldFollow true, the helper rejoins the player after
 	/// 0.1 s.
 	/// </summary>
-	public override FollowerControllerTransporter removeTransporter(int indexOfTranspoerter, bool shouldFollow) {
+	public virtual FollowerControllerTransporter removeTransporter(int indexOfTranspoerter, bool shouldFollow) {
 		FollowerControllerTransporter mTransporter;
 
 		mTransporter = transportersArray[indexOfTranspoerter];
@@ -162,7 +162,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		return mTransporter;
 	}
 	
-	public override IEnumerator waitAndCallAgain(FollowerControllerTransporter mTransporter) {
+	public virtual IEnumerator waitAndCallAgain(FollowerControllerTransporter mTransporter) {
 		yield return new WaitForSeconds(0.1f);
 		// The helper is re-added only if it has not started following again during the wait.
 		if(mTransporter.shouldFollow == false){
@@ -183,7 +183,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		}
 	}
 
-	public override void animation() {
+	public virtual void animation() {
 		if(followState == 0){
 			// State 0 rewinds and holds the first frame.
 			mAnimation["Take 001"].speed= 0;
@@ -199,7 +199,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		}
 	}
 	
-	public override void checkAgentAnts(int mCase) {
+	public virtual void checkAgentAnts(int mCase) {
 	}
 	
 	/// <summary>
@@ -228,7 +228,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		StartCoroutine(waitAndDesactive());
 	}
 
-	public override IEnumerator waitAndDesactive() {
+	public virtual IEnumerator waitAndDesactive() {
 		yield return new WaitForSeconds(0.1f);
 		// Switching the agent off and on restarts it from wherever the platform left the object.
 		agent.enabled = false;

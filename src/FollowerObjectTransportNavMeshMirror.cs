@@ -112,7 +112,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 	/// Frees one slot and keeps both counters at 0 or above. With shouldFollow, the carrier is
 	/// handed back to the player after 0.1 s.
 	/// </summary>
-	public override FollowerControllerTransporter  removeTransporter ( int  indexOfTranspoerter , bool  shouldFollow  ){
+	public virtual FollowerControllerTransporter  removeTransporter ( int  indexOfTranspoerter , bool  shouldFollow  ){
 		FollowerControllerTransporter mTransporter= transportersArray[indexOfTranspoerter];
 		transportersArray[indexOfTranspoerter].restartStateWithoutDeleting();
 		transportersArray[indexOfTranspoerter] = null;
@@ -161,7 +161,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		return mTransporter;
 	}
 
-	public override IEnumerator waitAndCallAgain ( FollowerControllerTransporter mTransporter  ){
+	public virtual IEnumerator waitAndCallAgain ( FollowerControllerTransporter mTransporter  ){
 		yield return new WaitForSeconds(0.1f);
 		if(!mTransporter.shouldFollow)
 		{
@@ -197,7 +197,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		}
 	}
 
-	public override void  checkAgentAnts ( int  mCase  ){
+	public virtual void  checkAgentAnts ( int  mCase  ){
 		
 	}
 
@@ -252,7 +252,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		agent.enabled= true;
 		inPlatform = false;
 	}
-	public override IEnumerator  waitAndDesactive (){
+	public virtual IEnumerator  waitAndDesactive (){
 		yield return new WaitForSeconds(0.1f);
 		agent.enabled= false;
 		agent.enabled= true;
@@ -352,7 +352,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 			}
 		}
 	}
-	public override IEnumerator adjustOrientation (){
+	public virtual IEnumerator adjustOrientation (){
 		Quaternion rot = Quaternion.LookRotation(toFollowPlace.forward);
 		// Eases toward the place's facing until within 0.5°. Only then is the beam detached and
 		// its length taken from the place.

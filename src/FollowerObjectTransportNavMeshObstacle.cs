@@ -137,7 +137,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
             removeTransporter(i, false);
     }
     
-    public override void unFollowAll_object_callAgain()
+    public virtual void unFollowAll_object_callAgain()
     {
         for(int  i=0;i<25;i++)
             if(numTransportersIndex[i]==1)
@@ -148,7 +148,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
     /// The two overloads differ only in shouldFollow. With false, the freed helper is not handed
     /// back to the player.
     /// </summary>
-    public override FollowerControllerTransporter removeTransporter(int indexOfTranspoerter, bool shouldFollow)
+    public virtual FollowerControllerTransporter removeTransporter(int indexOfTranspoerter, bool shouldFollow)
     {
         FollowerControllerTransporter mTransporter = transportersArray[indexOfTranspoerter];
         transportersArray[indexOfTranspoerter].restartStateWithoutDeleting();
@@ -199,7 +199,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
     /// The 0.1 s delay lets the helper's own reset settle. The helper is re-added only if it is not
     /// already following, so it is never added twice.
     /// </summary>
-    public override IEnumerator waitAndCallAgain(FollowerControllerTransporter mTransporter)
+    public virtual IEnumerator waitAndCallAgain(FollowerControllerTransporter mTransporter)
     {
         yield return new WaitForSeconds(0.1f);
         if(!mTransporter.shouldFollow)
@@ -228,7 +228,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         }
     }//Update()
     
-    public override void checkAgentAnts(int mCase)
+    public virtual void checkAgentAnts(int mCase)
     {		
     }//CheckAntsOnPath
     
@@ -284,7 +284,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         inPlatform = false;
     }//DesactivePlatform()
     
-    public override IEnumerator waitAndDesactive()
+    public virtual IEnumerator waitAndDesactive()
     {
         yield return new WaitForSeconds(0.1f);
         agent.enabled = false;
@@ -295,7 +295,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
     /// Lerps toward 0.10 above the rest height but stops at 0.09, because the lerp only approaches
     /// its target. At 60 fps each frame closes about 16% of the gap.
     /// </summary>
-    public override IEnumerator upRender()
+    public virtual IEnumerator upRender()
     {
         if(isUporDown)
             yield break;
@@ -309,7 +309,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
 		
     }//__
     
-    public override IEnumerator downRender()
+    public virtual IEnumerator downRender()
     {
         // isUporDown is shared by both routines, so a lower request made while raising is dropped,
         // and the other way round.

@@ -56,7 +56,7 @@ public class MaxController : MayaController {
 		StartCoroutine(inTutorialOFF()); //esto es para proteger el tutorial
 	}
 	
-	public override IEnumerator  inTutorialOFF (){//esto es para proteger el tutorial
+	public virtual IEnumerator  inTutorialOFF (){//esto es para proteger el tutorial
 		// Clearing moveDirection stops FixedUpdate from pushing the body during the lock.
 		moveDirection = Vector3.zero;
 		yield return new WaitForSeconds(5);
@@ -116,12 +116,12 @@ public class MaxController : MayaController {
 		shouldUpdate = false;
 	}
 	
-	public override void  OnCollisionStay ( Collision collisionInfo  ){
+	public virtual void  OnCollisionStay ( Collision collisionInfo  ){
 		if (collisionInfo.gameObject.layer == 9) { //plataform
 		}
 	}
 	
-	public override void  OnCollisionExit ( Collision collisionInfo  ){
+	public virtual void  OnCollisionExit ( Collision collisionInfo  ){
 		// Leaving a layer-9 platform restores the speed saved at Start.
 		if(collisionInfo.gameObject.layer == 9) speed = normalSpeed;
 	}

@@ -96,7 +96,7 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 			while (i < ((UnityEngine.Collider[])hitColliders).Length)
 			{
 				// Colliders on follower layers without a FollowerController are skipped.
-				if((bool)((UnityEngine.Object)((FollowerController)((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).gameObject as UnityEngine.Component).GetComponent(typeof(FollowerController)))))
+				if((bool)((UnityEngine.Object)((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).gameObject).GetComponent(typeof(FollowerController)))))
 				{
 					((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
 					((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();

@@ -93,7 +93,7 @@ public class TecklaManager : EnemyController {
 		else if(enemyState == 99)
 			StartCoroutine(goOutState());
 	}
-	public override IEnumerator goOutState(){
+	public virtual IEnumerator goOutState(){
 		
 		// Same run-once timer guard as the other states, so the exit runs a single time.
 		if(goOutTime <= 0){
@@ -149,7 +149,7 @@ public class TecklaManager : EnemyController {
 		}
 	}
 	
-	public override void idleState(){
+	public virtual void idleState(){
 		anim.CrossFade("Idle",0.1f);
 		idleTime += Time.deltaTime;
 		if(idleTime > 5){
@@ -158,7 +158,7 @@ public class TecklaManager : EnemyController {
 		}
 	}
 	
-	public override IEnumerator attackState(){
+	public virtual IEnumerator attackState(){
 		
 		// The timer becomes non-zero on the first frame, so the copies started on later frames
 		// skip the loop.
@@ -196,7 +196,7 @@ public class TecklaManager : EnemyController {
 		}
 	}
 	
-	public override IEnumerator fallState(){
+	public virtual IEnumerator fallState(){
 		if(fallTime <= 0){
 			
 			fallTime += Time.deltaTime;		
@@ -211,7 +211,7 @@ public class TecklaManager : EnemyController {
 		}
 	}
 	
-	public override IEnumerator damageState(){
+	public virtual IEnumerator damageState(){
 		if(damageTime <= 0){
 			damageTime += Time.deltaTime;					
 			anim.CrossFade("Damaged",0.1f);
@@ -240,14 +240,14 @@ public class TecklaManager : EnemyController {
 	/// Zeroing every timer here is what lets the next state's coroutine run its body once. Call
 	/// this on every change of enemyState, or the new state stays inert.
 	/// </summary>
-	public override IEnumerator RestartState(){
+	public virtual IEnumerator RestartState(){
 		idleTime = 0;
 		attackTime = 0;		
 		fallTime = 0;
 		damageTime = 0;
 		yield return null;
 	}	
-	public override IEnumerator doShake(){
+	public virtual IEnumerator doShake(){
 		if(enemyState == 1){
 			
 			StartCoroutine(((MayaCamera)Camera.main.GetComponent(typeof(MayaCamera))).doShake());
@@ -273,7 +273,7 @@ public class TecklaManager : EnemyController {
 		}	
     }
 	
-	public override IEnumerator fallRocks() {
+	public virtual IEnumerator fallRocks() {
 		
 		GameObject fallBallClone;
 		fallBallClone = (GameObject) Instantiate(fallBall,mayaTransform.position,fallBall.transform.rotation);
@@ -294,7 +294,7 @@ public class TecklaManager : EnemyController {
 		if(enemyState == 1)
 			anim.CrossFade("Idle",0.1f);			
 	}
-	public override IEnumerator fallNormalRock() {
+	public virtual IEnumerator fallNormalRock() {
 		// Set before the rock spawns, so the attack loop drops no second one until a door clears
 		// the flag.
 		thereAreOsbatcle = true;
@@ -326,7 +326,7 @@ public class TecklaManager : EnemyController {
 
 	}	
 	
-	public override IEnumerator updateActiveNavMesh(){
+	public virtual IEnumerator updateActiveNavMesh(){
 		yield return new WaitForSeconds(0.1f);
 			NavMeshAgent [] agents = FindObjectsOfType(typeof(UnityEngine.NavMeshAgent)) as NavMeshAgent[];
 			   for (int i = 0; i < agents.Length; ++i)
@@ -336,7 +336,7 @@ public class TecklaManager : EnemyController {
 	/// Each door flag that is set adds the nav layer named "DoorNN" to the agent's walkable mask.
 	/// The flags add up, so one call can open several layers.
 	/// </summary>
-	public override IEnumerator waitAndMask(NavMeshAgent agent){
+	public virtual IEnumerator waitAndMask(NavMeshAgent agent){
 		string doorName = "Door";	
 		int mNavLayer = -1;	
 		if(isDoor00){	
@@ -429,7 +429,7 @@ public class TecklaManager : EnemyController {
 	/// Fired by the placeable's delegate. It clears the obstacle flag and the attack count and
 	/// drops the boss into its fall state.
 	/// </summary>
-	public override void activeDoor00 (){
+	public virtual void activeDoor00 (){
 		thereAreOsbatcle = false;
 		numOfAttack = 0;
 		webPart00.active = false;
@@ -438,7 +438,7 @@ public class TecklaManager : EnemyController {
 		StartCoroutine(RestartState());
 	}
 	
-	public override void activeDoor01 (){
+	public virtual void activeDoor01 (){
 		thereAreOsbatcle = false;
 		numOfAttack = 0;
 		webPart01.active = false;		
@@ -446,7 +446,7 @@ public class TecklaManager : EnemyController {
 		enemyState = 2;
 		StartCoroutine(RestartState());
 	}
-	public override void activeDoor02 (){
+	public virtual void activeDoor02 (){
 		thereAreOsbatcle = false;
 		numOfAttack = 0;
 		webPart02.active = false;		
@@ -454,7 +454,7 @@ public class TecklaManager : EnemyController {
 		enemyState = 2;
 		StartCoroutine(RestartState());
 	}
-	public override void activeDoor03 (){
+	public virtual void activeDoor03 (){
 		thereAreOsbatcle = false;
 		numOfAttack = 0;
 		webPart03.active = false;		
@@ -506,6 +506,6 @@ public class TecklaManager : EnemyController {
 			mWarrior.shouldFollow = true;		
 		}				
 	}
-	public override void Main () {
+	public virtual void Main () {
 	}
 }

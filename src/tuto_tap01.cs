@@ -18,7 +18,7 @@ public class tuto_tap01 : MonoBehaviour
 		particle.Stop();
 		particle02.Stop();
 		// Adds popUpDelegate to the existing callbacks instead of replacing them.
-		mPopUp.@delegate = (Boo.Lang.ICallable)(object)System.Delegate.Combine((System.Delegate)(object)mPopUp.@delegate, new CompilerGenerated.xp(popUpDelegate));
+		mPopUp.@delegate += popUpDelegate;
 		maya = (MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController));
 	}
 	

@@ -1,0 +1,99 @@
+// Stand-in for the engine's navigation: an agent walks straight toward its destination at its speed;
+// paths are always complete; layer names come from src/ProjectSettings/NavMeshLayers.txt.
+using System;
+
+namespace UnityEngine
+{
+	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+
+	public struct OffMeshLinkData
+	{
+		internal Vector3 start;
+		internal Vector3 end;
+
+		public Vector3 startPos { get { return start; } }
+		public Vector3 endPos { get { return end; } }
+	}
+
+	public sealed class NavMeshPath
+	{
+		internal NavMeshPathStatus pathStatus = NavMeshPathStatus.PathInvalid;
+
+		public NavMeshPathStatus status { get { return pathStatus; } }
+	}
+
+	public static class NavMesh
+	{
+		static string[] layers;
+
+		public static int GetNavMeshLayerFromName(string layerName)
+		{
+			if (layers == null) layers = Engine.ProjectSetting("NavMeshLayers.txt");
+			return Array.IndexOf(layers, layerName);
+		}
+	}
+
+	public class NavMeshAgent : Behaviour
+	{
+		Vector3 target;
+		bool hasTarget;
+		bool stopped;
+
+		public float speed { get; set; } = 3.5f;
+		public float acceleration { get; set; } = 8f;
+		public float radius { get; set; } = 0.5f;
+		public int walkableMask { get; set; } = -1;
+		public Vector3 velocity { get; set; }
+
+		public Vector3 destination
+		{
+			get { return hasTarget ? target : transform.position; }
+			set { target = value; hasTarget = true; }
+		}
+
+		public float remainingDistance
+		{
+			get { return hasTarget ? Flat(target - transform.position).magnitude : 0f; }
+		}
+
+		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
+		public bool isOnOffMeshLink { get { return false; } }
+		public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
+
+		public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
+		{
+			path.pathStatus = NavMeshPathStatus.PathComplete;
+			return true;
+		}
+
+		public void CompleteOffMeshLink() { }
+		public void Stop() { Stop(false); }
+
+		public void Stop(bool stopUpdates)
+		{
+			stopped = true;
+			velocity = Vector3.zero;
+		}
+
+		public void Resume() { stopped = false; }
+
+		static Vector3 Flat(Vector3 v) { v.y = 0; return v; }
+
+		internal override void Advance(float deltaTime)
+		{
+			if (!enabled || stopped || !hasTarget || deltaTime <= 0) return;
+			Vector3 toTarget = Flat(target - transform.position);
+			float step = speed * deltaTime;
+			if (toTarget.magnitude <= step)
+			{
+				transform.position = transform.position + toTarget;
+				velocity = Vector3.zero;
+				return;
+			}
+			Vector3 direction = toTarget.normalized;
+			velocity = direction * speed;
+			transform.position = transform.position + direction * step;
+			transform.rotation = Quaternion.LookRotation(direction);
+		}
+	}
+}

@@ -1,0 +1,312 @@
+// Stand-in for the engine's physics, plain: colliders are boxes in world space (their bounds), rays and
+// spheres are tested against those boxes, a Rigidbody moves by its velocity and stops on solid colliders,
+// and trigger and collision messages follow the pairs of bounds that start, keep or stop touching.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, VelocityChange }
+
+	[Flags]
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public class Collider : Component
+	{
+		bool isEnabled = true;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool isTrigger { get; set; }
+		public Vector3 center;
+
+		public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, LocalSize()))); } }
+
+		internal virtual Vector3 LocalSize() { return Vector3.one; }
+
+		static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+
+		internal bool Live { get { return isEnabled && !destroyed && go.activeInHierarchy; } }
+
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parentT)
+				{
+					Rigidbody body = t.go.GetComponent<Rigidbody>();
+					if (body != null) return body;
+				}
+				return null;
+			}
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = new RaycastHit();
+			float d;
+			Vector3 normal;
+			if (!Live || !bounds.IntersectRay(ray, out d, out normal) || d > distance) return false;
+			hitInfo = new RaycastHit { hitCollider = this, hitPoint = ray.GetPoint(d), hitDistance = d, hitNormal = normal };
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+		internal override Vector3 LocalSize() { return size; }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+		internal override Vector3 LocalSize() { return new Vector3(radius * 2, radius * 2, radius * 2); }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public float radius = 0.5f;
+		public float height { get; set; } = 2f;
+		internal override Vector3 LocalSize() { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); }
+	}
+
+	public class CharacterController : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2f;
+		bool grounded;
+
+		internal override Vector3 LocalSize() { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); }
+
+		public bool isGrounded { get { return grounded; } }
+
+		// Moves axis by axis and stops where a solid collider is in the way.
+		public CollisionFlags Move(Vector3 motion)
+		{
+			CollisionFlags flags = CollisionFlags.None;
+			List<Collider> hits = new List<Collider>();
+			float[] steps = { motion.x, motion.y, motion.z };
+			for (int axis = 0; axis < 3; axis++)
+			{
+				if (steps[axis] == 0) continue;
+				Vector3 step = Vector3.zero;
+				if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
+				Collider blocker = Physics.Blocker(this, step);
+				if (blocker == null) { transform.position = transform.position + step; continue; }
+				if (!hits.Contains(blocker)) hits.Add(blocker);
+				flags |= axis == 1 ? (steps[axis] < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
+			}
+			grounded = (flags & CollisionFlags.Below) != 0;
+			foreach (Collider hit in hits)
+			{
+				Vector3 normal = (transform.position - hit.bounds.ClosestPoint(transform.position)).normalized;
+				Engine.SendToObject(go, "OnControllerColliderHit", new ControllerColliderHit { controller = this, hitCollider = hit, direction = motion.normalized, hitNormal = normal });
+			}
+			return flags;
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity = true;
+		public float mass = 1f;
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			velocity = velocity + (mode == ForceMode.Force ? force * (Time.fixedDeltaTime / mass) : force);
+		}
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider hitCollider;
+		internal Vector3 hitPoint;
+		internal Vector3 hitNormal;
+		internal float hitDistance;
+
+		public Collider collider { get { return hitCollider; } }
+		public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
+		public Vector3 point { get { return hitPoint; } }
+		public float distance { get { return hitDistance; } }
+	}
+
+	public class Collision
+	{
+		internal Collider other;
+
+		public Collider collider { get { return other; } }
+		public GameObject gameObject { get { return other.gameObject; } }
+		public Transform transform { get { return other.transform; } }
+	}
+
+	public class ControllerColliderHit
+	{
+		internal CharacterController controller;
+		internal Collider hitCollider;
+		internal Vector3 direction;
+		internal Vector3 hitNormal;
+
+		public GameObject gameObject { get { return hitCollider.gameObject; } }
+		public Transform transform { get { return hitCollider.transform; } }
+		public Vector3 moveDirection { get { return direction; } }
+		public Vector3 normal { get { return hitNormal; } }
+	}
+
+	public static class Physics
+	{
+		internal static readonly HashSet<long> ignoredLayers = new HashSet<long>();
+		internal static readonly HashSet<Tuple<Collider, Collider>> ignoredPairs = new HashSet<Tuple<Collider, Collider>>();
+		static readonly Dictionary<Tuple<Collider, Collider>, bool> contacts = new Dictionary<Tuple<Collider, Collider>, bool>();
+		internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		internal static void Reset()
+		{
+			ignoredLayers.Clear();
+			ignoredPairs.Clear();
+			contacts.Clear();
+		}
+
+		static long LayerKey(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			if (ignore) ignoredLayers.Add(LayerKey(layer1, layer2));
+			else ignoredLayers.Remove(LayerKey(layer1, layer2));
+		}
+
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+		{
+			if (ignore) { ignoredPairs.Add(Tuple.Create(collider1, collider2)); ignoredPairs.Add(Tuple.Create(collider2, collider1)); }
+			else { ignoredPairs.Remove(Tuple.Create(collider1, collider2)); ignoredPairs.Remove(Tuple.Create(collider2, collider1)); }
+		}
+
+		internal static bool Ignored(Collider a, Collider b)
+		{
+			return ignoredLayers.Contains(LayerKey(a.go.layer, b.go.layer)) || ignoredPairs.Contains(Tuple.Create(a, b));
+		}
+
+		internal static List<Collider> LiveColliders()
+		{
+			List<Collider> list = new List<Collider>();
+			foreach (GameObject go in Engine.SceneObjects())
+				if (go.activeInHierarchy)
+					foreach (Component c in go.components)
+					{
+						Collider col = c as Collider;
+						if (col != null && col.Live) list.Add(col);
+					}
+			return list;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			bool found = false;
+			foreach (Collider c in LiveColliders())
+			{
+				RaycastHit hit;
+				if (((1 << c.go.layer) & layerMask) != 0 && c.Raycast(ray, out hit, distance) && (!found || hit.distance < hitInfo.distance))
+				{
+					hitInfo = hit;
+					found = true;
+				}
+			}
+			return found;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			return LiveColliders().Where(c => ((1 << c.go.layer) & layerMask) != 0
+				&& (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+		}
+
+		// The first solid collider that the mover's bounds would enter if moved by step.
+		internal static Collider Blocker(Collider mover, Vector3 step)
+		{
+			Bounds moved = mover.bounds;
+			moved.center += step;
+			moved = moved.Expanded(-0.001f);
+			foreach (Collider c in LiveColliders())
+			{
+				if (c == mover || c.isTrigger || Ignored(mover, c) || c.transform.Root() == mover.transform.Root()) continue;
+				if (moved.Intersects(c.bounds) && !mover.bounds.Expanded(-0.001f).Intersects(c.bounds)) return c;
+			}
+			return null;
+		}
+
+		internal static void Step(float dt)
+		{
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				Rigidbody body = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
+				if (body == null || body.isKinematic) continue;
+				if (body.useGravity) body.velocity = body.velocity + gravity * dt;
+				Collider shape = go.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.Live && !c.isTrigger);
+				Vector3 v = body.velocity;
+				float[] steps = { v.x * dt, v.y * dt, v.z * dt };
+				for (int axis = 0; axis < 3; axis++)
+				{
+					if (steps[axis] == 0) continue;
+					Vector3 step = Vector3.zero;
+					if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
+					if (shape == null || Blocker(shape, step) == null) go.tr.position = go.tr.position + step;
+					else if (axis == 0) v.x = 0; else if (axis == 1) v.y = 0; else v.z = 0;
+				}
+				body.velocity = v;
+			}
+			Contacts();
+		}
+
+		// Enter, stay and exit messages for the pairs where one side moves (a Rigidbody or a CharacterController).
+		static void Contacts()
+		{
+			List<Collider> live = LiveColliders();
+			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
+			for (int i = 0; i < live.Count; i++)
+				for (int j = i + 1; j < live.Count; j++)
+				{
+					Collider a = live[i], b = live[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					bool moverA = ra != null || a is CharacterController, moverB = rb != null || b is CharacterController;
+					if (!moverA && !moverB || a.transform.Root() == b.transform.Root() || Ignored(a, b)) continue;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
+					if (!a.bounds.Expanded(trigger ? 0 : 0.01f).Intersects(b.bounds)) continue;
+					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
+					now.Add(pair);
+					bool wasTrigger;
+					bool had = contacts.TryGetValue(pair, out wasTrigger);
+					contacts[pair] = trigger;
+					Notify(a, b, trigger, had ? "Stay" : "Enter");
+				}
+			foreach (Tuple<Collider, Collider> pair in contacts.Keys.ToArray())
+			{
+				if (now.Contains(pair)) continue;
+				bool trigger = contacts[pair];
+				contacts.Remove(pair);
+				if (pair.Item1.Live && pair.Item2.Live) Notify(pair.Item1, pair.Item2, trigger, "Exit");
+			}
+		}
+
+		static void Notify(Collider a, Collider b, bool trigger, string phase)
+		{
+			if (trigger)
+			{
+				Engine.SendToObject(a.go, "OnTrigger" + phase, b);
+				Engine.SendToObject(b.go, "OnTrigger" + phase, a);
+			}
+			else
+			{
+				Engine.SendToObject(a.go, "OnCollision" + phase, new Collision { other = b });
+				Engine.SendToObject(b.go, "OnCollision" + phase, new Collision { other = a });
+			}
+		}
+	}
+}
