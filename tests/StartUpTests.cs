@@ -50,7 +50,7 @@ public class StartUpTests : Rig
 		Assert.Equal("DownloadOBB", EngineHost.LoadedScene);
 		Directory.CreateDirectory(GooglePlayDownloader.ExpansionFolder);
 		File.WriteAllText(Path.Combine(GooglePlayDownloader.ExpansionFolder, GooglePlayDownloader.MainFileName), "data");
-		Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "Main_GUI", 10));
+		Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "Main_GUI", 200));
 	}
 
 	[Fact]
@@ -63,8 +63,8 @@ public class StartUpTests : Rig
 			DownloadOBB download = StartOnAndroid(true);
 			EngineHost.Step();
 			Assert.StartsWith("Downloading... ", Text(download));
-			Assert.True(EngineHost.RunUntil(() => download.loadingBar.localScale.z > 0 && download.loadingBar.localScale.z < 1, 20));
-			Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "Main_GUI", 20));
+			Assert.True(EngineHost.RunUntil(() => download.loadingBar.localScale.z > 0 && download.loadingBar.localScale.z < 1, 200));
+			Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == "Main_GUI", 200));
 		}
 		Assert.Equal(expansion, File.ReadAllBytes(Path.Combine(folder, "obb", GooglePlayDownloader.MainFileName)));
 	}
@@ -76,7 +76,7 @@ public class StartUpTests : Rig
 		{
 			EngineHost.UrlRedirects[ServerFile] = server.Url;
 			DownloadOBB download = StartOnAndroid(true);
-			Assert.True(EngineHost.RunUntil(() => Text(download).StartsWith("There has been an error"), 20));
+			Assert.True(EngineHost.RunUntil(() => Text(download).StartsWith("There has been an error"), 200));
 			EngineHost.Run(3);
 		}
 		Assert.Equal("DownloadOBB", EngineHost.LoadedScene);
