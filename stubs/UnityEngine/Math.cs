@@ -68,7 +68,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
+		public override string ToString() { return "(" + (x + 0f).ToString("F1") + ", " + (y + 0f).ToString("F1") + ", " + (z + 0f).ToString("F1") + ")"; }
 	}
 
 	public struct Quaternion

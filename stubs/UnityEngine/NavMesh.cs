@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
 
+	// There are no off-mesh links: agents walk straight.
 	public struct OffMeshLinkData
 	{
-		internal Vector3 start;
-		internal Vector3 end;
-
-		public Vector3 startPos { get { return start; } }
-		public Vector3 endPos { get { return end; } }
+		public Vector3 startPos { get { return Vector3.zero; } }
+		public Vector3 endPos { get { return Vector3.zero; } }
 	}
 
 	public sealed class NavMeshPath
