@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
 		public static string PrefsFolder = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs");
+		public static string StreamingAssetsFolder = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static float FrameTime = 0.02f;
 		public static bool Echo = true;
 		// A URL the code names, pointed at another address (a loopback server in tests and tries).
@@ -55,6 +56,7 @@ namespace UnityEngine
 			ScreenWidth = 1280;
 			ScreenHeight = 720;
 			PrefsFolder = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs");
+			StreamingAssetsFolder = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 			UrlRedirects.Clear();
 			Log.Clear();
 			Errors.Clear();

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static int levelCount { get { return Engine.SceneNames.Length; } }
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+		public static string streamingAssetsPath { get { return EngineHost.StreamingAssetsFolder; } }
 		public static int targetFrameRate { get; set; }
 
 		public static void LoadLevel(int index) { Engine.RequestLoad(index, index.ToString()); }
