@@ -116,33 +116,33 @@ public class GameProgress  : MonoBehaviour {
 		if(ln == 14)
 			return meadow + "-5";
 		if(ln == 15)
-			return pond + "-1";
+			return meadow + "-5";
 		if(ln == 16)
 			return pond + "-1";
 		if(ln == 17)
-			return pond + "-2";
+			return pond + "-1";
 		if(ln == 18)
-			return pond + "-3";
+			return pond + "-2";
 		if(ln == 19)
 			return pond + "-3";
 		if(ln == 20)
-			return pond + "-4";
+			return pond + "-3";
 		if(ln == 21)
-			return pond + "-5";
+			return pond + "-4";
 		if(ln == 22)
 			return pond + "-5";
 		if(ln == 23)
-			return forest + "-1";
+			return pond + "-5";
 		if(ln == 24)
-			return forest + "-2";
+			return forest + "-1";
 		if(ln == 25)
-			return forest + "-3";
+			return forest + "-2";
 		if(ln == 26)
 			return forest + "-3";
 		if(ln == 27)
-			return forest + "-4";
+			return forest + "-3";
 		if(ln == 28)
-			return forest + "-5";
+			return forest + "-4";
 		if(ln == 29)
 			return forest + "-5";
 		if(ln == 30)
