@@ -47,6 +47,28 @@ public class ProgressTests : Rig
 	}
 
 	[Fact]
+	public void TheGlobalObjectIsFoundOrMadeOnceAndOutlivesSceneLoads()
+	{
+		GameObject held = null;
+		EngineHost.Build(() =>
+		{
+			held = new GameObject("00_GameGlobal");
+			held.tag = "GameGlobal";
+			held.AddComponent<GameProgress>();
+			held.AddComponent<Translate>();
+		});
+		Assert.Same(held.GetComponent(typeof(Translate)), GameGlobal.GetInstance().mTranslate);
+
+		Restart();
+		GameGlobal global = GameGlobal.GetInstance();
+		EngineHost.LoadScene("Main_GUI");
+		EngineHost.LoadScene("PROT_STAGE02");
+		Assert.True(global.singletonObject);
+		Assert.Same(global.singletonObject, GameObject.FindGameObjectsWithTag("GameGlobal").Single());
+		Assert.Same(global.singletonObject.GetComponent(typeof(GameProgress)), GameGlobal.GetInstance().mGameProgress);
+	}
+
+	[Fact]
 	public void ABetterScoreIsKeptAndTheLastStageUnlocksNothing()
 	{
 		GameProgress progress = StartGame();
