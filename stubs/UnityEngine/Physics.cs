@@ -19,11 +19,23 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		public Vector3 center;
 
-		public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(transform.lossyScale, LocalSize()))); } }
+		// The world box around the collider's corners, as the object is scaled and turned.
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 e = LocalSize() * 0.5f, min = Vector3.zero, max = Vector3.zero;
+				for (int i = 0; i < 8; i++)
+				{
+					Vector3 p = transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+					min = i == 0 ? p : new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+					max = i == 0 ? p : new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+				}
+				return new Bounds((min + max) * 0.5f, max - min);
+			}
+		}
 
 		internal virtual Vector3 LocalSize() { return Vector3.one; }
-
-		static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
 
 		internal bool Live { get { return isEnabled && !destroyed && go.activeInHierarchy; } }
 
@@ -91,8 +103,9 @@ namespace UnityEngine
 				if (steps[axis] == 0) continue;
 				Vector3 step = Vector3.zero;
 				if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
-				Collider blocker = Physics.Blocker(this, step);
-				if (blocker == null) { transform.position = transform.position + step; continue; }
+				Collider blocker = Physics.Blocker(this, ref step);
+				transform.position = transform.position + step;
+				if (blocker == null) continue;
 				if (!hits.Contains(blocker)) hits.Add(blocker);
 				flags |= axis == 1 ? (steps[axis] < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
 			}
@@ -227,18 +240,24 @@ namespace UnityEngine
 				&& (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 		}
 
-		// The first solid collider that the mover's bounds would enter if moved by step.
-		internal static Collider Blocker(Collider mover, Vector3 step)
+		// The nearest solid collider that the mover's bounds would pass into on a step along one axis;
+		// the step is cut short where they meet.
+		internal static Collider Blocker(Collider mover, ref Vector3 step)
 		{
-			Bounds moved = mover.bounds;
-			moved.center += step;
-			moved = moved.Expanded(-0.001f);
+			Bounds now = mover.bounds;
+			Bounds swept = new Bounds(now.center + step * 0.5f, now.size + new Vector3(Math.Abs(step.x), Math.Abs(step.y), Math.Abs(step.z))).Expanded(-0.001f);
+			float length = step.magnitude;
+			Vector3 direction = step.normalized, axis = new Vector3(Math.Abs(direction.x), Math.Abs(direction.y), Math.Abs(direction.z));
+			Collider nearest = null;
 			foreach (Collider c in LiveColliders())
 			{
 				if (c == mover || c.isTrigger || Ignored(mover, c) || c.transform.Root() == mover.transform.Root()) continue;
-				if (moved.Intersects(c.bounds) && !mover.bounds.Expanded(-0.001f).Intersects(c.bounds)) return c;
+				if (!swept.Intersects(c.bounds) || now.Expanded(-0.001f).Intersects(c.bounds)) continue;
+				float gap = Vector3.Dot(direction, c.bounds.center - now.center) - Vector3.Dot(axis, now.extents + c.bounds.extents);
+				if (gap < length) { length = Math.Max(gap, 0); nearest = c; }
 			}
-			return null;
+			if (nearest != null) step = direction * length;
+			return nearest;
 		}
 
 		internal static void Step(float dt)
@@ -256,8 +275,10 @@ namespace UnityEngine
 					if (steps[axis] == 0) continue;
 					Vector3 step = Vector3.zero;
 					if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
-					if (shape == null || Blocker(shape, step) == null) go.tr.position = go.tr.position + step;
-					else if (axis == 0) v.x = 0; else if (axis == 1) v.y = 0; else v.z = 0;
+					Collider blocker = shape == null ? null : Blocker(shape, ref step);
+					go.tr.position = go.tr.position + step;
+					if (blocker == null) continue;
+					if (axis == 0) v.x = 0; else if (axis == 1) v.y = 0; else v.z = 0;
 				}
 				body.velocity = v;
 			}
