@@ -442,7 +442,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
                     if(isFruit)
                         gManager.addCherry();
                     if(isFruit)
-                        StartCoroutine(gManager.finishAlpha());
+                        gManager.StartCoroutine(gManager.finishAlpha());
                 }
                 if(!isForButton)
                     StartCoroutine(dissapear());

@@ -184,6 +184,7 @@ public class GameManagerTest : MonoBehaviour
 			followers[l].gameObject.active = false;
 		}
 		
+		((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).inTutorial = true;
 		GameObject.FindGameObjectWithTag("Player").active=false;
 		
 		((Camera) GameObject.FindGameObjectWithTag ("guiCam").GetComponent(typeof(Camera))).enabled = false;

@@ -7,8 +7,8 @@ using UnityEngine;
 // HUD paths (under 00GUIInGameCamera): Worker_BTN, Transporter_BTN, Warrior_BTN (each with its counter
 // "num"), All_BTN, Maya_BTN, RightSide/INGAME/PAUSE, RightSide/levelNum, PAUSE_ANIM/PAUSE with 0Resume,
 // 0Replay, 0Back, joyControll and touchControll (each with its check mark "on"), 00JoyStick, Touch_FX,
-// RELOJ_GUI (TimeText, damaged, plusTimeGreen), CherryText, TutoText_maya, Reward_Cam, TimeOut,
-// CongratulationScreen, LostScreen.
+// RELOJ_GUI (TimeText, damaged, plusTimeGreen), CherryText, TutoText_maya, Reward_Cam (rewardWin), TimeOut
+// (timeOutWin), CongratulationScreen, LostScreen.
 public class Stage
 {
 	public GameObject GameCamera, Hud, PatrolCam, Player, Ground, Manager;
@@ -21,6 +21,8 @@ public class Stage
 	public MayaController Maya;
 	public Transform Mesh;
 	public GameManagerTest Clock;
+	public rewardWin Reward;
+	public timeOutWin TimeOut;
 
 	// A sound under 00GameCamera/Sounds, where the stage scripts find them by path.
 	public AudioSource Sound(string name) { return GameCamera.transform.Find("Sounds/" + name).GetComponent<AudioSource>(); }
@@ -192,7 +194,9 @@ public static class StageRig
 		Stage.Child(clock, "plusTimeGreen");
 		Text(s.Hud, "CherryText", 6, 2, 5);
 		Text(Text(s.Hud, "TutoText_maya", 0, 3, 5).gameObject, "shadow");
-		foreach (string name in new[] { "Reward_Cam", "TimeOut", "CongratulationScreen", "LostScreen" }) Stage.Child(s.Hud, name);
+		foreach (string name in new[] { "CongratulationScreen", "LostScreen" }) Stage.Child(s.Hud, name);
+		s.Reward = RewardScreen(s.Hud);
+		s.TimeOut = TimeOutScreen(s.Hud);
 
 		// The radar camera above Maya, its ground disc, and the marker it drops where an ant falls.
 		s.PatrolCam = new GameObject("00Camera_Patrol");
@@ -233,6 +237,71 @@ public static class StageRig
 		s.Manager.tag = "GameManager";
 		s.Clock = s.Manager.AddComponent<GameManagerTest>();
 		return s;
+	}
+
+	// The end-of-stage screens, each a camera of its own beside the HUD's, with its buttons 5 in front and
+	// its fade "Plano1x1".
+	static T EndScreen<T>(GameObject hud, string name, float x, out GameObject go) where T : MonoBehaviour
+	{
+		go = Stage.Child(hud, name, x, 0, 0);
+		go.AddComponent<Camera>().orthographic = true;
+		GameObject fade = Stage.Child(go, "Plano1x1", 0, 0, 1);
+		fade.AddComponent<Renderer>();
+		Stage.Clips(fade.AddComponent<Animation>(), "cameraTransitionIN");
+		return go.AddComponent<T>();
+	}
+
+	// The reward screen: the chests and the fruit that come down one by one, a star for each, the bowl,
+	// Maya and Paul cheering, three bursts, a sound for each reward and the screen's own music.
+	static rewardWin RewardScreen(GameObject hud)
+	{
+		GameObject go;
+		rewardWin r = EndScreen<rewardWin>(hud, "Reward_Cam", 50, out go);
+		GameObject loading = Stage.Child(go, "loadingMaya");
+		loading.AddComponent<Renderer>().enabled = false;
+		Stage.Clips(loading.AddComponent<Animation>(), "cameraTransitionIN");
+		r.next = Front(go, "next", 3);
+		r.reload = Front(go, "reload", 0);
+		r.menu = Front(go, "menu", -3);
+		r.menu2 = Stage.Child(go, "menu2").AddComponent<Renderer>();
+		r.chest01 = Stage.Child(go, "chest01");
+		r.chest02 = Stage.Child(go, "chest02");
+		r.fruit = Stage.Child(go, "fruit");
+		r.particle01 = Stage.Child(go, "particle01").AddComponent<ParticleSystem>();
+		r.particle02 = Stage.Child(go, "particle02").AddComponent<ParticleSystem>();
+		r.particle03 = Stage.Child(go, "particle03").AddComponent<ParticleSystem>();
+		r.cuencoAnim = Stage.Clips(Stage.Child(go, "cuenco").AddComponent<Animation>(), "Cuenco");
+		r.star01 = Stage.Clips(Stage.Child(go, "star01").AddComponent<Animation>(), "star");
+		r.star02 = Stage.Clips(Stage.Child(go, "star02").AddComponent<Animation>(), "star");
+		r.star03 = Stage.Clips(Stage.Child(go, "star03").AddComponent<Animation>(), "star");
+		r.maya = Stage.Clips(Stage.Child(go, "maya").AddComponent<Animation>(), "OK", "Reward01", "Reward02", "HI_Idle");
+		r.paul = Stage.Clips(Stage.Child(go, "paul").AddComponent<Animation>(), "Paul_Reward01", "Paul_Reward02", "Paul_Reward03", "Paul_Idle01");
+		r.r1 = Stage.Child(go, "r1").AddComponent<AudioSource>();
+		r.r2 = Stage.Child(go, "r2").AddComponent<AudioSource>();
+		r.r3 = Stage.Child(go, "r3").AddComponent<AudioSource>();
+		r.ambient = Stage.Child(go, "ambient").AddComponent<AudioSource>();
+		r.ambient.loop = true;
+		return r;
+	}
+
+	// The time-out screen: retry and menu, and the fade's "loadingMaya" shown on leaving.
+	static timeOutWin TimeOutScreen(GameObject hud)
+	{
+		GameObject go;
+		timeOutWin t = EndScreen<timeOutWin>(hud, "TimeOut", 80, out go);
+		Stage.Child(go.transform.Find("Plano1x1").gameObject, "loadingMaya").active = false;
+		t.reload = Front(go, "reload", 2);
+		t.menu = Front(go, "menu", -2);
+		return t;
+	}
+
+	// A screen's button, low in its camera's view, drawn by its own renderer.
+	static Collider Front(GameObject screen, string name, float x)
+	{
+		Collider c = Button(screen, name, x, -3);
+		c.transform.localPosition = new Vector3(x, -3, 5);
+		c.gameObject.AddComponent<Renderer>();
+		return c;
 	}
 
 	// A text on the HUD, drawn by its own renderer.
