@@ -471,7 +471,7 @@ public class EnemyControllerPatrol : EnemyController
 		if (isDamaging){
 			anim.cullingType = AnimationCullingType.AlwaysAnimate;
 			if (anim.IsPlaying("Damaged") && anim["Damaged"].normalizedTime > 0.8f)
-				anim.CrossFade("Damaged02", 0.1f);
+				anim.CrossFade("Damaged2", 0.1f);
 			else if (anim.IsPlaying("Damaged2") && anim["Damaged2"].normalizedTime > 0.8f){
 				anim.CrossFade("Damaged", 0.1f);
 			}else if (!anim.IsPlaying("Damaged") && !anim.IsPlaying("Damaged2")){
