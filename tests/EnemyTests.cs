@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Enemies on a stage: wasps and creatures patrol, find an ant or Maya near them and hurt her, and die to
+// Enemies on a stage: wasps and creatures patrol, find an ant or Maya near them and hurt them, and die to
 // the warriors' hits giving the player time; the biting plant; the poison plant.
 public class EnemyTests : Rig
 {
@@ -100,6 +100,7 @@ public class EnemyTests : Rig
 
 	void NoErrors() { Assert.Equal(new string[0], EngineHost.Errors.ToArray()); }
 
+	// The creature finds an ant by distance, runs to it and bites it.
 	[Fact]
 	public void TheCreatureRunsToAnAntNearItAndBitesIt()
 	{
@@ -125,9 +126,12 @@ public class EnemyTests : Rig
 		Assert.True(EngineHost.RunUntil(() => s.Maya.isDamaging, 15));
 		Assert.Equal(Color.red, s.Maya.mRenderer.material.color);
 		Assert.Equal(1, EngineHost.TimesPlayed(s.Sound("myDamage")));
+		Assert.Equal("-20", s.Text("RELOJ_GUI/TimeText/plusMinus").text);
 		NoErrors();
 	}
 
+	// Warriors that reach it register with it (addWarrior, as their charge does); after a wait it
+	// stings those within its reach, not one further off.
 	[Fact]
 	public void TheFatWaspStingsTheWarriorsOnIt()
 	{
@@ -147,7 +151,7 @@ public class EnemyTests : Rig
 	}
 
 	// The patrol wasp sees through its camera: Maya ahead in its view is charged and stung; behind a
-	// wall (layer 9), or out of its view, she is not seen.
+	// wall (layer 9), or behind a wasp looking away, she is not seen.
 	[Fact]
 	public void ThePatrolWaspStingsMayaInItsSight()
 	{
@@ -158,6 +162,7 @@ public class EnemyTests : Rig
 			wall.layer = 9;
 			wall.transform.position = new Vector3(0, 0.5f, -4);
 			wall.AddComponent<BoxCollider>().size = new Vector3(4, 4, 0.5f);
+			Wasp(typeof(EnemyControllerPatrol), new Vector3(0, 0.5f, 8));
 			return Wasp(typeof(EnemyControllerPatrol), new Vector3(0, 0.5f, -8));
 		});
 		EngineHost.Run(3);
