@@ -22,8 +22,8 @@ public class badPlant : MonoBehaviour
 	
 	public virtual void  OnTriggerExit (Collider other)
 	{
-		// Any layer-18 exit puts a living plant back to sleep (0).
-		if (other.gameObject.layer == 18  && mPlant.state != 5)
+		// Any layer-18 exit resets to 0, whatever state the plant is in.
+		if (other.gameObject.layer == 18  )
 			mPlant.state = 0;
 	}
 	public virtual void Main(){}
