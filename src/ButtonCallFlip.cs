@@ -122,6 +122,8 @@ public class ButtonCallFlip : MonoBehaviour
 					pauseWin.active = false;
 					AudioListener.volume = 1.0f;
 				}
+				// Ends Flip's scene switcher, as ExitFlipgame does, or it hides the next stage's objects.
+				Destroy(FindObjectOfType(typeof(resetFlipGame)));
 				Application.LoadLevel("Main_GUI");
 				
 			}	

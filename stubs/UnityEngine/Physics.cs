@@ -268,6 +268,7 @@ namespace UnityEngine
 				if (body == null || body.isKinematic) continue;
 				if (body.useGravity) body.velocity = body.velocity + gravity * dt;
 				Collider shape = go.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.Live && !c.isTrigger);
+				if (shape != null) PushOut(go.tr, shape);
 				Vector3 v = body.velocity;
 				float[] steps = { v.x * dt, v.y * dt, v.z * dt };
 				for (int axis = 0; axis < 3; axis++)
@@ -283,6 +284,20 @@ namespace UnityEngine
 				body.velocity = v;
 			}
 			Contacts();
+		}
+
+		// A body found inside a solid collider (it grew, or was put there) is pushed out the shortest way.
+		static void PushOut(Transform body, Collider shape)
+		{
+			foreach (Collider c in LiveColliders())
+			{
+				if (c == shape || c.isTrigger || Ignored(shape, c) || c.transform.Root() == shape.transform.Root()) continue;
+				Bounds a = shape.bounds, b = c.bounds;
+				if (!a.Expanded(-0.001f).Intersects(b)) continue;
+				Vector3 d = b.center - a.center, depth = a.extents + b.extents - new Vector3(Math.Abs(d.x), Math.Abs(d.y), Math.Abs(d.z));
+				body.position = body.position + (depth.x <= depth.y && depth.x <= depth.z ? new Vector3(d.x > 0 ? -depth.x : depth.x, 0, 0)
+					: depth.y <= depth.z ? new Vector3(0, d.y > 0 ? -depth.y : depth.y, 0) : new Vector3(0, 0, d.z > 0 ? -depth.z : depth.z));
+			}
 		}
 
 		// Enter, stay and exit messages for the pairs where one side moves (a Rigidbody or a CharacterController).
