@@ -363,7 +363,6 @@ public class MiniGameTests : Rig
 	{
 		public Stage S;
 		public FlipController Hero;
-		public InputFlip Arrows;
 		public Camera Hud;
 		public GameObject Gui, Seta, Water, Dialog2;
 		public PlaceObject Place;
@@ -438,13 +437,12 @@ public class MiniGameTests : Rig
 		Stage.Child(f.Gui, "levelNum").AddComponent<TextMesh>();
 		GameObject guiSounds = Stage.Child(f.Gui, "Sounds");
 		foreach (string name in new[] { "tipNotify", "tipNotify2", "tipNotify3", "sPause", "uPause" }) Sound(guiSounds, name);
-		f.Arrows = f.Gui.AddComponent<InputFlip>();
-		f.Arrows.mCam = f.Hud;
-		f.Arrows.rightCollider = Button(f.Gui, "right", 6, -3);
-		f.Arrows.leftCollider = Button(f.Gui, "left", -6, -3);
-		f.Arrows.rightMesh = Stage.Child(f.Arrows.rightCollider.gameObject, "mesh").transform;
-		f.Arrows.leftMesh = Stage.Child(f.Arrows.leftCollider.gameObject, "mesh").transform;
-		f.Hero.flipInput = f.Arrows;
+		InputFlip arrows = f.Hero.flipInput = f.Gui.AddComponent<InputFlip>();
+		arrows.mCam = f.Hud;
+		arrows.rightCollider = Button(f.Gui, "right", 6, -3);
+		arrows.leftCollider = Button(f.Gui, "left", -6, -3);
+		arrows.rightMesh = Stage.Child(arrows.rightCollider.gameObject, "mesh").transform;
+		arrows.leftMesh = Stage.Child(arrows.leftCollider.gameObject, "mesh").transform;
 
 		// Flip's dialog 5 ahead of Maya, whose first tap swaps Maya's part for Flip's; the dialog after
 		// the exit, and with it the congratulations that five objects on their place bring.
@@ -577,7 +575,7 @@ public class MiniGameTests : Rig
 		Flip f = StartFlip(LoadFlip(spring));
 		float top = 0;
 		Renderer cap = f.Seta.transform.GetChild(0).renderer;
-		Assert.True(EngineHost.RunUntil(() => (top = System.Math.Max(top, f.Hero.transform.position.y)) > 0 && cap.material == f.Hero.platMat02, 4));
+		Assert.True(EngineHost.RunUntil(() => { top = Math.Max(top, f.Hero.transform.position.y); return cap.material == f.Hero.platMat02; }, 4));
 		Assert.Equal(height + 1, top, 0);
 	}
 
