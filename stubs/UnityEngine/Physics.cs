@@ -286,18 +286,27 @@ namespace UnityEngine
 			Contacts();
 		}
 
-		// A body found inside a solid collider (it grew, or was put there) is pushed out the shortest way.
+		// A body found inside a solid piece of scenery (it grew, or was put there) is pushed out the shortest
+		// way; agents walk straight, through bodies, so moving colliders push nothing.
 		static void PushOut(Transform body, Collider shape)
 		{
 			foreach (Collider c in LiveColliders())
 			{
-				if (c == shape || c.isTrigger || Ignored(shape, c) || c.transform.Root() == shape.transform.Root()) continue;
+				if (c == shape || c.isTrigger || Ignored(shape, c) || c.transform.Root() == shape.transform.Root() || Moving(c)) continue;
 				Bounds a = shape.bounds, b = c.bounds;
 				if (!a.Expanded(-0.001f).Intersects(b)) continue;
 				Vector3 d = b.center - a.center, depth = a.extents + b.extents - new Vector3(Math.Abs(d.x), Math.Abs(d.y), Math.Abs(d.z));
 				body.position = body.position + (depth.x <= depth.y && depth.x <= depth.z ? new Vector3(d.x > 0 ? -depth.x : depth.x, 0, 0)
 					: depth.y <= depth.z ? new Vector3(0, d.y > 0 ? -depth.y : depth.y, 0) : new Vector3(0, 0, d.z > 0 ? -depth.z : depth.z));
 			}
+		}
+
+		static bool Moving(Collider c)
+		{
+			if (c.attachedRigidbody != null) return true;
+			for (Transform t = c.transform; t != null; t = t.parentT)
+				if (t.go.GetComponent<NavMeshAgent>() != null) return true;
+			return false;
 		}
 
 		// Enter, stay and exit messages for the pairs where one side moves (a Rigidbody or a CharacterController).
