@@ -32,7 +32,7 @@ public class AntsTests : Rig
 	}
 
 	// A count shown over an object, with its shadow text.
-	static TextMesh Counter(GameObject parent)
+	internal static TextMesh Counter(GameObject parent)
 	{
 		GameObject text = Stage.Child(parent, "Counter", 0, 2, 0);
 		text.AddComponent<Renderer>();

@@ -77,6 +77,21 @@ namespace UnityEngine
 
 		static Vector3 Flat(Vector3 v) { v.y = 0; return v; }
 
+		// Enabled again, an agent is placed on the nav mesh: on the highest top of the still scenery
+		// under it (a body that fell and was made kinematic above the ground lands on it).
+		internal void PlaceOnNavMesh()
+		{
+			Vector3 p = transform.position;
+			float top = float.NegativeInfinity;
+			foreach (Collider c in Physics.LiveColliders())
+			{
+				Bounds b = c.bounds;
+				if (c.isTrigger || c.transform.Root() == transform.Root() || Physics.Moving(c)) continue;
+				if (p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z && b.max.y <= p.y + 0.5f && b.max.y > top) top = b.max.y;
+			}
+			if (top > float.NegativeInfinity) transform.position = new Vector3(p.x, top, p.z);
+		}
+
 		internal override void Advance(float deltaTime)
 		{
 			if (!enabled || stopped || !hasTarget || deltaTime <= 0) return;

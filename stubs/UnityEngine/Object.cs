@@ -249,6 +249,8 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
+				NavMeshAgent agent = this as NavMeshAgent;
+				if (agent != null && value && go.activeInHierarchy) agent.PlaceOnNavMesh();
 				MonoBehaviour mb = this as MonoBehaviour;
 				if (mb != null && !destroyed && go.activeInHierarchy && mb.awoken)
 					Engine.Send(mb, value ? "OnEnable" : "OnDisable");

@@ -1,5 +1,5 @@
 // Stand-in for the engine's physics, plain: colliders are boxes in world space (their bounds), rays and
-// spheres are tested against those boxes, a Rigidbody moves by its velocity and stops on solid colliders,
+// spheres are tested against those boxes, a Rigidbody moves by its velocity and stops on solid scenery,
 // and trigger and collision messages follow the pairs of bounds that start, keep or stop touching.
 using System;
 using System.Collections.Generic;
@@ -241,8 +241,9 @@ namespace UnityEngine
 		}
 
 		// The nearest solid collider that the mover's bounds would pass into on a step along one axis;
-		// the step is cut short where they meet.
-		internal static Collider Blocker(Collider mover, ref Vector3 step)
+		// the step is cut short where they meet. A body stops on scenery only: it falls past agents and
+		// other bodies (touching them), as a rock rolls off what it lands on.
+		internal static Collider Blocker(Collider mover, ref Vector3 step, bool sceneryOnly = false)
 		{
 			Bounds now = mover.bounds;
 			Bounds swept = new Bounds(now.center + step * 0.5f, now.size + new Vector3(Math.Abs(step.x), Math.Abs(step.y), Math.Abs(step.z))).Expanded(-0.001f);
@@ -251,7 +252,7 @@ namespace UnityEngine
 			Collider nearest = null;
 			foreach (Collider c in LiveColliders())
 			{
-				if (c == mover || c.isTrigger || Ignored(mover, c) || c.transform.Root() == mover.transform.Root()) continue;
+				if (c == mover || c.isTrigger || Ignored(mover, c) || c.transform.Root() == mover.transform.Root() || sceneryOnly && Moving(c)) continue;
 				if (!swept.Intersects(c.bounds) || now.Expanded(-0.001f).Intersects(c.bounds)) continue;
 				float gap = Vector3.Dot(direction, c.bounds.center - now.center) - Vector3.Dot(axis, now.extents + c.bounds.extents);
 				if (gap < length) { length = Math.Max(gap, 0); nearest = c; }
@@ -276,7 +277,7 @@ namespace UnityEngine
 					if (steps[axis] == 0) continue;
 					Vector3 step = Vector3.zero;
 					if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
-					Collider blocker = shape == null ? null : Blocker(shape, ref step);
+					Collider blocker = shape == null ? null : Blocker(shape, ref step, true);
 					go.tr.position = go.tr.position + step;
 					if (blocker == null) continue;
 					if (axis == 0) v.x = 0; else if (axis == 1) v.y = 0; else v.z = 0;
@@ -301,7 +302,7 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Moving(Collider c)
+		internal static bool Moving(Collider c)
 		{
 			if (c.attachedRigidbody != null) return true;
 			for (Transform t = c.transform; t != null; t = t.parentT)
