@@ -10,6 +10,8 @@ public class BossTests : Rig
 {
 	Stage s;
 
+	// Loads the boss's scene as the stage rig builds it, with Maya's ants (kept off the "Door00" area)
+	// and the test's arena, and calls the ants to her.
 	void Load(string scene, Action<Stage> arena)
 	{
 		StageRig.Register(st =>
@@ -209,6 +211,29 @@ public class BossTests : Rig
 		Assert.Equal(101, owl.birdState);
 		EngineHost.Click(20, 20);
 		Assert.True(Until(() => owl.birdState == 1, 1));
+		NoErrors();
+	}
+
+	// A dive on the fruit while Maya is within the owl's reach hurts her and does not stun it: the
+	// fruit stays, and the second hint opens.
+	[Fact]
+	public void ADiveOnTheFruitThatHurtsMayaDoesNotStunTheOwlAndOpensTheSecondHint()
+	{
+		EnemyBirdShadow owl = null;
+		FollowerObjectTransport fruit = null;
+		Load("99FinalBoss_Bird", st =>
+		{
+			owl = Owl(new Vector3(0, 0, 16));
+			fruit = AntsTests.Carried<FollowerObjectTransportNavMeshObstacle>(new Vector3(0, 0, 10), 2, 1);
+			finishBirdTuto02AnimAction end = new GameObject("end").AddComponent<finishBirdTuto02AnimAction>();
+			end.mEnemyBird = owl;
+			Dialog("AnimDialog02", end);
+		});
+		Assert.True(Until(() => owl.birdState == 102, 25));
+		Assert.Equal(1, EngineHost.TimesPlayed(s.Sound("myDamage")));
+		Assert.True((owl.transform.position - fruit.transform.position).magnitude < 2.5f);
+		Assert.True(fruit && !owl.collider.enabled);
+		Assert.True(Until(() => s.Text("TutoText_maya").text == "AnimDialog02", 2));
 		NoErrors();
 	}
 
