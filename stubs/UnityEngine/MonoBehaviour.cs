@@ -41,6 +41,11 @@ namespace UnityEngine
 
 		public static void print(object message) { Debug.Log(message); }
 
+		internal override void EnabledChanged()
+		{
+			if (awoken) Engine.Send(this, enabled ? "OnEnable" : "OnDisable");
+		}
+
 		internal override void Cloned(Dictionary<Object, Object> map)
 		{
 			awoken = false;

@@ -79,8 +79,9 @@ namespace UnityEngine
 
 		// Enabled again, an agent is placed on the nav mesh: on the highest top of the still scenery
 		// under it (a body that fell and was made kinematic above the ground lands on it).
-		internal void PlaceOnNavMesh()
+		internal override void EnabledChanged()
 		{
+			if (!enabled) return;
 			Vector3 p = transform.position;
 			float top = float.NegativeInfinity;
 			foreach (Collider c in Physics.LiveColliders())

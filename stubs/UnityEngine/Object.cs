@@ -249,13 +249,12 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				NavMeshAgent agent = this as NavMeshAgent;
-				if (agent != null && value && go.activeInHierarchy) agent.PlaceOnNavMesh();
-				MonoBehaviour mb = this as MonoBehaviour;
-				if (mb != null && !destroyed && go.activeInHierarchy && mb.awoken)
-					Engine.Send(mb, value ? "OnEnable" : "OnDisable");
+				if (!destroyed && go.activeInHierarchy) EnabledChanged();
 			}
 		}
+
+		// Called when a script switches this behaviour on or off on an active object.
+		internal virtual void EnabledChanged() { }
 	}
 
 	public class ScriptableObject : Object
