@@ -97,17 +97,13 @@ namespace UnityEngine
 		{
 			CollisionFlags flags = CollisionFlags.None;
 			List<Collider> hits = new List<Collider>();
-			float[] steps = { motion.x, motion.y, motion.z };
+			Collider[] blockers = Physics.MoveByAxes(transform, this, motion, false);
 			for (int axis = 0; axis < 3; axis++)
 			{
-				if (steps[axis] == 0) continue;
-				Vector3 step = Vector3.zero;
-				if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
-				Collider blocker = Physics.Blocker(this, ref step);
-				transform.position = transform.position + step;
+				Collider blocker = blockers[axis];
 				if (blocker == null) continue;
 				if (!hits.Contains(blocker)) hits.Add(blocker);
-				flags |= axis == 1 ? (steps[axis] < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
+				flags |= axis == 1 ? (motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
 			}
 			grounded = (flags & CollisionFlags.Below) != 0;
 			foreach (Collider hit in hits)
@@ -253,12 +249,29 @@ namespace UnityEngine
 			foreach (Collider c in LiveColliders())
 			{
 				if (c == mover || c.isTrigger || Ignored(mover, c) || c.transform.Root() == mover.transform.Root() || sceneryOnly && Moving(c)) continue;
-				if (!swept.Intersects(c.bounds) || now.Expanded(-0.001f).Intersects(c.bounds)) continue;
-				float gap = Vector3.Dot(direction, c.bounds.center - now.center) - Vector3.Dot(axis, now.extents + c.bounds.extents);
+				Bounds b = c.bounds;
+				if (!swept.Intersects(b) || now.Expanded(-0.001f).Intersects(b)) continue;
+				float gap = Vector3.Dot(direction, b.center - now.center) - Vector3.Dot(axis, now.extents + b.extents);
 				if (gap < length) { length = Math.Max(gap, 0); nearest = c; }
 			}
 			if (nearest != null) step = direction * length;
 			return nearest;
+		}
+
+		// Moves the object axis by axis, each step cut short at the solid collider in the shape's way;
+		// answers the blocker of each axis (null where the way was free).
+		internal static Collider[] MoveByAxes(Transform moved, Collider shape, Vector3 motion, bool sceneryOnly)
+		{
+			Collider[] blockers = new Collider[3];
+			for (int axis = 0; axis < 3; axis++)
+			{
+				Vector3 step = Vector3.zero;
+				if (axis == 0) step.x = motion.x; else if (axis == 1) step.y = motion.y; else step.z = motion.z;
+				if ((axis == 0 ? motion.x : axis == 1 ? motion.y : motion.z) == 0) continue;
+				if (shape != null) blockers[axis] = Blocker(shape, ref step, sceneryOnly);
+				moved.position = moved.position + step;
+			}
+			return blockers;
 		}
 
 		internal static void Step(float dt)
@@ -271,17 +284,10 @@ namespace UnityEngine
 				Collider shape = go.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.Live && !c.isTrigger);
 				if (shape != null) PushOut(go.tr, shape);
 				Vector3 v = body.velocity;
-				float[] steps = { v.x * dt, v.y * dt, v.z * dt };
-				for (int axis = 0; axis < 3; axis++)
-				{
-					if (steps[axis] == 0) continue;
-					Vector3 step = Vector3.zero;
-					if (axis == 0) step.x = steps[axis]; else if (axis == 1) step.y = steps[axis]; else step.z = steps[axis];
-					Collider blocker = shape == null ? null : Blocker(shape, ref step, true);
-					go.tr.position = go.tr.position + step;
-					if (blocker == null) continue;
-					if (axis == 0) v.x = 0; else if (axis == 1) v.y = 0; else v.z = 0;
-				}
+				Collider[] blockers = MoveByAxes(go.tr, shape, v * dt, true);
+				if (blockers[0] != null) v.x = 0;
+				if (blockers[1] != null) v.y = 0;
+				if (blockers[2] != null) v.z = 0;
 				body.velocity = v;
 			}
 			Contacts();
@@ -314,17 +320,19 @@ namespace UnityEngine
 		static void Contacts()
 		{
 			List<Collider> live = LiveColliders();
+			Bounds[] bounds = live.Select(c => c.bounds).ToArray();
+			Rigidbody[] bodies = live.Select(c => c.attachedRigidbody).ToArray();
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					bool moverA = ra != null || a is CharacterController, moverB = rb != null || b is CharacterController;
 					if (!moverA && !moverB || a.transform.Root() == b.transform.Root() || Ignored(a, b)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && !(ra != null && !ra.isKinematic || rb != null && !rb.isKinematic)) continue;
-					if (!a.bounds.Expanded(trigger ? 0 : 0.01f).Intersects(b.bounds)) continue;
+					if (!bounds[i].Expanded(trigger ? 0 : 0.01f).Intersects(bounds[j])) continue;
 					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
 					now.Add(pair);
 					bool wasTrigger;
