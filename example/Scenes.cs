@@ -131,6 +131,7 @@ public static class Scenes
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
 		return go;
 	}
 

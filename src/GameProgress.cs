@@ -32,7 +32,7 @@ public class GameProgress  : MonoBehaviour {
 	public string mForcedLanguage = "none";
 	
 	// Use this for initialization
-	public virtual void Start ()
+	public virtual void Awake ()
 	{
 		// Keys must be set before any EncryptedPlayerPrefs read or write below.
 		EncryptedPlayerPrefs.keys =  new string[] {"KEY_PLACEHOLDER_1", "KEY_PLACEHOLDER_2", "KEY_PLACEHOLDER_3","KEY_PLACEHOLDER_4","KEY_PLACEHOLDER_5"};

@@ -321,7 +321,8 @@ public class AntsTests : Rig
 		Assert.True(EngineHost.RunUntil(() => !wall.mCollider.active, 10));
 		EngineHost.Run(0.5f);
 		Assert.Equal(new[] { 8f, 9f }, m.Select(x => x.mLight.localScale.z));
-		Assert.True(Quaternion.Angle(m[1].transform.rotation, p[1].transform.rotation) < 1);
+		// Each still faces its place: the wall's opening lets the agents move for a moment only.
+		for (int i = 0; i < 2; i++) Assert.InRange(Quaternion.Angle(m[i].transform.rotation, p[i].transform.rotation), 0, 3);
 		Assert.False(wall.mRenders[0].active);
 		Assert.Equal(-1, wall.mirrorAnims[0]["Take 001"].speed);
 		EngineHost.Run(1);

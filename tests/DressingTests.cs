@@ -117,6 +117,7 @@ public class DressingTests : Rig
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.transform.rotation = Quaternion.Euler(30, 45, 0);
+		cam.transform.position = cam.transform.forward * -10; // the labels in its view
 		GameObject label = Obj("label"), back = Obj("back"), hidden = Obj("hidden"), bare = Obj("bare");
 		label.AddComponent<MeshRenderer>();
 		back.AddComponent<MeshRenderer>();
@@ -133,6 +134,7 @@ public class DressingTests : Rig
 		// A label without a renderer follows for 4 seconds after it is enabled, one with a renderer always.
 		EngineHost.Run(4.1f);
 		cam.transform.rotation = Quaternion.Euler(0, -60, 0);
+		cam.transform.position = cam.transform.forward * -10;
 		EngineHost.Step();
 		Near(cam.transform.forward, label.transform.forward);
 		Assert.True((cam.transform.forward - bare.transform.forward).magnitude > 0.5f);

@@ -217,6 +217,7 @@ public class MenuTests : MenuRig
 
 		Restart();
 		OpenMenu();
+		Assert.Equal(0f, MusicVolume);
 		Tap(main.optionsCollider);
 		options = (OptionsGUIManager)main.optionsCamObject.GetComponent(typeof(OptionsGUIManager));
 		Assert.False(options.musicCheck.enabled);

@@ -198,12 +198,16 @@ public static class StageRig
 		s.Reward = RewardScreen(s.Hud);
 		s.TimeOut = TimeOutScreen(s.Hud);
 
-		// The radar camera above Maya, its ground disc, and the marker it drops where an ant falls.
+		// The radar camera high above Maya (over the markers' height), 30 each way in its view, its ground
+		// disc, and the marker it drops where an ant falls.
 		s.PatrolCam = new GameObject("00Camera_Patrol");
 		s.PatrolCam.tag = "camPatrol";
 		s.PatrolCam.transform.rotation = Quaternion.Euler(90, 0, 0);
-		s.PatrolCam.AddComponent<Camera>().orthographic = true;
+		Camera radar = s.PatrolCam.AddComponent<Camera>();
+		radar.orthographic = true;
+		radar.orthographicSize = 30;
 		s.Patrol = s.PatrolCam.AddComponent<PatrolCamera>();
+		s.Patrol.height = 40;
 		Stage.Child(s.PatrolCam, "00Ground_Radar").AddComponent<Renderer>();
 		s.Patrol.alertObject = EngineHost.Prefab("AlertAnt", go => go.AddComponent<deadAntInRadar>().mRender = go.AddComponent<Renderer>());
 

@@ -274,4 +274,20 @@ public class StageTests : Rig
 		Assert.Equal(new Color(0, 0, 0, 0.3f), radar.color);
 		NoErrors();
 	}
+
+	[Fact]
+	public void TheMarkerOfAFarFallenAntStaysAtTheRadarsRimTowardIt()
+	{
+		LoadWithAnts();
+		worker.Damage();
+		EngineHost.SetAxis("Vertical", 1);
+		EngineHost.Run(4.5f);
+		EngineHost.SetAxis("Vertical", 0);
+		EngineHost.Run(3);
+		Vector3 radar = s.PatrolCam.transform.position, marker = worker.alertObject.transform.position;
+		Assert.InRange(Flat(Maya, worker.transform.position), 40, 55);
+		Assert.InRange(Flat(marker, radar), 28, 31);
+		Assert.InRange(Flat(marker, worker.transform.position), Flat(radar, worker.transform.position) - 31, Flat(radar, worker.transform.position) - 28);
+		NoErrors();
+	}
 }

@@ -18,12 +18,13 @@ public class TranslateTests : Rig
 		GameGlobal.GetInstance().mGameProgress.mForcedLanguage = forced;
 	}
 
-	// A text with its shadow child, as the scenes hold them.
+	// A text with its shadow child, in a camera's view, as the scenes hold them.
 	static TextMesh Text<T>(string text) where T : MonoBehaviour
 	{
 		TextMesh mesh = null;
 		EngineHost.Build(() =>
 		{
+			new GameObject("camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
 			GameObject go = new GameObject("text");
 			mesh = go.AddComponent<TextMesh>();
 			mesh.text = text;

@@ -1,5 +1,5 @@
 // Stand-in for the engine's cameras, renderers, text, sounds, particles and legacy animations: plain values
-// that advance once a frame; ScreenPointToRay is the real projection.
+// that advance once a frame; ScreenPointToRay and a renderer's visibility are the real projection.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +53,15 @@ namespace UnityEngine
 			Vector3 direction = r * new Vector3(x * tan * aspect, y * tan, 1);
 			return new Ray(transform.position + direction * nearClipPlane, direction);
 		}
+
+		// Where a world point falls in the view: x and y from -1 to 1 across it, z its depth.
+		internal Vector3 ViewPoint(Vector3 world)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
+			if (orthographic) return new Vector3(local.x / (orthographicSize * aspect), local.y / orthographicSize, local.z);
+			float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return new Vector3(local.x / (local.z * tan * aspect), local.y / (local.z * tan), local.z);
+		}
 	}
 
 	public class Material : Object
@@ -85,7 +94,23 @@ namespace UnityEngine
 		Material instance;
 
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool isVisible { get { return isEnabled && go.activeInHierarchy; } }
+
+		// Seen by an enabled camera whose culling mask holds its layer: in front of it, within its clip
+		// planes and within its view.
+		public bool isVisible
+		{
+			get
+			{
+				if (!isEnabled || !go.activeInHierarchy) return false;
+				foreach (Camera c in (Camera[])FindObjectsOfType(typeof(Camera)))
+				{
+					if (!c.enabled || (c.cullingMask & (1 << go.layer)) == 0) continue;
+					Vector3 v = c.ViewPoint(transform.position);
+					if (v.z >= c.nearClipPlane && v.z <= c.farClipPlane && Math.Abs(v.x) <= 1 && Math.Abs(v.y) <= 1) return true;
+				}
+				return false;
+			}
+		}
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		public Material sharedMaterial

@@ -153,21 +153,9 @@ namespace UnityEngine
 		// Where a world point shows on the screen through a camera (the inverse of ScreenPointToRay).
 		public static Vector3 ScreenPoint(Camera camera, Vector3 world)
 		{
-			Vector3 local = Quaternion.Inverse(camera.transform.rotation) * (world - camera.transform.position);
-			float x, y;
-			if (camera.orthographic)
-			{
-				x = local.x / (camera.orthographicSize * camera.aspect);
-				y = local.y / camera.orthographicSize;
-			}
-			else
-			{
-				float tan = (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-				x = local.x / (local.z * tan * camera.aspect);
-				y = local.y / (local.z * tan);
-			}
+			Vector3 v = camera.ViewPoint(world);
 			Rect r = camera.rect;
-			return new Vector3((r.x + (x + 1) * 0.5f * r.width) * ScreenWidth, (r.y + (y + 1) * 0.5f * r.height) * ScreenHeight, 0);
+			return new Vector3((r.x + (v.x + 1) * 0.5f * r.width) * ScreenWidth, (r.y + (v.y + 1) * 0.5f * r.height) * ScreenHeight, 0);
 		}
 
 		// ---- components' host-side values ----

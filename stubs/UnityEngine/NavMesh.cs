@@ -1,5 +1,5 @@
-// Stand-in for the engine's navigation: an agent walks straight toward its destination at its speed;
-// paths are always complete; layer names come from src/ProjectSettings/NavMeshLayers.txt.
+// Stand-in for the engine's navigation: an agent walks straight toward its destination at its speed, turning
+// at its angular speed; paths are always complete; layer names come from src/ProjectSettings/NavMeshLayers.txt.
 using System;
 
 namespace UnityEngine
@@ -36,6 +36,8 @@ namespace UnityEngine
 		Vector3 target;
 		bool hasTarget;
 		bool stopped;
+		// Degrees a second the agent turns toward its way, the engine's default.
+		float angularSpeed = 120f;
 
 		public float speed { get; set; } = 3.5f;
 		public float acceleration { get; set; } = 8f;
@@ -107,7 +109,9 @@ namespace UnityEngine
 			Vector3 direction = toTarget.normalized;
 			velocity = direction * speed;
 			transform.position = transform.position + direction * step;
-			transform.rotation = Quaternion.LookRotation(direction);
+			Quaternion way = Quaternion.LookRotation(direction);
+			float angle = Quaternion.Angle(transform.rotation, way), most = angularSpeed * deltaTime;
+			transform.rotation = angle <= most ? way : Quaternion.Lerp(transform.rotation, way, most / angle);
 		}
 	}
 }
