@@ -94,7 +94,7 @@ public class FollowerController : MonoBehaviour
             mCount++;
         }
 
-        currentWalk = walkSounds[Random.Range(0, 10)];
+        currentWalk = walkSounds[Random.Range(0, mCount)];
         damageSound = (AudioSource)GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource));
 
     }

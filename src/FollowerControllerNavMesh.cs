@@ -8,6 +8,7 @@ public class FollowerControllerNavMesh : FollowerController {
 	}
 	
 	  public override void Start () {
+		base.Start();
 		agent = (UnityEngine.NavMeshAgent)this.GetComponent(typeof(UnityEngine.NavMeshAgent));
 		agent.speed = speed;
 		

@@ -33,7 +33,7 @@ public class FollowerControllerTransporterNavMesh : FollowerControllerTransporte
             mCount++;
         }
 
-        currentWalk = walkSounds[Random.Range(0, 10)];
+        currentWalk = walkSounds[Random.Range(0, mCount)];
         damageSound = (AudioSource)GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource));
     }
 
@@ -86,6 +86,9 @@ public class FollowerControllerTransporterNavMesh : FollowerControllerTransporte
         }
 
         shouldFollow = false;
+        // As in goHome, an ant still walking to an object is taken off its expected count.
+        if(transportState == 1)
+            ((FollowerObjectTransport)transportObject.GetComponent(typeof(FollowerObjectTransport))).futureNumTransporters--;
         restartTransporterState();
         agent.Stop(true);
         transform.parent = mPlatform;

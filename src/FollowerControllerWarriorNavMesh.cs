@@ -413,7 +413,9 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	}
 	
 	public virtual void toObjectMove() {
-		goToPoint = enemyObject.position;
+		if ((bool) enemyObject) {
+			goToPoint = enemyObject.position;
+		}
 		if (atackWarriorState == 1) {
 			// Charging runs at double the follow speed.
 			agent.speed = speed * 2;
@@ -440,7 +442,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		if (UnityEngine.Physics.Raycast(position, mesh.forward, out hit, 10, num)) {
 			mDistancePhysic = hit.distance;
 		}
-		EnemyController component = enemyObject.GetComponent<EnemyController>();
+		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
 		// A missing enemy, a missing EnemyController or life below zero sends the ant back to the
 		// player.
 		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
@@ -481,7 +483,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	}
 	
 	public virtual void inObject() {
-		EnemyController component = enemyObject.GetComponent<EnemyController>();
+		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
 		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
 			restartStateWithoutDeleting();
 			((MayaController) UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);

@@ -389,6 +389,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 					alreadyAdded = true;
 					mDestroy.addWorker(((FollowerControllerWorker)(this)));
 				} else {
+					mDestroy.futureNumWorkers = mDestroy.futureNumWorkers - 1;
 					restartStateWithoutDeleting();
 					((MayaController)((MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController)))).addWorker(((FollowerController)(this)));
 					shouldFollow = true;

@@ -116,8 +116,10 @@ public class FollowerController_old : MonoBehaviour {
 		int numInFila = numFollower/5;
 		int numInColumn = numFollower - (numInFila * 5);
 		
-		goToPoint = toFollow.position - ((mallaTransform.forward * (float)numInFila) + (mallaTransform.forward * (float)1))
-				+ (( mallaTransform.right * (float)numInColumn * (float)1) - (mallaTransform.right * (float)2));
+		// While going home, goToPoint stays the safety place set by goHome.
+		if(goToHome != 1)
+			goToPoint = toFollow.position - ((mallaTransform.forward * (float)numInFila) + (mallaTransform.forward * (float)1))
+					+ (( mallaTransform.right * (float)numInColumn * (float)1) - (mallaTransform.right * (float)2));
 				
 		mDistance = (this.transform.position - goToPoint).sqrMagnitude;
 		

@@ -414,10 +414,11 @@ public class MayaController : MonoBehaviour
 
     /// <summary>
     /// The component checks run in order transporter, warrior, worker, and the first match decides
-    /// which list is changed.
+    /// which list is changed. An ant taken off its list also frees its follow slot.
     /// </summary>
     public virtual void removeAntGoHome(GameObject mAnt)
     {
+        int numInMaya = transportersArray.length + warriorsArray.length + workersArray.length;
         if ((bool)(FollowerControllerTransporter)mAnt.GetComponent(typeof(FollowerControllerTransporter)))
         {
             transportersArray.Remove((FollowerControllerTransporter)mAnt.GetComponent(typeof(FollowerControllerTransporter)));
@@ -433,6 +434,8 @@ public class MayaController : MonoBehaviour
             workersArray.Remove((FollowerControllerWorker)mAnt.GetComponent(typeof(FollowerControllerWorker)));
             numWorkersInMaya--;
         }
+        if (transportersArray.length + warriorsArray.length + workersArray.length < numInMaya)
+            numFollowers[((FollowerController)mAnt.GetComponent(typeof(FollowerController))).numFollower] = 0;
         numTransportersInMaya = transportersArray.length;
         numWarriorsInMaya = warriorsArray.length;
         numWorkersInMaya = workersArray.length;

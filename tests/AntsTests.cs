@@ -261,6 +261,71 @@ public class AntsTests : Rig
 		NoErrors();
 	}
 
+	[Fact]
+	public void AWarriorChargingAnEnemyThatIsDestroyedComesBackToMaya()
+	{
+		GameObject wasp = null;
+		s = StageRig.Load(st =>
+		{
+			st.AddWarrior(new Vector3(0, 0, 2));
+			wasp = new GameObject("Wasp");
+			wasp.layer = 19;
+			wasp.transform.position = new Vector3(0, 0, 8);
+			wasp.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+			wasp.AddComponent<NavMeshAgent>();
+			wasp.AddComponent<EnemyController>();
+		});
+		s.Tap("Warrior_BTN");
+		EngineHost.Run(1);
+		Tap(new Vector3(0, 0.5f, 8));
+		EngineHost.Run(0.3f);
+		Assert.Equal(0, s.Maya.warriorsArray.length);
+		Object.Destroy(wasp);
+		Assert.True(EngineHost.RunUntil(() => s.Maya.warriorsArray.length == 1, 2));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ANavMeshFollowerHurtPlaysTheDamageSound()
+	{
+		FollowerControllerNavMesh ant = null;
+		s = StageRig.Load(st => ant = Stage.Ant<FollowerControllerNavMesh>("Ant", 11, new Vector3(0, 0, 2)));
+		ant.Damage();
+		Assert.Equal(1, Played("antDamage"));
+	}
+
+	// A worker following Maya, its follow point on a platform; the platform swings with it and hands
+	// it back to Maya: it is in one follow slot only.
+	[Fact]
+	public void AFollowerThatRidesThePlatformHoldsOneFollowSlot()
+	{
+		movePlatform lever = null;
+		s = StageRig.Load(st =>
+		{
+			st.Player.transform.position = new Vector3(6, 0.5f, 6);
+			st.AddWorker(new Vector3(4, 0, 4));
+			GameObject go = new GameObject("Platform");
+			go.transform.position = new Vector3(4, 0, 4);
+			Stage.Child(Stage.Child(Stage.Child(go, "Button"), "LEVER"), "seta009");
+			GameObject deck = Stage.Child(go, "Deck");
+			GameObject floor = Stage.Child(deck, "Floor", 0, -0.1f, 0);
+			floor.layer = 22;
+			floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
+			lever = go.AddComponent<movePlatform>();
+			lever.platAnimation = Stage.Clips(deck.AddComponent<Animation>(), "platform01_right");
+			lever.layerNameLeft = "Door05";
+			lever.layerNameRight = "Door06";
+		});
+		s.Tap("Worker_BTN");
+		EngineHost.Run(1);
+		lever.debugActiveButton = true;
+		Assert.True(EngineHost.RunUntil(() => lever.state == -1, 3));
+		EngineHost.Run(0.5f);
+		Assert.Equal(1, s.Maya.workersArray.length);
+		Assert.Equal(1, s.Maya.numFollowers.Sum());
+		NoErrors();
+	}
+
 	static FollowerObjectTransportNavMeshMirror Mirror(Vector3 at)
 	{
 		FollowerObjectTransportNavMeshMirror m = Carried<FollowerObjectTransportNavMeshMirror>(at, 1, 3);

@@ -24,7 +24,7 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return parentT == null ? localPos : parentT.TransformPoint(localPos); }
+			get { if (destroyed) throw new System.InvalidOperationException("The Transform has been destroyed but is still being accessed."); return parentT == null ? localPos : parentT.TransformPoint(localPos); }
 			set { localPos = parentT == null ? value : parentT.InverseTransformPoint(value); }
 		}
 
