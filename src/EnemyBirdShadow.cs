@@ -32,6 +32,7 @@ public class EnemyBirdShadow : EnemyController
     int numPlantaNace;
     Transform mFruit;
     bool isEffectiveAttack;
+    int numLookAt;
 
     public int numAttacks;
     Material mShadowMat, radarColor;
@@ -80,7 +81,7 @@ public class EnemyBirdShadow : EnemyController
         // destinations would travel with it.
         for (int i = 0; i < points.Length; i++)
             points[i].parent = null;
-        currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length - 1));
+        currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length));
 
         mayaTransform = GameObject.FindGameObjectWithTag("Player").transform;
 
@@ -320,7 +321,7 @@ public class EnemyBirdShadow : EnemyController
             // finishes.
             while (moveTime < 7)
             {
-                currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length - 1));
+                currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length));
 
                 agent.speed = speed;
                 agent.acceleration = 100;
@@ -561,15 +562,16 @@ public class EnemyBirdShadow : EnemyController
     {
         Vector3 horizontalVel = mLookAt;
         horizontalVel.y = 0;
+        int lookAtIndex = ++numLookAt;
 
         // A zero direction is skipped because LookRotation can't face it.
         if (horizontalVel != Vector3.zero)
         {
             Quaternion rot = Quaternion.LookRotation(horizontalVel);
 
-            // Turns until within 2 degrees. The lerp factor of Time.deltaTime times 20 gives fast
-            // easing that depends on frame rate.
-            while (Quaternion.Angle(transform.rotation, rot) > 2)
+            // Turns until within 2 degrees, or until a newer lookAt takes over. The lerp factor of
+            // Time.deltaTime times 20 gives fast easing that depends on frame rate.
+            while (lookAtIndex == numLookAt && Quaternion.Angle(transform.rotation, rot) > 2)
             {
                 transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 20);
                 yield return null;
@@ -639,12 +641,15 @@ public class EnemyBirdShadow : EnemyController
             }
         }
 
-        // A return of true means a fruit lies within 5 units of the dive. The earlier checks still
-        // apply their damage whatever the result.
+        // A return of true means a fruit lies within 5 units of the dive; that fruit becomes mFruit,
+        // the one a stun uses up. The earlier checks still apply their damage whatever the result.
         layerMask = 16384;
         hitColliders = Physics.OverlapSphere(transform.position, 5, layerMask);
         for (int i = 0; i < hitColliders.Length; i++)
+        {
+            mFruit = hitColliders[i].transform;
             return true;
+        }
 
         return false;
     }

@@ -243,9 +243,9 @@ public class EnemyStinger : EnemyController
             }
         }
         // state10Time is zero only on the first stand-by frame after RestartState, so the first
-        // tutorial pop-up can only start on entry. It needs at least one landed hit and fewer than
-        // two rest windows.
-        if (this.numAtacksSuccesull >= 1 && this.state10Time == 0 && this.numWindowTimeState < 2)
+        // tutorial pop-up can only start on entry. It needs at least one landed hit, fewer than
+        // two rest windows and the tutorial not yet finished.
+        if (!this.tuto01Finish && this.numAtacksSuccesull >= 1 && this.state10Time == 0 && this.numWindowTimeState < 2)
         {
             this.enemyState = 101;
             RestartState();
@@ -405,7 +405,7 @@ public class EnemyStinger : EnemyController
         UnityEngine.Vector3 attackDirection = (this.attackTransform.position - this.transform.position).normalized;
         UnityEngine.Vector3 mGoToPoint = (this.transform.position + attackDirection);
         // The charge keeps running only while the state stays 2. Any state change from the hit or
-        // the crash checks ends it.
+        // the crash checks ends it at once, even when the state is back at 2 by the next frame.
         while (this.enemyState == 2)
         {
             mGoToPoint = (this.transform.position + attackDirection);
@@ -431,6 +431,10 @@ public class EnemyStinger : EnemyController
                 this.timeToCheck = this.timeToCheck + UnityEngine.Time.deltaTime;
                 this.mBusyAnt = this.checkForBusyAnt();
                 this.checkDistanceToMayaAndAttack(mGoToPoint);
+                if (this.enemyState != 2)
+                {
+                    yield break;
+                }
                 horizontalVel = this.agent.velocity;
             }
             horizontalVel.y = 0;
@@ -513,9 +517,9 @@ public class EnemyStinger : EnemyController
         }
         if ((mDistance < 10))
         {
-            // The player is damaged only when inside that range, and the impact effect and camera
-            // shake play once per hit.
-            if (((bool) ((MayaController)(
+            // The player is damaged only when inside that range herself, and the impact effect and
+            // camera shake play once per hit.
+            if ((this.transform.position - this.attackTransform.position).sqrMagnitude < 10 && ((bool) ((MayaController)(
                 this.attackTransform.GetComponent(typeof(MayaController))))))
             {
                 ((MayaController)(this.attackTransform.GetComponent(typeof(MayaController)))).Damage();
@@ -745,7 +749,7 @@ public class EnemyStinger : EnemyController
                         {
                             // Stun is started once per stun state, because RestartState clears
                             // onceDamage. It is followed by StunLoop after 90 percent, or by
-                            // Damaged while a hit is being shown.
+                            // Damaged while a hit is being shown, and StunLoop again after it.
                             if ((!(this.onceDamage) && !(this.anim.IsPlaying("Stun")) &&
                                  !(this.anim.IsPlaying("StunLoop"))))
                             {
@@ -757,6 +761,11 @@ public class EnemyStinger : EnemyController
                                 if (this.isDamaging)
                                 {
                                     this.anim.CrossFade("Damaged", 0.1f);
+                                    if (!(this.anim["Damaged"].normalizedTime <= 0.9f))
+                                    {
+                                        this.isDamaging = false;
+                                        this.anim.CrossFade("StunLoop", 0.1f);
+                                    }
                                 }
                                 else
                                 {

@@ -49,8 +49,9 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 		while (i < ((UnityEngine.Collider[])hitColliders).Length)
 		{
 			UnityEngine.Debug.Log((object)"Te he dado");
-			// Followers with goToHome set are skipped.
-			if(((int)(((FollowerController)(((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController)) as FollowerController)).goToHome)) == 0)
+			// Colliders on follower layers without a FollowerController, and followers with goToHome
+			// set, are skipped.
+			if((bool)((UnityEngine.Object)((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).gameObject).GetComponent(typeof(FollowerController)))) && ((int)(((FollowerController)(((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController)) as FollowerController)).goToHome)) == 0)
 			{
 				((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
 			}

@@ -237,6 +237,16 @@ public class BossTests : Rig
 		NoErrors();
 	}
 
+	// The owl patrols its points at random, the last of them too.
+	[Fact]
+	public void TheOwlPatrolsToItsLastPointToo()
+	{
+		EnemyBirdShadow owl = null;
+		Load("99FinalBoss_Bird", st => owl = Owl(new Vector3(0, 0, 32)));
+		NavMeshAgent agent = owl.GetComponent<NavMeshAgent>();
+		Assert.True(Until(() => owl.birdState == 1 && agent.destination == owl.points[3].position, 30));
+	}
+
 	// ---- the stinger ----
 
 	// The stinger: on the enemies' layer with its collider, agent, life text (and shadow), sounds, the
@@ -363,7 +373,7 @@ public class BossTests : Rig
 	}
 
 	// A charge that stings Maya sends the stinger back to hover and opens its first tutorial; it
-	// hovers until that is read, then charges again.
+	// hovers until that is read, then charges again. Its next sting sends it to hover 5 seconds.
 	[Fact]
 	public void AStingOnMayaOpensTheStingersFirstTutorialAndItWaitsForIt()
 	{
@@ -383,6 +393,47 @@ public class BossTests : Rig
 		Assert.Equal(1, EngineHost.TimesPlayed(hurt));
 		EngineHost.Click(20, 20);
 		Assert.True(Until(() => EngineHost.TimesPlayed(hurt) == 2, 5));
+		EngineHost.Run(4.5f);
+		Assert.Equal(2, EngineHost.TimesPlayed(hurt));
+		NoErrors();
+	}
+
+	// A charge at a worker busy at a bush far from Maya stings the ants there, not her.
+	[Fact]
+	public void AChargeAtABusyWorkerStingsTheAntsThereNotMaya()
+	{
+		DestroyObject bush = null;
+		Load("99FinalBoss_Stinger", st =>
+		{
+			Stinger(new Vector3(0, 0, 20));
+			bush = AntsTests.Obstacle(new Vector3(6, 0, 10), 3);
+			Dialog("AnimDialog01", new GameObject("end").AddComponent<finishStigerTuto01AnimAction>());
+		});
+		Tap(bush.mCollider.transform.position);
+		FlyTo(new Vector3(-15, 0, -5));
+		Assert.True(Until(() => All<FollowerControllerWorker>().All(w => w.goToHome != 0), 8));
+		Assert.Equal(0, EngineHost.TimesPlayed(s.Sound("myDamage")));
+		NoErrors();
+	}
+
+	// A charge that meets a wall after a second ends there: the stinger turns in place for half a
+	// second before its next charge.
+	[Fact]
+	public void AChargeEndedByAWallLetsTheStingerTurnInPlace()
+	{
+		EnemyStinger stinger = null;
+		Load("99FinalBoss_Stinger", st =>
+		{
+			stinger = Stinger(new Vector3(0, 0, 30));
+			GameObject wall = new GameObject("Wall");
+			wall.layer = 9;
+			wall.transform.position = new Vector3(0, 1, 15);
+			wall.AddComponent<BoxCollider>().size = new Vector3(20, 2, 1);
+		});
+		float z = 30;
+		Assert.True(Until(() => { bool stopped = z < 20 && stinger.transform.position.z == z; z = stinger.transform.position.z; return stopped; }, 10));
+		EngineHost.Run(0.5f);
+		Assert.Equal(z, stinger.transform.position.z);
 		NoErrors();
 	}
 
@@ -479,6 +530,28 @@ public class BossTests : Rig
 		Assert.Equal(0, beside.goToHome);
 		Assert.True(Until(() => All<TecklaFallBall>().Length == 0, 4));
 		NoErrors();
+	}
+
+	// A rock's check for ants passes over a collider on their layer that is no ant, and hurts the ant
+	// beside it.
+	[Fact]
+	public void ARocksCheckForAntsHurtsTheAntPastAColliderThatIsNoAnt()
+	{
+		TecklaManager t = null;
+		FollowerController ant = null;
+		Load("99FinalBoss_Thekla", st =>
+		{
+			t = Teckla(new Vector3(0, 0, 30));
+			GameObject leaf = new GameObject("Leaf");
+			leaf.layer = 11;
+			leaf.transform.position = new Vector3(0, 0, -20);
+			leaf.AddComponent<BoxCollider>();
+			ant = Stage.Ant<FollowerControllerWorkerNavMesh>("Worker", 11, new Vector3(1, 0, -20));
+		});
+		TecklaFallBall rock = t.fallBall.transform.Find("Rock").GetComponent<TecklaFallBall>();
+		rock.originRay.position = new Vector3(0, 0, -20);
+		rock.checkForAnts();
+		Assert.NotEqual(0, ant.goToHome);
 	}
 
 	// Every second attack drops a rock the transporters carry; put into a place it tears that part of
