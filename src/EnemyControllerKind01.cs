@@ -84,7 +84,7 @@ public class EnemyControllerKind01 : EnemyController {
         if (numWarriors < 0)
             numWarriors = 0;
 
-        StartCoroutine(waitAndCallAgain(mTransporter));
+        mayaController.StartCoroutine(waitAndCallAgain(mTransporter));
     }
 
     public override IEnumerator waitAndCallAgain(FollowerControllerWarrior mWarrior)
@@ -160,7 +160,7 @@ public class EnemyControllerKind01 : EnemyController {
             agent.Resume();
             agent.destination = goToPoint;
         }
-        else if (moving && mAnt)
+        else if (mAnt)
         {
             ((FollowerController)mAnt.GetComponent(typeof(FollowerController))).Damage();
             mAnt = null;

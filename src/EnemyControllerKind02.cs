@@ -30,9 +30,8 @@ public class EnemyControllerKind02 : EnemyController
 			// moves.
 			points[p].parent = null;
 		}
-		// Unity's integer Random.Range excludes the upper bound, so the starting waypoint is never
-		// the last entry; with one point the range is (0, 0) and returns 0.
-		currentPoint = Random.Range (0, points.Length-1);
+		// Any waypoint can be the first (the integer Random.Range excludes its upper bound).
+		currentPoint = Random.Range (0, points.Length);
 		// Followers occupy 25 fixed slots; numWarriorIndex marks a slot 1 when occupied and 0 when
 		// free, and addWarrior ignores a 26th follower.
 		warriorArray = new FollowerControllerWarrior[25];
@@ -83,7 +82,7 @@ public class EnemyControllerKind02 : EnemyController
 		{
 			numWarriors = 0;
 		}
-		StartCoroutine(waitAndCallAgain(mWarrior));
+		mayaController.StartCoroutine(waitAndCallAgain(mWarrior));
 	}
 
 	/// <summary>

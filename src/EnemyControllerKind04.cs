@@ -45,8 +45,8 @@ public class EnemyControllerKind04 : EnemyController
         }
 
         // Random.Range with int arguments excludes the upper bound, so this picks an index from 0
-        // to points.Length - 2.
-        currentPoint = UnityEngine.Random.Range(0, points.Length - 1);
+        // to points.Length - 1.
+        currentPoint = UnityEngine.Random.Range(0, points.Length);
         // The 25 warrior slots are a fixed size. numWarriorIndex marks a slot as free (0) or taken
         // (1), and every loop over the slots assumes this size.
         warriorArray = new FollowerControllerWarrior[25];
@@ -113,7 +113,7 @@ public class EnemyControllerKind04 : EnemyController
 	        
         // The warrior is kept in a local because its slot has just been cleared. After 0.1 s,
         // waitAndCallAgain hands it back to the player if it is not following anyone.
-        StartCoroutine(waitAndCallAgain(mWarrior));
+        mayaController.StartCoroutine(waitAndCallAgain(mWarrior));
     }
 
     public override IEnumerator waitAndCallAgain(FollowerControllerWarrior mWarrior)
@@ -379,7 +379,7 @@ public class EnemyControllerKind04 : EnemyController
         int lastPoint = this.currentPoint;
         while(lastPoint == this.currentPoint)
         {
-            this.currentPoint = UnityEngine.Random.Range(0, this.points.Length - 1);
+            this.currentPoint = UnityEngine.Random.Range(0, this.points.Length);
         }
 
         yield return new WaitForSeconds(1);
@@ -409,6 +409,12 @@ public class EnemyControllerKind04 : EnemyController
     /// </summary>
     public virtual void goToAnt()
     {
+        if(mAnt == null)
+        {
+            this.enemyState = 0;
+            RestartState();
+            return;
+        }
         agent.speed = speed * 3;
         agent.Resume();
         agent.destination = mAnt.position;
@@ -742,7 +748,7 @@ public class EnemyControllerKind04 : EnemyController
         int lastPoint = this.currentPoint;
 		while(lastPoint == this.currentPoint)
 		{
- 			currentPoint = UnityEngine.Random.Range(0,points.Length-1);
+ 			currentPoint = UnityEngine.Random.Range(0,points.Length);
 		}
 		
         moving = true;

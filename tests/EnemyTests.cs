@@ -150,6 +150,68 @@ public class EnemyTests : Rig
 		NoErrors();
 	}
 
+	// A creature standing at its point, an ant beside it, bites the ant.
+	[Fact]
+	public void TheCreatureStandingAtItsPointBitesTheAntBesideIt()
+	{
+		FollowerController ant = null;
+		Load(st =>
+		{
+			ant = st.AddTransporter(new Vector3(8, 0, 16.5f));
+			return Wasp(typeof(EnemyControllerKind01), new Vector3(8, 0, 18));
+		});
+		Assert.True(EngineHost.RunUntil(() => ant.goToHome != 0, 3));
+		AssertHurt(ant);
+	}
+
+	// The fat wasp patrols its four points: from one it reached it heads for another, the last too.
+	[Fact]
+	public void TheFatWaspPatrolsOnToItsLastPoint()
+	{
+		EnemyControllerKind04 wasp = (EnemyControllerKind04)Load(st => Wasp(typeof(EnemyControllerKind04), new Vector3(0, 0, 30), 3));
+		Transform last = wasp.points[3];
+		bool reached = false;
+		Assert.True(EngineHost.RunUntil(() => (reached |= Array.Exists(wasp.points, p => p != last && (p.position - wasp.transform.position).sqrMagnitude <= 2))
+			&& wasp.GetComponent<NavMeshAgent>().destination == last.position, 60));
+	}
+
+	// Each time Maya comes near the fat wasp it charges her; she flies off and it heads for another of
+	// its points, the last too.
+	[Fact]
+	public void AfterAChargeTheFatWaspHeadsForAnyOtherPoint()
+	{
+		EnemyControllerKind04 wasp = (EnemyControllerKind04)Load(st => Wasp(typeof(EnemyControllerKind04), new Vector3(0, 0.5f, 5), 3));
+		NavMeshAgent agent = wasp.GetComponent<NavMeshAgent>();
+		for (int charge = 0; charge < 8; charge++)
+		{
+			Vector3 maya = s.Player.transform.position = wasp.transform.position + new Vector3(0, 0, -5);
+			Assert.True(EngineHost.RunUntil(() => (wasp.transform.position - maya).sqrMagnitude <= 10, 8));
+			s.Player.transform.position = new Vector3(0, 0.5f, -40);
+			EngineHost.Run(1.2f);
+			if (agent.destination == wasp.points[3].position) return;
+		}
+		Assert.Fail("never headed for Point04");
+	}
+
+	// The fat wasp goes for a busy ant; the ant is destroyed before the sting: the wasp goes back to its
+	// point.
+	[Fact]
+	public void TheFatWaspGoesBackToItsPointWhenItsAntIsGone()
+	{
+		FollowerControllerWorkerNavMesh ant = null;
+		EnemyController wasp = Load(st =>
+		{
+			ant = st.AddWorker(new Vector3(6, 0, 10));
+			return Wasp(typeof(EnemyControllerKind04), new Vector3(0, 0, 10));
+		});
+		ant.goToDestroyObjet(AntsTests.Obstacle(new Vector3(20, 0, 10), 3).mCollider.gameObject);
+		EngineHost.Run(0.1f);
+		UnityEngine.Object.Destroy(ant.gameObject);
+		EngineHost.Run(2);
+		Assert.InRange((wasp.transform.position - new Vector3(0, 0, 10)).magnitude, 0, 1.5f);
+		NoErrors();
+	}
+
 	// The patrol wasp sees through its camera: Maya ahead in its view is charged and stung; behind a
 	// wall (layer 9), or behind a wasp looking away, she is not seen.
 	[Fact]
@@ -176,10 +238,10 @@ public class EnemyTests : Rig
 	// Warriors hit it (damage, as a warrior's blow calls it; a little over a second apart): its
 	// life text counts down, and at 0 it leaves, releasing its warriors, and gives the player time once.
 	[Theory]
-	[InlineData(typeof(EnemyControllerKind01), false, false)]
-	[InlineData(typeof(EnemyControllerKind02), false, false)]
+	[InlineData(typeof(EnemyControllerKind01), false, true)]
+	[InlineData(typeof(EnemyControllerKind02), false, true)]
 	[InlineData(typeof(EnemyControllerKind03), true, true)]
-	[InlineData(typeof(EnemyControllerKind04), true, false)]
+	[InlineData(typeof(EnemyControllerKind04), true, true)]
 	[InlineData(typeof(EnemyControllerPatrol), true, true)]
 	[InlineData(typeof(EnemyControllerPatrol02), true, true)]
 	[InlineData(typeof(EnemyControllerBadPlant), true, true)]
