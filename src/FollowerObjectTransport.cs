@@ -115,11 +115,11 @@ public class FollowerObjectTransport : MonoBehaviour {
 				numTransportersIndex[i] = 1;
 				mTransporter.indexOnObject = i;
 				transportersArray[i] = mTransporter;
-				// The n-th arrival plays sc(n-1), except the one reaching the minimum, which plays
-				// sc9. For example, with 5 needed, the fourth plays sc3 and the fifth sc9.
+				// The n-th arrival up to the eleventh plays sc(n-1), except the one reaching the minimum,
+				// which plays sc9. For example, with 5 needed, the fourth plays sc3 and the fifth sc9.
 				if (numTransporters + 1 == minNumTransporters) {
 					secretCountSound[9].Play();
-				} else {
+				} else if (numTransporters < secretCountSound.Length) {
 					secretCountSound[numTransporters].Play();
 				}
 				numTransporters++;

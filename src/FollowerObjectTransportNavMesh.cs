@@ -51,7 +51,7 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 				// The helper that completes the minimum plays sound 9 in place of its count sound.
 				if(this.numTransporters + 1 == minNumTransporters){
 					secretCountSound[9].Play();
-				} else {
+				} else if(this.numTransporters < secretCountSound.Length){
 					secretCountSound[this.numTransporters].Play();
 				}
 

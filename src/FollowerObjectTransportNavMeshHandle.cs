@@ -66,7 +66,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 				transportersArray[i] = mTransporter;
 				if(this.numTransporters + 1 == minNumTransporters){
 					secretCountSound[9].Play();
-				} else {
+				} else if(this.numTransporters < secretCountSound.Length){
 					secretCountSound[this.numTransporters].Play();
 				}
 

@@ -54,13 +54,13 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 				mTransporter.indexOnObject = i;
 				transportersArray[i]= mTransporter;
 				// Reaching the minimum plays sound 9 in place of the count sound. Otherwise the
-				// sound index is the count before the increment, so a count of 10 or more indexes
-				// past the array.
+				// sound index is the count before the increment, and a carrier past the eleventh
+				// plays none.
 				if(numTransporters + 1== minNumTransporters)
 				{
 					secretCountSound[9].Play();
 				}
-				else
+				else if(numTransporters < secretCountSound.Length)
 				{
 					secretCountSound[numTransporters].Play();
 				}
@@ -214,6 +214,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		followState = 0;
 		Vector3 positionWithouY= transform.position;
 		positionWithouY.y= 0;
+		goToPoint= mPlatform.GetChild(0).transform.position;
 		Vector3 goToPointWithoutY = goToPoint;
 		goToPointWithoutY.y= 0;
         float movingSpeedSqr = (positionWithouY - goToPointWithoutY).sqrMagnitude;

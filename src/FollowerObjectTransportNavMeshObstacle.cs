@@ -96,7 +96,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
                 //voice If
                 if(numTransporters+1 == minNumTransporters)
                     secretCountSound[9].Play();
-                else
+                else if(numTransporters < secretCountSound.Length)
                     secretCountSound[numTransporters].Play();
                 numTransporters++;
                 // Restarting by name resets the one-second delay, so only the last arrival in a
@@ -245,6 +245,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         followState = 0;
         Vector3 positionWithouY = transform.position;
         positionWithouY.y = 0;
+        goToPoint = mPlatform.GetChild(0).transform.position;
         Vector3 goToPointWithoutY = goToPoint;
         goToPointWithoutY.y=0;
         float movingSpeedSqr = (positionWithouY-goToPointWithoutY).sqrMagnitude;

@@ -452,4 +452,60 @@ public class AntsTests : Rig
 		}
 		NoErrors();
 	}
+
+	// Past the eleven count sounds (sc0..sc10) a carrier still joins.
+	[Fact]
+	public void EveryKindOfObjectTakesATwelfthCarrier()
+	{
+		FollowerObjectTransport[] o = null;
+		FollowerControllerTransporter[] t = new FollowerControllerTransporter[12];
+		s = StageRig.Load(st =>
+		{
+			for (int i = 0; i < 12; i++) t[i] = st.AddTransporter(new Vector3(i - 6, 0, 2));
+			FollowerObjectTransportNavMeshHandle crank = Carried<FollowerObjectTransportNavMeshHandle>(new Vector3(0, 0, 20), 15, 5);
+			crank.startTransform = crank.finishTransform = crank.transform;
+			crank.mAnimation = Stage.Clips(Stage.Child(crank.gameObject, "Gate").AddComponent<Animation>(), "Take 001");
+			FollowerObjectTransport plain = Carried<FollowerObjectTransport>(new Vector3(-8, 0, 20), 15, 1);
+			plain.gameObject.AddComponent<Rigidbody>();
+			o = new[] { Carried<FollowerObjectTransportNavMesh>(new Vector3(8, 0, 20), 15, 1), Carried<FollowerObjectTransportNavMeshObstacle>(new Vector3(4, 0, 20), 15, 2), Mirror(new Vector3(-4, 0, 20)), crank, plain };
+		});
+		// The plain kind's Start leaves its player unset; its subclasses find it.
+		typeof(FollowerObjectTransport).GetField("toFollow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o[4], s.Player.transform);
+		o[2].minNumTransporters = 15;
+		foreach (FollowerObjectTransport x in o) foreach (FollowerControllerTransporter a in t) x.addTransporter(a);
+		Assert.All(o, x => Assert.Equal(12, x.numTransporters));
+		EngineHost.Run(0.5f);
+		NoErrors();
+	}
+
+	// An object standing idle at the edge of a platform when the lever is pulled: it is driven to the
+	// platform's middle before it rides.
+	[Fact]
+	public void AnIdleObjectAtAPlatformsEdgeIsDrivenToItsMiddleBeforeItRides()
+	{
+		Transform deck = null;
+		movePlatform lever = null;
+		FollowerObjectTransport[] o = null;
+		s = StageRig.Load(st =>
+		{
+			GameObject go = new GameObject("Platform");
+			go.transform.position = new Vector3(4, 0, 4);
+			GameObject button = Stage.Child(go, "Button", -3, 0.5f, -3.2f);
+			button.layer = 23;
+			button.AddComponent<BoxCollider>();
+			Stage.Child(Stage.Child(button, "LEVER"), "seta009");
+			deck = Stage.Child(go, "Deck").transform;
+			GameObject floor = Stage.Child(deck.gameObject, "Floor", 0, -0.1f, 0);
+			floor.layer = 22;
+			floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
+			lever = go.AddComponent<movePlatform>();
+			lever.platAnimation = Stage.Clips(deck.gameObject.AddComponent<Animation>(), "platform01_right");
+			o = new FollowerObjectTransport[] { Mirror(new Vector3(5.7f, 0, 5.7f)), Carried<FollowerObjectTransportNavMeshObstacle>(new Vector3(2.3f, 0, 5.7f), 2, 2) };
+		});
+		EngineHost.Run(0.5f);
+		Tap(new Vector3(1, 0.5f, 0.8f));
+		Assert.True(EngineHost.RunUntil(() => lever.state == 0, 2));
+		Assert.All(o, x => Assert.True(x.inPlatform && x.transform.parent == deck && Flat(x.transform.position, deck.position) < 1));
+		NoErrors();
+	}
 }
