@@ -188,7 +188,7 @@ public class ButtonCall : MonoBehaviour {
 		if(mayaController.inTutorial) return;
 		
 		// A new touch on the warrior button calls warriors straight away, with no firstClick
-		// check. A release over the button can then call them a second time.
+		// check; a release over the button calls them only when no finger is on the screen (a mouse).
 		for(int  i = 0; i < Input.touchCount; i++)
 		{
 			Vector2 touchPos = Input.GetTouch (i).position;
@@ -250,7 +250,7 @@ public class ButtonCall : MonoBehaviour {
 			
 			
 			Vector2 touchPos = Input.mousePosition;
-			if(Input.touchCount > 1)touchPos = t1.position;
+			if(Input.touchCount > 1 && t1.phase == TouchPhase.Ended)touchPos = t1.position;
 			Ray ray = cam.ScreenPointToRay(touchPos);
 			RaycastHit hitInfo = new RaycastHit();
 			
@@ -356,7 +356,7 @@ public class ButtonCall : MonoBehaviour {
 				callTransporters();
 				
 			}
-			if (firstClick && warriorCollider.Raycast (ray, out hitInfo, 100.0f))
+			if (firstClick && Input.touchCount == 0 && warriorCollider.Raycast (ray, out hitInfo, 100.0f))
 			{
 				
 				StartCoroutine(enableCall(3));
@@ -576,11 +576,12 @@ public class ButtonCall : MonoBehaviour {
 		}
 		
 		// Play is called after this check whatever its result, so the follow sound starts again
-		// from the beginning on every call.
-		if(!followSound.isPlaying)
+		// from the beginning on every call; a scene without the follow sound plays none.
+		if(followSound && !followSound.isPlaying)
 			followSound.Stop();
 
-		followSound.Play();
+		if(followSound)
+			followSound.Play();
 		
 		mTime = 0;
 		while(mTime < 0.5f)

@@ -86,7 +86,7 @@ public class ButtonCallFlip : MonoBehaviour
 		if (Input.GetMouseButtonUp(0) || (Input.touchCount > 1 && myTouch1.phase == TouchPhase.Ended))
 		{
 			Vector2 mouseOrTouchPosition = Input.mousePosition;
-			if (Input.touchCount > 1)
+			if (Input.touchCount > 1 && myTouch1.phase == TouchPhase.Ended)
 				mouseOrTouchPosition = myTouch1.position;
 			
 			

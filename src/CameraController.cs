@@ -356,8 +356,8 @@ public class CameraController : MonoBehaviour
 			int enemyLayerMask;
 			enemyLayerMask = 1 << 19;
 			// Not gated by a press flag, so releasing over an enemy also sends a warrior even
-			// after a press elsewhere.
-			if (Physics.Raycast(ray, out hit, 100, enemyLayerMask))
+			// after a press elsewhere, while any are left.
+			if (Physics.Raycast(ray, out hit, 100, enemyLayerMask) && mallaController.checkNumWarriors())
 			{
 				if(mallaController.sendWarriorToEnemy(hit.transform.gameObject))
 					processPoint = false;

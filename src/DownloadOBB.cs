@@ -153,11 +153,11 @@ public class DownloadOBB : MonoBehaviour
 			
 			if(Application.systemLanguage == SystemLanguage.French)
 			{
-				(textObject.GetComponent(typeof(TextMesh)) as TextMesh).text = "Téléchargement... " + Mathf.RoundToInt((www.progress* 52032)).ToString() +"/55032Kb";
+				(textObject.GetComponent(typeof(TextMesh)) as TextMesh).text = "Téléchargement... " + Mathf.RoundToInt((www.progress* 55032)).ToString() +"/55032Kb";
 			}
 			else
 			{
-				(textObject.GetComponent(typeof(TextMesh)) as TextMesh).text = "Downloading... " + Mathf.RoundToInt((www.progress* 52032)).ToString() +"/55032Kb";
+				(textObject.GetComponent(typeof(TextMesh)) as TextMesh).text = "Downloading... " + Mathf.RoundToInt((www.progress* 55032)).ToString() +"/55032Kb";
 			}
 			
 			Vector3 scale = loadingBar.localScale;

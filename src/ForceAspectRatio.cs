@@ -29,14 +29,14 @@ public class ForceAspectRatio : MonoBehaviour
 			Debug.Log ("no redimension needed");
 			black_camera.enabled = false;
 		} else {
-			// The visible height is the window aspect over 1.77. On 4:3 that is 1.333 / 1.77 ≈
-			// 0.753 of the screen.
-			float myTargetAspect = Screen.width / (Screen.height * 1.77f);
+			// The visible height is the window aspect over the target aspect. On 4:3 with the
+			// defaults that is 1.333 / 1.778 = 0.75 of the screen.
+			float myTargetAspect = windowaspect / targetaspect;
 			
 			Rect rect = camera.rect;
 			rect.height = myTargetAspect;
 			camera.rect = rect;
-			// Centres the viewport vertically: on 4:3, y = (1 - 0.753) / 2 ≈ 0.124.
+			// Centres the viewport vertically: on 4:3, y = (1 - 0.75) / 2 = 0.125.
 			float yy = ((float)1.0 - camera.rect.height) / ((float)2.0);
 			Rect rect1 = camera.rect;
 			rect1.y = yy;

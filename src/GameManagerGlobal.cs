@@ -8,10 +8,13 @@ public class GameManagerGlobal : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Persists across scene loads; a new copy is created each time the scene loads.
+	/// Persists across scene loads; the copy a reloaded scene brings is destroyed, keeping the first.
 	/// </summary>
 	public virtual void  Awake (){
-		DontDestroyOnLoad (gameObject);
+		if(FindObjectsOfType(typeof(GameManagerGlobal)).Length == 1)
+			DontDestroyOnLoad (gameObject);
+		else
+			Destroy (gameObject);
 	}
 	
 	public virtual void  Main (){}

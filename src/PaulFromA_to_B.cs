@@ -19,14 +19,14 @@ public class PaulFromA_to_B : MonoBehaviour {
 		direction = (pointB.position - Paul.position).normalized;
 		
 		int i = 0;
-		// One slot per child of the Sounds object, which must exist and have at most 11 children.
-		walkSounds = new AudioSource[11];
+		// One slot per child of the Sounds object, which must exist and have at least one child.
+		walkSounds = new AudioSource[GameObject.Find("Tuto_Dialog_Paul/Paul_HI/Sounds").transform.childCount];
 		foreach(Transform t in GameObject.Find("Tuto_Dialog_Paul/Paul_HI/Sounds").transform)
 		{
 			walkSounds[i]= ((AudioSource)(t.GetComponent(typeof(AudioSource))));
 			i++;
 		}
-		currentWalk = walkSounds[Random.Range(0,10)];
+		currentWalk = walkSounds[Random.Range(0,walkSounds.Length)];
 	}
 	
 	public virtual void Update ()
@@ -42,8 +42,8 @@ public class PaulFromA_to_B : MonoBehaviour {
 		// Stops once within about 0.32 units of pointB (0.1 is the squared distance).
 		while((pointB.position-Paul.position).sqrMagnitude  >0.1f)
 		{
-			// Moves 10 units per second whatever the frame rate.
-			Paul.position = Paul.position+direction*Time.deltaTime*10;
+			// Moves 10 units per second whatever the frame rate, never past pointB.
+			Paul.position = Paul.position+direction*Mathf.Clamp(Time.deltaTime*10, 0, (pointB.position-Paul.position).magnitude);
 			
         	// look rotation
 	        horizontalVel = direction; horizontalVel.y = 0;
@@ -57,7 +57,7 @@ public class PaulFromA_to_B : MonoBehaviour {
             // A new random step sound starts only after the previous one has finished.
             if (!currentWalk.isPlaying)
             {
-                currentWalk = walkSounds[Random.Range(0,10)];
+                currentWalk = walkSounds[Random.Range(0,walkSounds.Length)];
                 currentWalk.Play();
             }
 			yield return null;

@@ -8,6 +8,7 @@ public class RufMainManager : MonoBehaviour {
 /// level.
 /// </summary>
 private int  countClick ;
+	private bool waitingDialog;
 	public Camera camera_main, camera_talk;
 	public GameObject stage_text, stage_Menu;
 	public Animation outAnim, paulAnim,mayaAnim;
@@ -38,10 +39,12 @@ private int  countClick ;
 				
 				StartCoroutine(addText(text02,false));
 				countClick++;
-			}else if(countClick == 2){
+			}else if(countClick == 2 && !waitingDialog){
 				paulAnim.CrossFade("Silbar",0.1f);
 				mayaAnim.CrossFade("Alegre", 0.1f);
-				// Step 2 leaves the counter alone; waitForDialog advances it after one second.
+				// Step 2 leaves the counter alone; waitForDialog advances it after one second, and
+				// clicks until then are ignored.
+				waitingDialog = true;
 				StartCoroutine(waitForDialog() );
 			}else if(countClick ==3 ){
 				(stage_text.GetComponent("Animation") as Animation).Play("dialogo_ruf_main");

@@ -20,7 +20,7 @@ public class adjustGUIButtonsRight : MonoBehaviour
 	mRender.enabled = false;
 	yield return null;
 	// First moves the object out of the camera view at 5 units per second, then back in the other
-	// way at 2 until its bounds reach the view again.
+	// way at 2 until its bounds reach the view again, where it is shown.
 	while ( GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(cam), mRender.bounds) )
 	{	var pos = transform.position;
 		pos.x = pos.x + Time.deltaTime *  5 * rightOrLeft;
@@ -34,7 +34,7 @@ public class adjustGUIButtonsRight : MonoBehaviour
 		transform.position = pos;
 		yield return null;
 	}
-	mRender.enabled = false;
+	mRender.enabled = true;
 	}
 
 	public virtual void OnEnable()

@@ -51,9 +51,10 @@ public class playBeforeAnimsMayaGUI : MonoBehaviour {
 	public virtual IEnumerator randomAnimation()
 	{
 		yield return new WaitForSeconds(UnityEngine.Random.Range(1.0f,3.0f));
-		int nextAnim = currentAnim;
+		// With a single animation the previous pick is not excluded.
+		int nextAnim = mRandomAnimName.Length > 1 ? currentAnim : -1;
 		// Rerolls until the pick differs from the previous one, so the same animation never plays
-		// twice in a row.
+		// twice in a row when there are several.
 		while(nextAnim == currentAnim)
  		{
 			//Random between all the animations

@@ -31,8 +31,9 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		// gives two, 1 gives one, 0 gives none and goes straight to the buttons.
 		this.mCherryCount = GameGlobal.GetInstance().mGameProgress.cherryTemp;
 		this.mCam = ((UnityEngine.Camera)(object)this.GetComponent(typeof(UnityEngine.Camera)));
-		// Everything shown during the sequence is hidden and stopped first so that re-enabling the
-		// screen replays it from the start.
+		// Everything shown during the sequence is hidden and stopped, and the star count cleared,
+		// first so that re-enabling the screen replays it from the start.
+		this.currentStar = 0;
 		this.chest01.gameObject.active = false;
 		this.chest02.gameObject.active = false;
 		this.fruit.gameObject.active = false;
@@ -247,7 +248,7 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		this.reload.collider.enabled = true;
 		this.menu.renderer.enabled = true;
 		this.menu.collider.enabled = true;
-		this.menu2.renderer.enabled = false;
+		this.menu2.renderer.enabled = true;
 		// _Update is polled from this coroutine instead of Update, so input is read only after the
 		// rewards; shouldUpdate turns false on the first choice so a level load is requested only
 		// once.

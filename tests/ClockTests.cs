@@ -227,4 +227,21 @@ public class ClockTests : Rig
 		Assert.Equal(1f, Time.timeScale);
 		NoErrors();
 	}
+
+	// Shown again, the reward screen lights its stars from the first one.
+	[Fact]
+	public void TheRewardScreenShownAgainStartsItsStarsOver()
+	{
+		LoadWithFruit();
+		rewardWin r = s.Reward;
+		GameGlobal.Instance.mGameProgress.cherryTemp = 1;
+		for (int i = 0; i < 2; i++)
+		{
+			r.gameObject.active = false;
+			r.gameObject.active = true;
+			Assert.True(EngineHost.RunUntil(() => r.next.renderer.enabled, 10));
+			Assert.True(r.star01.gameObject.active);
+		}
+		NoErrors();
+	}
 }

@@ -172,7 +172,7 @@ public class DressingTests : Rig
 		Assert.Equal(letterboxed, black.enabled);
 		Assert.Equal(0, rect.x);
 		Assert.Equal(1, rect.width);
-		Assert.Equal(letterboxed ? 1024f / (768 * 1.77f) : 1, rect.height, 4);
+		Assert.Equal(letterboxed ? 1024f / 768 / (16f / 9) : 1, rect.height, 4);
 		Assert.Equal(letterboxed ? (1 - rect.height) / 2 : 0, rect.y, 4);
 	}
 
@@ -242,8 +242,8 @@ public class DressingTests : Rig
 	[Fact]
 	public void TheButtonSlidesOutThenBackToTheScreenEdge()
 	{
-		// An orthographic GUI camera, 5 high, 16:9: the right edge is at x = 5 * 16 / 9. mRender is taken as a
-		// hidden marker beside the button: the script hides it and stops when it touches the view's edge.
+		// An orthographic GUI camera, 5 high, 16:9: the right edge is at x = 5 * 16 / 9. mRender is a part
+		// beside the button: the script hides it while sliding and shows it when it touches the view's edge.
 		Camera cam = Obj("GUICamera", 0, 0, -10).AddComponent<Camera>();
 		cam.orthographic = true;
 		GameObject button = Obj("button", 5), edge = Obj("edgeMarker", 6.5f);
@@ -261,11 +261,12 @@ public class DressingTests : Rig
 		{
 			EngineHost.Step();
 			furthest = Math.Max(furthest, button.transform.position.x);
+			if (i == 10) Assert.False(marker.enabled);
 		}
 		float right = 5 * 16f / 9;
 		Assert.True(furthest + 1 > right);
 		Assert.InRange(edge.transform.position.x - 0.5f, right - 0.05f, right);
-		Assert.False(marker.enabled);
+		Assert.True(marker.enabled);
 		Assert.True(button.renderer.enabled);
 	}
 

@@ -149,6 +149,21 @@ public class MenuTests : MenuRig
 		Assert.Equal(2, Played("back"));
 	}
 
+	// The menu scene holding the global object, loaded again, keeps the first object only.
+	[Fact]
+	public void TheMenuLoadedAgainKeepsOneGlobalObject()
+	{
+		EngineHost.RegisterScene("Main_GUI", () =>
+		{
+			((GameObject)Object.Instantiate(Resources.Load("00_GameGlobal", typeof(GameObject)))).tag = "GameGlobal";
+			Scenes.MainGUI();
+		});
+		OpenMenu();
+		OpenMenu();
+		Assert.Same(GameGlobal.Instance.singletonObject, GameObject.FindGameObjectsWithTag("GameGlobal").Single());
+		Assert.Single(Object.FindObjectsOfType(typeof(GameManagerGlobal)));
+	}
+
 	// A world's first stage with 2 stars, the next with 3, the third reached, the last two locked.
 	[Theory]
 	[InlineData(0, "IntroCutScene")]

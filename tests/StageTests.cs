@@ -129,6 +129,17 @@ public class StageTests : Rig
 		NoErrors();
 	}
 
+	// A stage may lack the follow sound: a call still ends, its ring put out.
+	[Fact]
+	public void ACallEndsWithoutTheFollowSound()
+	{
+		s = StageRig.Load(st => st.Sound("follow").gameObject.active = false);
+		s.Tap("Worker_BTN");
+		EngineHost.Run(1);
+		Assert.False(s.Player.transform.Find("Sphere_CallRender_maya").renderer.enabled);
+		NoErrors();
+	}
+
 	[Fact]
 	public void AllSendsTheGroupAway()
 	{

@@ -386,10 +386,31 @@ public class TutorialTests : Rig
 		NoErrors();
 	}
 
-	// The intro: taps type Paul's two lines, show the menu, then the third line; the menu and the
-	// camera fade play out and the first stage loads.
+	// In frames of 0.15 s (a step of 1.5) Paul, 4 from pointB, still stops at it.
 	[Fact]
-	public void TheIntrosTapsEndInTheFirstStage()
+	public void PaulStopsAtPointBInLongFrames()
+	{
+		PaulFromA_to_B walk = null;
+		EngineHost.Build(() =>
+		{
+			root = new GameObject("Tuto_Dialog_Paul");
+			paul = Stage.Child(root, "Paul_HI", 5).transform;
+			Stage.Clips(paul.gameObject.AddComponent<Animation>(), "Move", "Idle");
+			GameObject sounds = Stage.Child(paul.gameObject, "Sounds");
+			for (int i = 0; i < 10; i++) Stage.Child(sounds, "walk" + i).AddComponent<AudioSource>();
+			walk = root.AddComponent<PaulFromA_to_B>();
+			walk.Paul = paul;
+			walk.pointB = Stage.Child(root, "pointB", 1).transform;
+		});
+		EngineHost.Step();
+		Time.timeScale = 7.5f;
+		walk.StartCoroutine(walk.startMoving());
+		EngineHost.Run(0.2f);
+		Assert.True((paul.position - walk.pointB.position).sqrMagnitude <= 0.1f);
+		NoErrors();
+	}
+
+	RufMainManager LoadIntro()
 	{
 		RufMainManager intro = null;
 		EngineHost.RegisterScene("IntroCutScene", () =>
@@ -417,6 +438,15 @@ public class TutorialTests : Rig
 		});
 		EngineHost.LoadScene("IntroCutScene");
 		EngineHost.Step();
+		return intro;
+	}
+
+	// The intro: taps type Paul's two lines, show the menu, then the third line; the menu and the
+	// camera fade play out and the first stage loads.
+	[Fact]
+	public void TheIntrosTapsEndInTheFirstStage()
+	{
+		RufMainManager intro = LoadIntro();
 		Assert.False(intro.stage_Menu.active || intro.camera_talk.gameObject.active);
 		EngineHost.Click(20, 20);
 		Assert.True(intro.camera_talk.gameObject.active);
@@ -440,6 +470,21 @@ public class TutorialTests : Rig
 		Assert.True(intro.outAnim.IsPlaying("cameraTransitionIN"));
 		Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == StageRig.Scene, 2));
 		NoErrors();
+	}
+
+	// A second tap while the menu is on its way counts once: the tap after the menu still leaves.
+	[Fact]
+	public void ADoubleTapBeforeTheIntrosMenuStillLeadsToTheFirstStage()
+	{
+		RufMainManager intro = LoadIntro();
+		foreach (float wait in new[] { 1.5f, 0.5f, 0.2f, 1.5f })
+		{
+			EngineHost.Click(20, 20);
+			EngineHost.Run(wait);
+		}
+		Assert.True(intro.stage_Menu.active);
+		EngineHost.Click(20, 20);
+		Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScene == StageRig.Scene, 5));
 	}
 
 	// The first stage's hints: the sixth tap of its dialog starts the first, which gives way to the
