@@ -290,7 +290,7 @@ public class EnemyControllerBadPlant : EnemyController {
 
     /// <summary>
     /// Interrupts any attack; after 1 s waitAndReset sends the plant back to searching unless it is
-    /// idle.
+    /// idle or dead.
     /// </summary>
     public override void damage()
     {
@@ -306,7 +306,7 @@ public class EnemyControllerBadPlant : EnemyController {
     {
         yield return new WaitForSeconds(1);
         isDamaging = false;
-        if (state != 0)
+        if (state != 0 && state != 5)
             state = 1;
     }
 

@@ -84,8 +84,8 @@ public class EnemyControllerKind03 : EnemyController
 		points[i].parent = null;
 
 		// Integer Random.Range excludes its upper bound, so this start index is drawn from 0 to
-		// points.Length-2.
-		currentPoint = currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length-1)); //For first start
+		// points.Length-1.
+		currentPoint = currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length)); //For first start
 
 		warriorArray = new FollowerControllerWarrior[25];
 
@@ -300,17 +300,16 @@ public class EnemyControllerKind03 : EnemyController
 		StartCoroutine_Auto(waitForAttack());
 
 		agent.Stop(true);
+		enemyState = 10;
+		RestartState();
 
 		//Pick another point and stand by
 		int mLastPosition = currentPoint;
 		// Draws repeat, one per frame, until the index differs from the previous waypoint.
 		while (mLastPosition == currentPoint) {
-			currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length-1));
+			currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length));
 			yield return null;
 		}
-
-		enemyState = 10;
-		RestartState();
 	}
 
 	public override void damage()
@@ -339,8 +338,8 @@ public class EnemyControllerKind03 : EnemyController
 			anim.CrossFade("Attack",0.1f);
 			if(enemyState == 1 ){
 				// The hit check runs while the Attack animation is between 0.4 and 0.6 normalized
-				// time, and it may fire on several frames. boomParticle only plays sound and
-				// particles while the particle is stopped.
+				// time; it puts the enemy in stand-by at once, so it fires once per swing.
+				// boomParticle only plays sound and particles while the particle is stopped.
 				if(anim["Attack"].normalizedTime > 0.4f && anim["Attack"].normalizedTime < 0.6f){
 				 StartCoroutine_Auto(checkDistanceToMayaAndAttack());
 				 boomParticle();

@@ -292,7 +292,7 @@ public class EnemyControllerPatrol : EnemyController
 			}
 		}
 		
-		if (mTimeAttack >= 0){
+		if (mTimeAttack >= 0.5f){
 			mTimeAttack = -1;
 			StartCoroutine(AttackMaya());
 		}
@@ -408,10 +408,10 @@ public class EnemyControllerPatrol : EnemyController
 		
 		
 		while (mCurrentPoint == currentPoint){
-			// Integer Random.Range leaves out its upper bound, so the last waypoint is never
-			// chosen here. With one point this loop never ends, because currentPoint cannot
-			// change.
-			currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length - 1));
+			// Integer Random.Range leaves out its upper bound, so points.Length lets every
+			// waypoint be chosen. With one point this loop never ends, because currentPoint
+			// cannot change.
+			currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
 			yield return null;
 		}
 	}

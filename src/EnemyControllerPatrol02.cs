@@ -95,7 +95,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			//Select one point to go at randomly
 
 			//Initial variables
-			currentPoint = currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length - 1));
+			currentPoint = currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
 			//Para almacenar los warrior
 			warriorArray = new FollowerControllerWarrior[25];
 			//Para saber cuando usamos o no usar un frame
@@ -314,7 +314,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			// This repeats once per frame until a different index comes up, so the new patrol
 			// point differs from the previous one.
 			while(aux == currentPoint){
-				currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length - 1 ));
+				currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
 				yield return null;
 			}
 		}

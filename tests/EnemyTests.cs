@@ -269,4 +269,68 @@ public class EnemyTests : Rig
 		Assert.Equal(0, beside.goToHome);
 		NoErrors();
 	}
+
+	// The killing hit's one-second recovery ends while a two-second death clip plays: the plant
+	// stays dead and gives the player time once.
+	[Fact]
+	public void TheBitingPlantStaysDeadThroughALongDeathClip()
+	{
+		EnemyControllerBadPlant plant = Load(st => Plant(new Vector3(0, 0, 30)));
+		EngineHost.AddClip(plant.mAnimation, "Dead", 2);
+		plant.currentLife = 1;
+		plant.damage();
+		EngineHost.Run(3);
+		Assert.False(plant.gameObject.active);
+		Assert.InRange(s.Clock.timeScene - clock, 20 - 4, 20 - 3);
+		NoErrors();
+	}
+
+	// The patrol wasp that spots Maya holds still half a second, turning to her, before its wind-up.
+	[Fact]
+	public void ThePatrolWaspPausesBeforeItsWindUp()
+	{
+		EnemyController wasp = Load(st => Wasp(typeof(EnemyControllerPatrol), new Vector3(0, 0.5f, -8)));
+		Animation anim = wasp.transform.Find("Enemy_Wasp_Fat").GetComponent<Animation>();
+		Assert.True(EngineHost.RunUntil(() => EngineHost.Log.Contains("foundMaya"), 3));
+		EngineHost.Run(0.3f);
+		Assert.False(anim.IsPlaying("LoadAttack"));
+		Assert.True(EngineHost.RunUntil(() => s.Maya.isDamaging, 3));
+		NoErrors();
+	}
+
+	// A wasp with two waypoints: after stinging Maya it stands by and flies on to the other one.
+	[Theory]
+	[InlineData(typeof(EnemyControllerKind03))]
+	[InlineData(typeof(EnemyControllerPatrol02))]
+	public void AWaspWithTwoWaypointsFliesToTheOtherAfterItsSting(Type kind)
+	{
+		EnemyController wasp = Load<EnemyController>(st =>
+		{
+			dynamic e = Wasp(kind, new Vector3(0, 0.5f, 3), 2);
+			e.points = new Transform[] { e.points[0], e.points[1] };
+			return e;
+		});
+		Transform[] points = ((dynamic)wasp).points;
+		Vector3 other = points[wasp.GetComponent<NavMeshAgent>().destination == points[0].position ? 1 : 0].position;
+		Assert.True(EngineHost.RunUntil(() => s.Maya.isDamaging, 15));
+		Assert.True(EngineHost.RunUntil(() => (wasp.transform.position - other).magnitude < 2, 3));
+		NoErrors();
+	}
+
+	// A warrior on the fat wasp: the swing that stings it puts the wasp in stand-by in that very
+	// frame, so the rest of the swing's hit window starts no second hit (nor waypoint draw).
+	[Fact]
+	public void TheFatWaspStandsByOnTheFrameItStingsAWarrior()
+	{
+		FollowerController warrior = null;
+		EnemyControllerKind03 wasp = Load(st =>
+		{
+			warrior = st.AddWarrior(new Vector3(2, 0, 20));
+			return (EnemyControllerKind03)Wasp(typeof(EnemyControllerKind03), new Vector3(0, 0, 20));
+		});
+		wasp.addWarrior((FollowerControllerWarrior)warrior);
+		Assert.True(EngineHost.RunUntil(() => warrior.goToHome != 0, 8));
+		Assert.Equal(10, wasp.enemyState);
+		NoErrors();
+	}
 }
