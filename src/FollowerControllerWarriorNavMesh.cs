@@ -65,9 +65,9 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		atackSound02 = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/atk02").GetComponent(typeof(UnityEngine.AudioSource));
 		atackSound03 = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/atk03").GetComponent(typeof(UnityEngine.AudioSource));
 		attackSoundNum = UnityEngine.Random.Range(0, 2);
-		// The integer overload of Random.Range excludes the upper bound, so only indexes 0 to 9
-		// are drawn.
-		currentWalk = walkSounds[UnityEngine.Random.Range(0, 10)];
+		// The integer overload of Random.Range excludes the upper bound, so any loaded clip can be
+		// drawn.
+		currentWalk = walkSounds[UnityEngine.Random.Range(0, num)];
 		damageSound = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(UnityEngine.AudioSource));
 	}
 	

@@ -45,8 +45,8 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 				ind++;
 			}
 			
-			// Integer Random.Range excludes the upper bound, so only clips 0 to 9 are chosen.
-			currentWalk = walkSounds[UnityEngine.Random.Range(0,10)];
+			// Integer Random.Range excludes the upper bound, so any loaded clip can be chosen.
+			currentWalk = walkSounds[UnityEngine.Random.Range(0,ind)];
 			
 			damageSound = ((AudioSource)(GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource))));
 	}

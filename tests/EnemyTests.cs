@@ -238,14 +238,14 @@ public class EnemyTests : Rig
 	// Warriors hit it (damage, as a warrior's blow calls it; a little over a second apart): its
 	// life text counts down, and at 0 it leaves, releasing its warriors, and gives the player time once.
 	[Theory]
-	[InlineData(typeof(EnemyControllerKind01), false, true)]
-	[InlineData(typeof(EnemyControllerKind02), false, true)]
-	[InlineData(typeof(EnemyControllerKind03), true, true)]
-	[InlineData(typeof(EnemyControllerKind04), true, true)]
-	[InlineData(typeof(EnemyControllerPatrol), true, true)]
-	[InlineData(typeof(EnemyControllerPatrol02), true, true)]
-	[InlineData(typeof(EnemyControllerBadPlant), true, true)]
-	public void WarriorsHitsBringItsLifeToZeroAndItLeaves(Type kind, bool givesTime, bool handsWarriorsBack)
+	[InlineData(typeof(EnemyControllerKind01), false)]
+	[InlineData(typeof(EnemyControllerKind02), false)]
+	[InlineData(typeof(EnemyControllerKind03), true)]
+	[InlineData(typeof(EnemyControllerKind04), true)]
+	[InlineData(typeof(EnemyControllerPatrol), true)]
+	[InlineData(typeof(EnemyControllerPatrol02), true)]
+	[InlineData(typeof(EnemyControllerBadPlant), true)]
+	public void WarriorsHitsBringItsLifeToZeroAndItLeaves(Type kind, bool givesTime)
 	{
 		FollowerControllerWarrior warrior = null;
 		EnemyController enemy = Load(st =>
@@ -265,8 +265,8 @@ public class EnemyTests : Rig
 		EngineHost.Run(3);
 		Assert.False(enemy.gameObject.active);
 		Assert.Equal(0, warrior.goToHome);
-		Assert.Equal(handsWarriorsBack, warrior.shouldFollow);
-		Assert.Equal(handsWarriorsBack ? 1 : 0, s.Maya.warriorsArray.length);
+		Assert.True(warrior.shouldFollow);
+		Assert.Equal(1, s.Maya.warriorsArray.length);
 		Assert.InRange(s.Clock.timeScene - clock, (givesTime ? 20 : 0) - 7, (givesTime ? 20 : 0) - 6);
 		NoErrors();
 	}
