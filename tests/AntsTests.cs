@@ -304,17 +304,7 @@ public class AntsTests : Rig
 		{
 			st.Player.transform.position = new Vector3(6, 0.5f, 6);
 			st.AddWorker(new Vector3(4, 0, 4));
-			GameObject go = new GameObject("Platform");
-			go.transform.position = new Vector3(4, 0, 4);
-			Stage.Child(Stage.Child(Stage.Child(go, "Button"), "LEVER"), "seta009");
-			GameObject deck = Stage.Child(go, "Deck");
-			GameObject floor = Stage.Child(deck, "Floor", 0, -0.1f, 0);
-			floor.layer = 22;
-			floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
-			lever = go.AddComponent<movePlatform>();
-			lever.platAnimation = Stage.Clips(deck.AddComponent<Animation>(), "platform01_right");
-			lever.layerNameLeft = "Door05";
-			lever.layerNameRight = "Door06";
+			lever = Platform();
 		});
 		s.Tap("Worker_BTN");
 		EngineHost.Run(1);
@@ -324,6 +314,27 @@ public class AntsTests : Rig
 		Assert.Equal(1, s.Maya.workersArray.length);
 		Assert.Equal(1, s.Maya.numFollowers.Sum());
 		NoErrors();
+	}
+
+	// The lever platform at (4, 0, 4): the button Maya pulls (layer 23) holding its LEVER, and the deck
+	// whose floor (layer 22) carries the riders, swinging from the Door06 side to the Door05 side.
+	static movePlatform Platform()
+	{
+		GameObject go = new GameObject("Platform");
+		go.transform.position = new Vector3(4, 0, 4);
+		GameObject button = Stage.Child(go, "Button", -3, 0.5f, -3.2f);
+		button.layer = 23;
+		button.AddComponent<BoxCollider>();
+		Stage.Child(Stage.Child(button, "LEVER"), "seta009");
+		GameObject deck = Stage.Child(go, "Deck");
+		GameObject floor = Stage.Child(deck, "Floor", 0, -0.1f, 0);
+		floor.layer = 22;
+		floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
+		movePlatform lever = go.AddComponent<movePlatform>();
+		lever.platAnimation = Stage.Clips(deck.AddComponent<Animation>(), "platform01_right");
+		lever.layerNameLeft = "Door05";
+		lever.layerNameRight = "Door06";
+		return lever;
 	}
 
 	static FollowerObjectTransportNavMeshMirror Mirror(Vector3 at)
@@ -439,20 +450,7 @@ public class AntsTests : Rig
 		{
 			riders[0] = st.AddWorker(new Vector3(4, 0, 5));
 			riders[1] = st.AddWarrior(new Vector3(5, 0, 3));
-			GameObject go = new GameObject("Platform");
-			go.transform.position = new Vector3(4, 0, 4);
-			GameObject button = Stage.Child(go, "Button", -3, 0.5f, -3.2f);
-			button.layer = 23;
-			button.AddComponent<BoxCollider>();
-			Stage.Child(Stage.Child(button, "LEVER"), "seta009");
-			GameObject deck = Stage.Child(go, "Deck");
-			GameObject floor = Stage.Child(deck, "Floor", 0, -0.1f, 0);
-			floor.layer = 22;
-			floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
-			lever = go.AddComponent<movePlatform>();
-			lever.platAnimation = Stage.Clips(deck.AddComponent<Animation>(), "platform01_right");
-			lever.layerNameLeft = "Door05";
-			lever.layerNameRight = "Door06";
+			lever = Platform();
 		});
 		int left = 1 << NavMesh.GetNavMeshLayerFromName("Door05"), right = 1 << NavMesh.GetNavMeshLayerFromName("Door06");
 		NavMeshAgent agent = riders[0].GetComponent<NavMeshAgent>();
@@ -553,18 +551,8 @@ public class AntsTests : Rig
 		FollowerObjectTransport[] o = null;
 		s = StageRig.Load(st =>
 		{
-			GameObject go = new GameObject("Platform");
-			go.transform.position = new Vector3(4, 0, 4);
-			GameObject button = Stage.Child(go, "Button", -3, 0.5f, -3.2f);
-			button.layer = 23;
-			button.AddComponent<BoxCollider>();
-			Stage.Child(Stage.Child(button, "LEVER"), "seta009");
-			deck = Stage.Child(go, "Deck").transform;
-			GameObject floor = Stage.Child(deck.gameObject, "Floor", 0, -0.1f, 0);
-			floor.layer = 22;
-			floor.AddComponent<BoxCollider>().size = new Vector3(4, 0.2f, 4);
-			lever = go.AddComponent<movePlatform>();
-			lever.platAnimation = Stage.Clips(deck.gameObject.AddComponent<Animation>(), "platform01_right");
+			lever = Platform();
+			deck = lever.platAnimation.transform;
 			o = new FollowerObjectTransport[] { Mirror(new Vector3(5.7f, 0, 5.7f)), Carried<FollowerObjectTransportNavMeshObstacle>(new Vector3(2.3f, 0, 5.7f), 2, 2) };
 		});
 		EngineHost.Run(0.5f);
