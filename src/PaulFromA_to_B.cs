@@ -20,8 +20,9 @@ public class PaulFromA_to_B : MonoBehaviour {
 		
 		int i = 0;
 		// One slot per child of the Sounds object, which must exist and have at least one child.
-		walkSounds = new AudioSource[GameObject.Find("Tuto_Dialog_Paul/Paul_HI/Sounds").transform.childCount];
-		foreach(Transform t in GameObject.Find("Tuto_Dialog_Paul/Paul_HI/Sounds").transform)
+		Transform sounds = GameObject.Find("Tuto_Dialog_Paul/Paul_HI/Sounds").transform;
+		walkSounds = new AudioSource[sounds.childCount];
+		foreach(Transform t in sounds)
 		{
 			walkSounds[i]= ((AudioSource)(t.GetComponent(typeof(AudioSource))));
 			i++;
