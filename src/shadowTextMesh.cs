@@ -1,15 +1,17 @@
+using UnityEngine;
+
 [System.Serializable]
-public class shadowTextMesh : UnityEngine.MonoBehaviour{
-	private UnityEngine.TextMesh mText;
-	private UnityEngine.TextMesh mTextParent;
-	private UnityEngine.Renderer mRender;
+public class shadowTextMesh : MonoBehaviour{
+	private TextMesh mText;
+	private TextMesh mTextParent;
+	private Renderer mRender;
 	public virtual void Start()
 	{
-		this.mText = ((UnityEngine.TextMesh)(object)this.GetComponent(typeof(UnityEngine.TextMesh)));
+		this.mText = (TextMesh)this.GetComponent(typeof(TextMesh));
 		// Requires the parent to carry a TextMesh; the shadow mirrors that text every visible
 		// frame.
-		this.mTextParent = ((UnityEngine.TextMesh)(object)((UnityEngine.Component)this.transform.parent).GetComponent(typeof(UnityEngine.TextMesh)));
-		this.mRender = ((UnityEngine.Renderer)(object)this.GetComponent(typeof(UnityEngine.Renderer)));
+		this.mTextParent = (TextMesh)this.transform.parent.GetComponent(typeof(TextMesh));
+		this.mRender = (Renderer)this.GetComponent(typeof(Renderer));
 	}
 	public virtual void Update()
 	{
