@@ -30,7 +30,7 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		// Stars are driven by cherryTemp read once on enable: 3 or more gives three rewards, 2
 		// gives two, 1 gives one, 0 gives none and goes straight to the buttons.
 		this.mCherryCount = GameGlobal.GetInstance().mGameProgress.cherryTemp;
-		this.mCam = ((UnityEngine.Camera)(object)this.GetComponent(typeof(UnityEngine.Camera)));
+		this.mCam = (UnityEngine.Camera)this.GetComponent(typeof(UnityEngine.Camera));
 		// Everything shown during the sequence is hidden and stopped, and the star count cleared,
 		// first so that re-enabling the screen replays it from the start.
 		this.currentStar = 0;
@@ -41,9 +41,9 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		this.particle02.Stop();
 		this.particle03.Stop();
 		this.cuencoAnim.Stop();
-		((UnityEngine.Component)this.star01).gameObject.active = false;
-		((UnityEngine.Component)this.star02).gameObject.active = false;
-		((UnityEngine.Component)this.star03).gameObject.active = false;
+		this.star01.gameObject.active = false;
+		this.star02.gameObject.active = false;
+		this.star03.gameObject.active = false;
 		this.star01.Stop();
 		this.star02.Stop();
 		this.star03.Stop();
@@ -54,67 +54,67 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		this.menu.renderer.enabled = false;
 		this.menu.collider.enabled = false;
 		this.menu2.renderer.enabled = false;
-		this.clickSound = ((UnityEngine.AudioSource)(object)UnityEngine.GameObject.Find("00GameCamera/Sounds/click").GetComponent(typeof(UnityEngine.AudioSource)));
+		this.clickSound = (UnityEngine.AudioSource)UnityEngine.GameObject.Find("00GameCamera/Sounds/click").GetComponent(typeof(UnityEngine.AudioSource));
 		this.StartCoroutine_Auto(this._Start());
 	}
 	public virtual System.Collections.IEnumerator _Start()
 	{
-		yield return new UnityEngine.WaitForSeconds(0.100000f);
+		yield return new UnityEngine.WaitForSeconds(0.1f);
 		this.StartCoroutine_Auto(this.mAnimations());
 	}
 	public virtual System.Collections.IEnumerator playMaya(int mayaAnim)
 	{
 		// mayaAnim outside 1 to 3 leaves animString null and the state lookup below fails.
 		string animString = null;
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 1))
+		if (mayaAnim == 1)
 		{
 			animString = "OK";
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 2))
+		if (mayaAnim == 2)
 		{
 			animString = "Reward01";
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 3))
+		if (mayaAnim == 3)
 		{
 			animString = "Reward02";
 		}
-		this.maya[animString].speed = ((float)(1));
-		this.maya.CrossFade(animString, 0.100000f);
+		this.maya[animString].speed = 1;
+		this.maya.CrossFade(animString, 0.1f);
 		// The idle crossfade starts at 90% of the reward clip so the two blend without a pause.
-		while (this.maya[animString].normalizedTime < 0.900000f)
+		while (this.maya[animString].normalizedTime < 0.9f)
 		{
 			yield return null;
 		}
-		this.maya.CrossFade("HI_Idle", 0.500000f);
+		this.maya.CrossFade("HI_Idle", 0.5f);
 	}
 	public virtual System.Collections.IEnumerator playPaul(int mayaAnim)
 	{
 		string animString = null;
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 1))
+		if (mayaAnim == 1)
 		{
 			animString = "Paul_Reward01";
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 2))
+		if (mayaAnim == 2)
 		{
 			animString = "Paul_Reward02";
 		}
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(mayaAnim, 3))
+		if (mayaAnim == 3)
 		{
 			animString = "Paul_Reward03";
 		}
-		this.paul[animString].speed = ((float)(1));
-		this.paul.CrossFade(animString, 0.100000f);
-		while (this.paul[animString].normalizedTime < 0.900000f)
+		this.paul[animString].speed = 1;
+		this.paul.CrossFade(animString, 0.1f);
+		while (this.paul[animString].normalizedTime < 0.9f)
 		{
 			yield return null;
 		}
-		this.paul.CrossFade("Paul_Idle01", 0.500000f);
+		this.paul.CrossFade("Paul_Idle01", 0.5f);
 	}
 	public virtual System.Collections.IEnumerator mAnimations()
 	{
-		this.ambient.volume = ((float)(0));
+		this.ambient.volume = 0;
 		this.ambient.Play();
-		UnityEngine.AudioSource mAudio = ((UnityEngine.AudioSource)(object)UnityEngine.GameObject.Find("00GameCamera/Sounds/Ambient").GetComponent(typeof(UnityEngine.AudioSource)));
+		UnityEngine.AudioSource mAudio = (UnityEngine.AudioSource)UnityEngine.GameObject.Find("00GameCamera/Sounds/Ambient").GetComponent(typeof(UnityEngine.AudioSource));
 		// The level ambience fades out at one volume unit per second while this screen's ambience
 		// fades in; from full volume that takes about one second.
 		while (mAudio.volume > 0)
@@ -136,19 +136,19 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 			}
 			this.chest02.gameObject.active = false;
 			this.currentStar++;
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 1))
+			if (this.currentStar == 1)
 			{
-				((UnityEngine.Component)this.star01).gameObject.active = true;
+				this.star01.gameObject.active = true;
 				this.star01.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 2))
+			if (this.currentStar == 2)
 			{
-				((UnityEngine.Component)this.star02).gameObject.active = true;
+				this.star02.gameObject.active = true;
 				this.star02.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 3))
+			if (this.currentStar == 3)
 			{
-				((UnityEngine.Component)this.star03).gameObject.active = true;
+				this.star03.gameObject.active = true;
 				this.star03.Play();
 			}
 			this.r1.Play();
@@ -156,15 +156,15 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 			this.cuencoAnim.Play();
 			// Particle time is reset to 0 so each reward restarts the bursts rather than
 			// continuing the previous ones.
-			this.particle01.time = ((float)(0));
-			this.particle02.time = ((float)(0));
-			this.particle03.time = ((float)(0));
+			this.particle01.time = 0;
+			this.particle02.time = 0;
+			this.particle03.time = 0;
 			this.particle01.Play();
 			this.particle02.Play();
 			this.particle03.Play();
 			this.StartCoroutine_Auto(this.playMaya(1));
 			this.StartCoroutine_Auto(this.playPaul(1));
-			yield return new UnityEngine.WaitForSeconds(1.500000f);
+			yield return new UnityEngine.WaitForSeconds(1.5f);
 		}
 		if (this.mCherryCount >= 2)
 		{
@@ -175,33 +175,33 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 			}
 			this.chest01.gameObject.active = false;
 			this.currentStar++;
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 1))
+			if (this.currentStar == 1)
 			{
-				((UnityEngine.Component)this.star01).gameObject.active = true;
+				this.star01.gameObject.active = true;
 				this.star01.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 2))
+			if (this.currentStar == 2)
 			{
-				((UnityEngine.Component)this.star02).gameObject.active = true;
+				this.star02.gameObject.active = true;
 				this.star02.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 3))
+			if (this.currentStar == 3)
 			{
-				((UnityEngine.Component)this.star03).gameObject.active = true;
+				this.star03.gameObject.active = true;
 				this.star03.Play();
 			}
 			this.r2.Play();
 			this.cuencoAnim.Rewind("Cuenco");
 			this.cuencoAnim.Play();
-			this.particle01.time = ((float)(0));
-			this.particle02.time = ((float)(0));
-			this.particle03.time = ((float)(0));
+			this.particle01.time = 0;
+			this.particle02.time = 0;
+			this.particle03.time = 0;
 			this.particle01.Play();
 			this.particle02.Play();
 			this.particle03.Play();
 			this.StartCoroutine_Auto(this.playMaya(2));
 			this.StartCoroutine_Auto(this.playPaul(2));
-			yield return new UnityEngine.WaitForSeconds(1.500000f);
+			yield return new UnityEngine.WaitForSeconds(1.5f);
 		}
 		if (this.mCherryCount >= 1)
 		{
@@ -212,33 +212,33 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 			}
 			this.fruit.gameObject.active = false;
 			this.currentStar++;
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 1))
+			if (this.currentStar == 1)
 			{
-				((UnityEngine.Component)this.star01).gameObject.active = true;
+				this.star01.gameObject.active = true;
 				this.star01.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 2))
+			if (this.currentStar == 2)
 			{
-				((UnityEngine.Component)this.star02).gameObject.active = true;
+				this.star02.gameObject.active = true;
 				this.star02.Play();
 			}
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.currentStar, 3))
+			if (this.currentStar == 3)
 			{
-				((UnityEngine.Component)this.star03).gameObject.active = true;
+				this.star03.gameObject.active = true;
 				this.star03.Play();
 			}
 			this.r3.Play();
 			this.cuencoAnim.Rewind("Cuenco");
 			this.cuencoAnim.Play();
-			this.particle01.time = ((float)(0));
-			this.particle02.time = ((float)(0));
-			this.particle03.time = ((float)(0));
+			this.particle01.time = 0;
+			this.particle02.time = 0;
+			this.particle03.time = 0;
 			this.particle01.Play();
 			this.particle02.Play();
 			this.particle03.Play();
 			this.StartCoroutine_Auto(this.playMaya(3));
 			this.StartCoroutine_Auto(this.playPaul(3));
-			yield return new UnityEngine.WaitForSeconds(1.500000f);
+			yield return new UnityEngine.WaitForSeconds(1.5f);
 		}
 		// The buttons become visible and clickable only after every reward has played, so a tap
 		// cannot skip the sequence.
@@ -268,13 +268,12 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		}
 		if (UnityEngine.Input.GetMouseButtonUp(0))
 		{
-			UnityEngine.Vector2 screenPoint;
-			UnityEngine.Vector2 mousePos = (screenPoint = ((UnityEngine.Vector2)(UnityEngine.Input.mousePosition)));
+			UnityEngine.Vector2 screenPoint = UnityEngine.Input.mousePosition;
 			// 1024 is bit 10, i.e. layer 10, though the ray is tested against each button collider
 			// directly.
 			int layerMask = 1024;
-			UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
-			UnityEngine.Ray rayo = this.mCam.ScreenPointToRay(((UnityEngine.Vector3)(screenPoint)));
+			UnityEngine.RaycastHit hit;
+			UnityEngine.Ray rayo = this.mCam.ScreenPointToRay(screenPoint);
 			if (this.next.Raycast(rayo, out hit, 100))
 			{
 				this.StartCoroutine_Auto(this.camOut());
@@ -303,16 +302,16 @@ public class rewardWin : UnityEngine.MonoBehaviour{
 		// normalizedTime 1.
 		this.shouldUpdate = false;
 		this.clickSound.Play();
-		UnityEngine.GameObject camTransition = ((UnityEngine.Component)this.transform.Find("Plano1x1")).gameObject;
+		UnityEngine.GameObject camTransition = this.transform.Find("Plano1x1").gameObject;
 		camTransition.active = true;
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].speed = ((float)(-1));
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].normalizedTime = ((float)(1));
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation))).Play("cameraTransitionIN");
-		camTransition = ((UnityEngine.Component)this.transform.Find("loadingMaya")).gameObject;
-		((UnityEngine.Renderer)(object)camTransition.GetComponent(typeof(UnityEngine.Renderer))).enabled = true;
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].speed = ((float)(-1));
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].normalizedTime = ((float)(1));
-		((UnityEngine.Animation)(object)camTransition.GetComponent(typeof(UnityEngine.Animation))).Play("cameraTransitionIN");
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].speed = -1;
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].normalizedTime = 1;
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation))).Play("cameraTransitionIN");
+		camTransition = this.transform.Find("loadingMaya").gameObject;
+		((UnityEngine.Renderer)camTransition.GetComponent(typeof(UnityEngine.Renderer))).enabled = true;
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].speed = -1;
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation)))["cameraTransitionIN"].normalizedTime = 1;
+		((UnityEngine.Animation)camTransition.GetComponent(typeof(UnityEngine.Animation))).Play("cameraTransitionIN");
 		camTransition.SetActiveRecursively(true);
 		// This loop never ends; it keeps lowering the global listener volume by one unit per
 		// second until the new level replaces this object.
