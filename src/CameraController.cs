@@ -79,26 +79,25 @@ public class CameraController : MonoBehaviour
 		// returns so touch handling is skipped.
 		if (Input.GetButtonDown("iOSY"))
 		{
-			Collider[]  Warriors;
+			Collider[] enemies;
 			int enemyLayerMask;
 			int x;
 			
 			enemyLayerMask = 1 << 19;
-			Warriors = null;
-			Warriors = Physics.OverlapSphere (mallaController.transform.position, 7, enemyLayerMask);
-			for (x=0;x<Warriors.Length;x++)
+			enemies = Physics.OverlapSphere (mallaController.transform.position, 7, enemyLayerMask);
+			for (x=0;x<enemies.Length;x++)
 			{
 				// Checked per enemy, so sending stops once checkNumWarriors reports none left;
 				// later enemies in the array are skipped.
 				if(mallaController.checkNumWarriors())
 				{
-					if(mallaController.sendWarriorToEnemy(Warriors[x].transform.gameObject))
+					if(mallaController.sendWarriorToEnemy(enemies[x].transform.gameObject))
 						processPoint = false;
 					
 					if(!clickSound.isPlaying)
 						clickSound.Play();
 					
-					StartCoroutine(showClick(Warriors[x].transform.position, 3));
+					StartCoroutine(showClick(enemies[x].transform.position, 3));
 				}
 			}
 			
@@ -106,7 +105,6 @@ public class CameraController : MonoBehaviour
 			int clickableLayerMask;
 			
 			clickableLayerMask = 1 << 23;
-			clickables = null;
 			clickables = Physics.OverlapSphere (mallaController.transform.position, 7, clickableLayerMask);
 			for (x=0;x<clickables.Length;x++)
 			{
@@ -124,7 +122,6 @@ public class CameraController : MonoBehaviour
 			int t;
 			
 			transporterLayerMask = 1 << 14;
-			transporters = null;
 			transporters = Physics.OverlapSphere (mallaController.transform.position, 7, transporterLayerMask);
 			
 			for (t=0;t<transporters.Length;t++)
@@ -143,7 +140,6 @@ public class CameraController : MonoBehaviour
 			int transporterLayerClickableMask;
 			
 			transporterLayerClickableMask = 1 << 15;
-			transportersDestinations = null;
 			transportersDestinations = Physics.OverlapSphere (mallaController.transform.position, 7, transporterLayerClickableMask);
 			
 			for (t=0;t<transportersDestinations.Length;t++)
@@ -162,7 +158,6 @@ public class CameraController : MonoBehaviour
 			int w;
 			
 			workerLayerMask = 1 << 16;
-			workers = null;
 			workers = Physics.OverlapSphere (mallaController.transform.position, 7, workerLayerMask);
 			
 			for (w=0;w<workers.Length;w++)
@@ -195,11 +190,8 @@ public class CameraController : MonoBehaviour
 		{
 			Vector3 fingerPos1 = touch1.position;
 			
-			int mapCantMask1;
 			RaycastHit hit1 = new RaycastHit();
 			Ray ray1;
-			
-			mapCantMask1 = 1 << 8;
 			
 			ray1 = Camera.main.ScreenPointToRay(fingerPos1);
 			
@@ -339,8 +331,8 @@ public class CameraController : MonoBehaviour
 			}
 			
 			//CLICK PERSONAJE
-			int transporterLayerMask = 1 << 23;
-			if ((firstClickTransport) && (Physics.Raycast(ray, out hit, 100, transporterLayerMask)))
+			int clickableLayerMask = 1 << 23;
+			if ((firstClickTransport) && (Physics.Raycast(ray, out hit, 100, clickableLayerMask)))
 			{
 				processPoint = false;
 				
@@ -369,9 +361,9 @@ public class CameraController : MonoBehaviour
 			}
 			
 			//CLICK TRANSPORTADORES
-			int transporterLayerMask2;
-			transporterLayerMask2 = 1 << 14;
-			if ((firstClickTransport) && (Physics.Raycast(ray, out hit, 100, transporterLayerMask2)))
+			int transporterLayerMask;
+			transporterLayerMask = 1 << 14;
+			if ((firstClickTransport) && (Physics.Raycast(ray, out hit, 100, transporterLayerMask)))
 			{
 				processPoint = false;
 				
@@ -383,9 +375,9 @@ public class CameraController : MonoBehaviour
 				StartCoroutine(showClick(hit.point, 2));
 			}
 			
-			int transporterLayerMask3;
-			transporterLayerMask3 = 1 << 15;
-			if ((firstClickDestinyTransport) && (Physics.Raycast(ray, out hit, 100, transporterLayerMask3)))
+			int transporterLayerClickableMask;
+			transporterLayerClickableMask = 1 << 15;
+			if ((firstClickDestinyTransport) && (Physics.Raycast(ray, out hit, 100, transporterLayerClickableMask)))
 			{
 				processPoint = false;
 				
