@@ -82,10 +82,8 @@ public class ForestGUIManager : MonoBehaviour {
 			for(int j=0 ; j<3 ; j++){
 				// Every star is set to the same local height before being hidden, so they line up
 				// regardless of where the scene placed them.
-				var h = -0.1652139f;
-				
 				Vector3 pos = stars[i,j].transform.localPosition;
-				pos.y = h;
+				pos.y = -0.1652139f;
 				stars[i,j].transform.localPosition = pos;
 				// All stars start hidden; only thresholds met by the saved progress turn them back
 				// on below.

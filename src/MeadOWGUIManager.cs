@@ -84,17 +84,16 @@ stars[3, 2] = GameObject.Find("TheMeadow/MEADOW_SELECT/MEADOW4/Star012/Star_012"
 stars[4, 0] = GameObject.Find("TheMeadow/MEADOW_SELECT/MEADOW5/Star013/Star_013").gameObject;
 stars[4, 1] = GameObject.Find("TheMeadow/MEADOW_SELECT/MEADOW5/Star015/Star_015").gameObject;
 stars[4, 2] = GameObject.Find("TheMeadow/MEADOW_SELECT/MEADOW5/Star014/Star_014").gameObject;
-for (int ctr01 = 0; ctr01 < 5; ctr01++)
+for (int i = 0; i < 5; i++)
 {
-for (int ctr02 = 0; ctr02 < 3; ctr02++)
+for (int j = 0; j < 3; j++)
 {
 // Each star is put back at the same local height and hidden before the progress checks, so stars
 // shown on an earlier visit do not carry over.
-float yBefore = -0.1652139f;
-Vector3 vecBefore = stars[ctr01, ctr02].transform.localPosition;
-vecBefore.y = yBefore;
-stars[ctr01, ctr02].transform.localPosition = vecBefore;
-stars[ctr01, ctr02].active = false;
+Vector3 pos = stars[i, j].transform.localPosition;
+pos.y = -0.1652139f;
+stars[i, j].transform.localPosition = pos;
+stars[i, j].active = false;
 }
 
 }
@@ -336,11 +335,11 @@ mainEnviro.active = true;
 yield return null;
 // All stars are switched on before this screen is hidden; OnEnable sets them again from progress
 // the next time it opens.
-for (int ctr01 = 0; ctr01 < 5; ctr01++)
+for (int i = 0; i < 5; i++)
 {
-for (int ctr02 = 0; ctr02 < 3; ctr02++)
+for (int j = 0; j < 3; j++)
 {
-stars[ctr01, ctr02].active = true;
+stars[i, j].active = true;
 }
 }
 // Deactivating this object stops its coroutines, which ends the input loop.

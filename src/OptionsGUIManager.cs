@@ -110,10 +110,9 @@ Application.OpenURL("https://cdn.publisher.example/legal/Charte_COPPA-EN.pdf");
 else
 {
 
-float zBefore = privacyTime;
-Vector3 vecBefore = timeProgress.localScale;
-vecBefore.z = zBefore;
-timeProgress.localScale = vecBefore;
+Vector3 scale = timeProgress.localScale;
+scale.z = privacyTime;
+timeProgress.localScale = scale;
 }
 }
 }
@@ -122,10 +121,9 @@ else
 
 // Releasing anywhere resets the progress to zero, so the hold must be continuous.
 privacyTime = 0;
-float zBefore = privacyTime;
-Vector3 vecBefore = timeProgress.localScale;
-vecBefore.z = zBefore;
-timeProgress.localScale = vecBefore;
+Vector3 scale = timeProgress.localScale;
+scale.z = privacyTime;
+timeProgress.localScale = scale;
 }
 
 if(Input.GetMouseButtonDown(0))

@@ -101,10 +101,9 @@ public class PondGUIManager : MonoBehaviour
 		{
 			for (var star = 0; star < 3; star += 1)
 			{
-				var pos = -0.1652139f;
-				var p = stars[stage, star].transform.localPosition;
-				p.y = pos;
-				stars[stage, star].transform.localPosition = p;
+				var pos = stars[stage, star].transform.localPosition;
+				pos.y = -0.1652139f;
+				stars[stage, star].transform.localPosition = pos;
 				stars[stage, star].active = false;
 			}
 		}
