@@ -115,61 +115,61 @@ public class languageGUIManager : MonoBehaviour
 		// "zh-Hans" or "zh-Hant" language preference overrides it to Chinese.
 		if (( GameGlobal.GetInstance().mGameProgress.mForcedLanguage == "none" ))
 		{
-		var temp = Application.systemLanguage.ToString();
+		var mLang = Application.systemLanguage.ToString();
 		if (( PlayerPrefs.GetString("language") == "zh-Hans" ))
 		{
-			temp = "Chinese";
+			mLang = "Chinese";
 		}
 		if (( PlayerPrefs.GetString("language") == "zh-Hant" ))
 		{
-			temp = "Chinese";
+			mLang = "Chinese";
 		}
 		//Sets Language
-		if (( temp == "English" ))
+		if (( mLang == "English" ))
 		{
 			englishr.enabled = true;
 		}
-		if (( temp == "Spanish" ))
+		if (( mLang == "Spanish" ))
 		{
 			spanishr.enabled = true;
 		}
-		if (( temp == "French" ))
+		if (( mLang == "French" ))
 		{
 			frenchr.enabled = true;
 		}
-		if (( temp == "Italian" ))
+		if (( mLang == "Italian" ))
 		{
 			italianr.enabled = true;
 		}
-		if (( temp == "Dutch" ))
+		if (( mLang == "Dutch" ))
 		{
 			dutchr.enabled = true;
 		}
-		if (( temp == "Chinese" ))
+		if (( mLang == "Chinese" ))
 		{
 			chineser.enabled = true;
 		}
-		if (( temp == "Japanese" ))
+		if (( mLang == "Japanese" ))
 		{
 			japaneser.enabled = true;
 		}
-		if (( temp == "Korean" ))
+		if (( mLang == "Korean" ))
 		{
 			koreanr.enabled = true;
 		}
-		if (( temp == "Turkish" ))
+		if (( mLang == "Turkish" ))
 		{
 			polishr.enabled = true;
 		}
-		if (( temp == "German" ))
+		if (( mLang == "German" ))
 		{
 			germanr.enabled = true;
 		}
-		if (( temp == "Russian" ))
+		if (( mLang == "Russian" ))
 		{
 			russianr.enabled = true;
 		}
-		if (( temp == "Portuguese" ))
+		if (( mLang == "Portuguese" ))
 		{
 			portugueser.enabled = true;
 		}

@@ -23,10 +23,8 @@ public class logo_languague : MonoBehaviour {
 	// Use this for initialization
 	public virtual void  Start (){
 		// NOT USED LOGOS
-		foreach (Transform children  in transform){
-			// The foreach already yields a Transform, so this cast changes nothing.
-			var _children =	(Transform) children;
-			_children.gameObject.active = false;
+		foreach (Transform child in transform){
+			child.gameObject.active = false;
 		}
 		// ia do jogo
 		if (GameGlobal.GetInstance().mGameProgress.mForcedLanguage == "English") englishr.active = true;
