@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// World select screen: shows or hides the bark and lock objects from saved progress, totals the
@@ -38,8 +37,8 @@ public class EnviroGUIManager : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
-		clickSound = (AudioSource)((GameObject.Find("AmbientSound/click")).GetComponent(typeof(AudioSource)));
-		backSound = (AudioSource)((GameObject.Find("AmbientSound/back")).GetComponent(typeof(AudioSource)));
+		clickSound = (AudioSource)GameObject.Find("AmbientSound/click").GetComponent(typeof(AudioSource));
+		backSound = (AudioSource)GameObject.Find("AmbientSound/back").GetComponent(typeof(AudioSource));
 		mCam = (Camera)GetComponent(typeof(Camera));
 		corteza01.active = true;
 		corteza02.active = true;
@@ -136,7 +135,7 @@ public class EnviroGUIManager : MonoBehaviour
 			gameStars += GameGlobal.GetInstance().mGameProgress.level15;
 		}
 		// Builds the label as the number plus " / 45", for example "17 / 45".
-		startsTexts.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)gameStars), " / 45");
+		startsTexts.text = gameStars + " / 45";
 		StartCoroutine(_Start());
 	}
 
@@ -162,7 +161,7 @@ public class EnviroGUIManager : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			Vector2 point = Input.mousePosition;
-			RaycastHit hit = default(RaycastHit);
+			RaycastHit hit;
 			Ray finalRay = mCam.ScreenPointToRay(point);
 			if (enviro01c.Raycast(finalRay, out hit, 100f))
 			{

@@ -45,12 +45,12 @@ public class timeOutWin : MonoBehaviour
 		}
 		mAnim["cameraTransitionIN"].speed = 0f;
 		mAnim["cameraTransitionIN"].normalizedTime = 0.1f;
-		((MayaController)((GameObject.FindGameObjectWithTag("Player")).GetComponent(typeof(MayaController)))).inTutorial = true;
-		((Camera)((GameObject.Find("/00GUIInGameCamera")).GetComponent(typeof(Camera)))).enabled = false;
-		((Camera)((GameObject.Find("/00Camera_Patrol")).GetComponent(typeof(Camera)))).enabled = false;
+		((MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).inTutorial = true;
+		((Camera)GameObject.Find("/00GUIInGameCamera").GetComponent(typeof(Camera))).enabled = false;
+		((Camera)GameObject.Find("/00Camera_Patrol").GetComponent(typeof(Camera))).enabled = false;
 		// The click source is fetched only here, so camOut must not run before this point or
 		// clickSound is still null.
-		clickSound = (AudioSource)((GameObject.Find("00GameCamera/Sounds/click")).GetComponent(typeof(AudioSource)));
+		clickSound = (AudioSource)GameObject.Find("00GameCamera/Sounds/click").GetComponent(typeof(AudioSource));
 		// This loop is the only caller of _Update; clearing shouldUpdate ends input handling after
 		// the current frame.
 		while (shouldUpdate)
@@ -62,7 +62,7 @@ public class timeOutWin : MonoBehaviour
 
 	public virtual IEnumerator soundOut()
 	{
-		AudioSource mAmbiet = (AudioSource)((GameObject.Find("00GameCamera/Sounds/Ambient")).GetComponent(typeof(AudioSource)));
+		AudioSource mAmbiet = (AudioSource)GameObject.Find("00GameCamera/Sounds/Ambient").GetComponent(typeof(AudioSource));
 		// Fades at one unit per second, so a full-volume ambient track takes about one second
 		// before the next sound plays.
 		while (mAmbiet.volume > 0f)
@@ -70,7 +70,7 @@ public class timeOutWin : MonoBehaviour
 			mAmbiet.volume -= Time.deltaTime * 1f;
 			yield return null;
 		}
-		((AudioSource)((GameObject.Find("00GameCamera/Sounds/sc10")).GetComponent(typeof(AudioSource)))).Play();
+		((AudioSource)GameObject.Find("00GameCamera/Sounds/sc10").GetComponent(typeof(AudioSource))).Play();
 	}
 
 	public virtual void _Update()
@@ -84,7 +84,7 @@ public class timeOutWin : MonoBehaviour
 		if (Input.GetMouseButtonUp(0))
 		{
 			Vector2 point = Input.mousePosition;
-			RaycastHit hit = default(RaycastHit);
+			RaycastHit hit;
 			Ray finalRay = mCam.ScreenPointToRay(point);
 			// Both colliders are tested on the same release, so one click can start two level
 			// loads if the rays hit both.
@@ -107,13 +107,13 @@ public class timeOutWin : MonoBehaviour
 	{
 		shouldUpdate = false;
 		clickSound.Play();
-		GameObject camTransition = (transform.Find("Plano1x1")).gameObject;
+		GameObject camTransition = transform.Find("Plano1x1").gameObject;
 		camTransition.active = true;
-		((Animation)(camTransition.GetComponent(typeof(Animation))))["cameraTransitionIN"].speed = -1f;
-		((Animation)(camTransition.GetComponent(typeof(Animation)))).Play("cameraTransitionIN");
+		((Animation)camTransition.GetComponent(typeof(Animation)))["cameraTransitionIN"].speed = -1f;
+		((Animation)camTransition.GetComponent(typeof(Animation))).Play("cameraTransitionIN");
 		if (camTransition.transform.GetChildCount() > 0)
 		{
-			(camTransition.transform.GetChild(0)).gameObject.active = true;
+			camTransition.transform.GetChild(0).gameObject.active = true;
 		}
 		// Never exits; the listener volume keeps dropping until the level load replaces this
 		// object.
