@@ -151,10 +151,8 @@ public class GameManagerTest : MonoBehaviour
 	}
 	
 	public virtual IEnumerator  finishAlpha (){
-		bool val = true;
-		
 		// Once the time-out screen is up, the win is ignored.
-		if(GameObject.Find("00GUIInGameCamera/TimeOut") && GameObject.Find("00GUIInGameCamera/TimeOut").active == val)
+		if(GameObject.Find("00GUIInGameCamera/TimeOut") && GameObject.Find("00GUIInGameCamera/TimeOut").active)
 			yield break;
 		
 		rewardScene.active = true;

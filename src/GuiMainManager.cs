@@ -27,7 +27,7 @@ public class GuiMainManager : MonoBehaviour {
 	// Should only be autom called once
 	public virtual void Awake () {
 
-		GameGlobal instance=GameGlobal.GetInstance();
+		GameGlobal.GetInstance();
 	} // Awake
 	
 	virtual public void OnEnable () {

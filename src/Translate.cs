@@ -76,12 +76,12 @@ public class Translate : MonoBehaviour
 		
 		// Each row is one line of the file. Cell i of a row becomes the value for language column
 		// i.
-		string[] currentLine  = mCSV.Split ("\n" [0]);
-		for (int j = 0; j< ((System.Array)currentLine).Length; j++) {
+		string[] lines  = mCSV.Split ("\n" [0]);
+		for (int j = 0; j< lines.Length; j++) {
 			
-			string[] cutLine = currentLine[j].Split ("\t" [0]);
+			string[] cutLine = lines[j].Split ("\t" [0]);
 			
-			for (int i = 0; i< ((System.Array)cutLine).Length; i++) {
+			for (int i = 0; i< cutLine.Length; i++) {
 				// The first row with a given key wins, and later duplicate keys are ignored.
 				// Column 0 is both the key and the English_noRevision value, so that table maps
 				// each key to itself. Rows with fewer than 13 cells simply have no entry in the
@@ -167,7 +167,7 @@ public class Translate : MonoBehaviour
 		if(GameGlobal.GetInstance().mGameProgress.mForcedLanguage != "none")
 				mLang = GameGlobal.GetInstance().mGameProgress.mForcedLanguage;	
 		
-		mCurTable = (Hashtable)( mHasTable [mLang] as Hashtable);
+		mCurTable = mHasTable [mLang] as Hashtable;
 		// Drops "\r" and single spaces beside line breaks. For example, "Hi \n there" becomes
 		// "Hi\nthere".
 		string mCleanString = mString.Replace ("\r", System.String.Empty);
