@@ -21,7 +21,7 @@ public class ForceAspectRatio : MonoBehaviour
 	{
 		// With the defaults, 16 / 9 ≈ 1.778.
 		float targetaspect = targetAspectWidth / targetAspectHeight;
-		float windowaspect = (float)(Screen.width) / (float)(Screen.height);
+		float windowaspect = (float)Screen.width / (float)Screen.height;
 		
 		// The 0.01 tolerance keeps screens just under 16:9 at full size. Wider screens are not
 		// changed either.
@@ -37,7 +37,7 @@ public class ForceAspectRatio : MonoBehaviour
 			rect.height = myTargetAspect;
 			camera.rect = rect;
 			// Centres the viewport vertically: on 4:3, y = (1 - 0.75) / 2 = 0.125.
-			float yy = ((float)1.0 - camera.rect.height) / ((float)2.0);
+			float yy = (1.0f - camera.rect.height) / 2.0f;
 			Rect rect1 = camera.rect;
 			rect1.y = yy;
 			camera.rect = rect1;

@@ -110,11 +110,11 @@ public class JoyInput_Maya : MonoBehaviour {
 						float mx = pos2.x*-1;
 						float my = pos2.y;
 						
-						if(mx > 0 && !(x < 0)) x = 0;
-						else if(mx < 0 && !(x > 0)) x = 0;
+						if(mx > 0 && x >= 0) x = 0;
+						else if(mx < 0 && x <= 0) x = 0;
 						
-						if(my > 0 && !(y < 0)) y = 0;
-						else if(my < 0 && !(y > 0)) y = 0;
+						if(my > 0 && y >= 0) y = 0;
+						else if(my < 0 && y <= 0) y = 0;
 						
 						float thresholdx = 0.1f;
 						float thresholdy = 0.05f;

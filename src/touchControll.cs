@@ -36,9 +36,9 @@ public class touchControll : MonoBehaviour
 		mCollider = (GetComponent ("Collider") as Collider);
 		z = 0.0f;
 		
-		mRender01 = (mCollider01.renderer as Renderer);
-		mRender02 = (mCollider02.renderer as Renderer);
-		mRender03 = (mCollider03.renderer as Renderer);
+		mRender01 = mCollider01.renderer;
+		mRender02 = mCollider02.renderer;
+		mRender03 = mCollider03.renderer;
 		
 		// Starts in the middle lane at z 0 with only lane 2 shown.
 		mRender01.enabled = false;
@@ -54,8 +54,7 @@ public class touchControll : MonoBehaviour
 			
 			Vector2 thePoint = (Vector2)Input.mousePosition;
 			Ray theRay = mCam.ScreenPointToRay (thePoint);
-			RaycastHit hitInfo = default(RaycastHit);
-			int theMask = 1 << (int)(8);
+			RaycastHit hitInfo;
 			
 			// If several lanes are hit, collider03 wins, then collider02. Each ray reaches up to
 			// 1000 units.
