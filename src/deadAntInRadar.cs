@@ -40,20 +40,20 @@ public class deadAntInRadar : MonoBehaviour {
 	
 	public virtual IEnumerator mUpdate()
 	{
-		float maxDistanceHacked;
+		float currentMaxDistance;
 		for(;;)
 		{
 			if(mCam.enabled && mCam.active)
 			{
 				// This keeps this frame's radius before mMaxDistance is changed below.
-				maxDistanceHacked = mMaxDistance;
+				currentMaxDistance = mMaxDistance;
 				mDirection = camPatrol.position - realPosition;
 				mDistance = mDirection.sqrMagnitude;
  				mDirection = mDirection.normalized;
  				// Inside the radius the marker sits on the fallen ant and the radius shrinks back
  				// toward 30. Outside, it is clamped to a circle around camPatrol on the line to
  				// the ant.
- 				if(mDistance < maxDistanceHacked * maxDistanceHacked)
+ 				if(mDistance < currentMaxDistance * currentMaxDistance)
 				{
  					this.transform.position = realPosition;
 					mMaxDistance -= Time.deltaTime * 20;
@@ -63,7 +63,7 @@ public class deadAntInRadar : MonoBehaviour {
 				else
 				{
 					
-					this.transform.position = camPatrol.position + (mDirection * -maxDistanceHacked);
+					this.transform.position = camPatrol.position + (mDirection * -currentMaxDistance);
 					calculateMaxDistance();
  				}
 				// Zeroing y keeps the marker facing level, pointing from camPatrol toward the ant.
