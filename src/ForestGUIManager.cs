@@ -175,9 +175,9 @@ public class ForestGUIManager : MonoBehaviour {
 		// trigger more than one target if their shapes overlap along the ray.
 		if(Input.GetMouseButtonUp(0))
 		{
-			Vector2 ray1 = Input.mousePosition;
+			Vector2 touchPos = Input.mousePosition;
 			RaycastHit hit;
-			Ray ray = mCam.ScreenPointToRay (ray1);
+			Ray ray = mCam.ScreenPointToRay (touchPos);
 			
 			if (stage01c.Raycast (ray, out hit, 100)) {
 				

@@ -72,9 +72,9 @@ public class GuiMainManager : MonoBehaviour {
 		{
 			if(Input.GetMouseButton(0))
 			{
-				Vector2 ray11 = Input.mousePosition;
+				Vector2 touchPos = Input.mousePosition;
 				RaycastHit hit11;
-				Ray ray_11 = mCam.ScreenPointToRay (ray11);
+				Ray ray_11 = mCam.ScreenPointToRay (touchPos);
 				
 				if (moreGCollider.Raycast (ray_11, out hit11, 100)) {
 					skipTime = 0;
@@ -142,9 +142,9 @@ public class GuiMainManager : MonoBehaviour {
 			
 			if(Input.GetMouseButtonDown(0))
 			{
-				Vector2 ray12 = Input.mousePosition;
+				Vector2 touchPos = Input.mousePosition;
 				RaycastHit hit12;
-				Ray ray_12 = mCam.ScreenPointToRay (ray12);
+				Ray ray_12 = mCam.ScreenPointToRay (touchPos);
 				
 				if (moreGCollider.Raycast (ray_12, out hit12, 100)) {
 					
@@ -191,9 +191,9 @@ public class GuiMainManager : MonoBehaviour {
 				
 			if(Input.GetMouseButtonUp(0))
 			{
-				Vector2 ray1 = Input.mousePosition;
+				Vector2 touchPos = Input.mousePosition;
 				RaycastHit hit;
-				Ray ray = mCam.ScreenPointToRay (ray1);
+				Ray ray = mCam.ScreenPointToRay (touchPos);
 				if (tapToStartCollider.Raycast (ray, out hit, 100)) {
 					 StartCoroutine(showSelectEnvironment());
 					 clickSound.Play();
