@@ -45,24 +45,24 @@ public class logo_languague : MonoBehaviour {
 		if (GameGlobal.GetInstance().mGameProgress.mForcedLanguage == "none"){
 			// The enum name of Application.systemLanguage is compared against the same English
 			// names used above.
-			var SystemLanguage = Application.systemLanguage.ToString();
+			var mLang = Application.systemLanguage.ToString();
 			// A stored "zh-Hans" or "zh-Hant" preference overrides the system language. Both
 			// variants map to the single Chinese logo.
-			if (PlayerPrefs.GetString("language") == "zh-Hans") SystemLanguage = "Chinese";
-			if (PlayerPrefs.GetString("language") == "zh-Hant") SystemLanguage = "Chinese";
+			if (PlayerPrefs.GetString("language") == "zh-Hans") mLang = "Chinese";
+			if (PlayerPrefs.GetString("language") == "zh-Hant") mLang = "Chinese";
 			
-			if (SystemLanguage == "English") englishr.active = true;
-			if (SystemLanguage == "Spanish") spanishr.active = true;
-			if (SystemLanguage == "French") frenchr.active = true;
-			if (SystemLanguage == "Italian") italianr.active = true;
-			if (SystemLanguage == "Dutch") dutchr.active = true;
-			if (SystemLanguage == "Chinese") chineser.active = true;
-			if (SystemLanguage == "Japanese") japaneser.active = true;
-			if (SystemLanguage == "Korean") koreanr.active = true;
-			if (SystemLanguage == "Turkish") polishr.active = true;
-			if (SystemLanguage == "German") germanr.active = true;
-			if (SystemLanguage == "Russian") russianr.active = true;
-			if (SystemLanguage == "Portuguese") portugueser.active = true;
+			if (mLang == "English") englishr.active = true;
+			if (mLang == "Spanish") spanishr.active = true;
+			if (mLang == "French") frenchr.active = true;
+			if (mLang == "Italian") italianr.active = true;
+			if (mLang == "Dutch") dutchr.active = true;
+			if (mLang == "Chinese") chineser.active = true;
+			if (mLang == "Japanese") japaneser.active = true;
+			if (mLang == "Korean") koreanr.active = true;
+			if (mLang == "Turkish") polishr.active = true;
+			if (mLang == "German") germanr.active = true;
+			if (mLang == "Russian") russianr.active = true;
+			if (mLang == "Portuguese") portugueser.active = true;
 		}		
 	}
 
