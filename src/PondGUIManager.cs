@@ -199,11 +199,11 @@ public class PondGUIManager : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			Vector2 screenRef = (Vector2) Input.mousePosition;
+			Vector2 screenRef = Input.mousePosition;
 
 			float distance = 100f;
 			var hit = new RaycastHit();
-			Ray screenRay = mCam.ScreenPointToRay((Vector3) screenRef);
+			Ray screenRay = mCam.ScreenPointToRay(screenRef);
 			// Several colliders can be tested on one tap; the lock check returns early, so a tap
 			// on a locked stage also skips the back button test below.
 			if (( stage01c.Raycast(screenRay, out hit, distance) ))

@@ -198,11 +198,11 @@ public class languageGUIManager : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			Vector2 screenRef = (Vector2) Input.mousePosition;
+			Vector2 screenRef = Input.mousePosition;
 
 			float distance = 100f;
 			var hit = new RaycastHit();
-			Ray screenRay = mCam.ScreenPointToRay((Vector3) screenRef);
+			Ray screenRay = mCam.ScreenPointToRay(screenRef);
 			if (( english.Raycast(screenRay, out hit, distance) ))
 			{
 				clickSound.Play();

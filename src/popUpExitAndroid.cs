@@ -39,11 +39,11 @@ public class popUpExitAndroid : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			Vector2 screenRef = (Vector2) Input.mousePosition;
+			Vector2 screenRef = Input.mousePosition;
 
 			float distance = 100f;
 			var hit = new RaycastHit();
-			Ray screenRay = mCam.ScreenPointToRay((Vector3) screenRef);
+			Ray screenRay = mCam.ScreenPointToRay(screenRef);
 			if (( yesCollider.Raycast(screenRay, out hit, distance) ))
 			{
 				// The click sound is started after Quit and may not be heard.
