@@ -70,12 +70,10 @@ public class MayaController : MonoBehaviour
 
     public virtual void Start()
     {
-        int num = 0;
-        float num2 = 0.5f;
-        Vector3 vector = transform.position;
+        Vector3 startPosition = transform.position;
         // The character starts snapped to height 0.5.
-        vector.y = num2;
-        Vector3 vector2 = (transform.position = vector);
+        startPosition.y = 0.5f;
+        transform.position = startPosition;
         anim["Damaged"].speed = 0.7f;
         mCamController = (CameraController)Camera.mainCamera.GetComponent(typeof(CameraController));
         // This is looked up again even when Awake already found or was given a joystick.
@@ -98,13 +96,13 @@ public class MayaController : MonoBehaviour
         transportObjectsArray = new FollowerObjectTransport[10];
         numFollowers = new int[25];
         numObjects = new int[10];
-        for (num = 0; num < 25; num++)
+        for (int i = 0; i < 25; i++)
         {
-            numFollowers[num] = 0;
+            numFollowers[i] = 0;
         }
-        for (num = 0; num < 10; num++)
+        for (int i = 0; i < 10; i++)
         {
-            numObjects[num] = 0;
+            numObjects[i] = 0;
         }
 
         flySound = (AudioSource)GameObject.Find("/00GameCamera/Sounds/myFly").GetComponent(typeof(AudioSource));
@@ -131,12 +129,12 @@ public class MayaController : MonoBehaviour
         // Takes the lowest free slot of 25 (0 free, 1 taken). The index is the follower's
         // numFollower, used by getFollowPoint. When all 25 are taken, numFollower is left
         // unchanged.
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -164,12 +162,12 @@ public class MayaController : MonoBehaviour
         ((FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportObject.GetComponent(typeof(FollowerObjectTransport))).futureNumTransporters = ((FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportObject.GetComponent(typeof(FollowerObjectTransport))).futureNumTransporters - 1;
         mFollower.transform.parent = null;
         ((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).restartTransporterState();
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -191,12 +189,12 @@ public class MayaController : MonoBehaviour
         warriorsArray.Add(mFollower);
         mFollower.transform.parent = null;
         ((FollowerControllerWarrior)mFollower.gameObject.GetComponent(typeof(FollowerControllerWarrior))).restartWarriorState();
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -212,22 +210,22 @@ public class MayaController : MonoBehaviour
     /// </summary>
     public virtual void addObject(FollowerObjectTransport mObject)
     {
-        for (int num = 0; num < 10; num++)
+        for (int slot = 0; slot < 10; slot++)
         {
-            if (numObjects[num] == 0)
+            if (numObjects[slot] == 0)
             {
-                numObjects[num] = 1;
-                mObject.numFollower = num;
-                transportObjectsArray[num] = mObject;
+                numObjects[slot] = 1;
+                mObject.numFollower = slot;
+                transportObjectsArray[slot] = mObject;
                 break;
             }
         }
     }
 
-    public virtual void removeObject(int num)
+    public virtual void removeObject(int slot)
     {
-        transportObjectsArray[num] = null;
-        numObjects[num] = 0;
+        transportObjectsArray[slot] = null;
+        numObjects[slot] = 0;
     }
 
     /// <summary>
@@ -448,18 +446,18 @@ public class MayaController : MonoBehaviour
     public virtual void sendObjectToPlace(GameObject mPlace)
     {
         PlaceObject placeObject = (PlaceObject)mPlace.GetComponent(typeof(PlaceObject));
-        int num = placeObject.kindOfObject;
-        FollowerObjectTransport transportObjectsArraynum = null;
-        for (int num2 = 0; num2 < 10; num2++)
+        int kind = placeObject.kindOfObject;
+        FollowerObjectTransport transportObject = null;
+        for (int slot = 0; slot < 10; slot++)
         {
-            if (numObjects[num2] == 1)
+            if (numObjects[slot] == 1)
             {
-                transportObjectsArraynum = transportObjectsArray[num2];
-                if (transportObjectsArraynum.followState > 0 && transportObjectsArraynum.kindOfObject == num)
+                transportObject = transportObjectsArray[slot];
+                if (transportObject.followState > 0 && transportObject.kindOfObject == kind)
                 {
-                        transportObjectsArraynum.toPlaceTransport(mPlace.transform);
-                        numObjects[num2] = 2;
-                        break;
+                    transportObject.toPlaceTransport(mPlace.transform);
+                    numObjects[slot] = 2;
+                    break;
                 }
             }
         }
