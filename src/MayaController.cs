@@ -24,7 +24,7 @@ public class MayaController : MonoBehaviour
     public bool moving;
     protected float proccesPointTime;
     public Transform safetyPlace;
-    public UnityEngine.Renderer mRenderer;
+    public Renderer mRenderer;
     public bool isDamaging;
     protected bool toButton;
     protected Transform buttonTrans;
@@ -236,7 +236,7 @@ public class MayaController : MonoBehaviour
     public virtual IEnumerator sendWorkerToObject(GameObject mObject)
     {
         FollowerController mWorker = null;
-        StartCoroutine(((DestroyObject)mObject.transform.parent.GetComponent<DestroyObject>()).resetFutureNum());
+        StartCoroutine(mObject.transform.parent.GetComponent<DestroyObject>().resetFutureNum());
         int numOfCalls = 0;
         while (workersArray.length > 0)
         {
@@ -338,10 +338,10 @@ public class MayaController : MonoBehaviour
             }
             if (i < transportersArray.length)
             {
-                FollowerObjectTransport mTransporter = (FollowerObjectTransport)mObject.GetComponent(typeof(FollowerObjectTransport));
-                if (mTransporter.futureNumTransporters < mTransporter.minNumTransporters)
+                FollowerObjectTransport transportObject = (FollowerObjectTransport)mObject.GetComponent(typeof(FollowerObjectTransport));
+                if (transportObject.futureNumTransporters < transportObject.minNumTransporters)
                 {
-                    mTransporter.futureNumTransporters = mTransporter.futureNumTransporters + 1;
+                    transportObject.futureNumTransporters = transportObject.futureNumTransporters + 1;
                 }
                 else
                 {
@@ -505,29 +505,23 @@ public class MayaController : MonoBehaviour
         numWorkersInMaya = 0;
         numWarriorsInMaya = 0;
         numTransportersInMaya = 0;
-        int slot;
-        for (slot = 0; slot < 25; slot++)
+        for (int slot = 0; slot < 25; slot++)
         {
             numFollowers[slot] = 0;
         }
         FollowerObjectTransport[] transportObjects = (FollowerObjectTransport[])UnityEngine.Object.FindObjectsOfType(typeof(FollowerObjectTransport));
-        genericDestroyObject[] destroyObjects;
-        int i = 0;
-        FollowerObjectTransport[] thingArray = transportObjects;
-        for (int thingArrayLength = thingArray.Length; i < thingArrayLength; i++)
+        for (int i = 0; i < transportObjects.Length; i++)
         {
-            thingArray[i].unFollowAll_object();
-            thingArray[i].futureNumTransporters = 0;
+            transportObjects[i].unFollowAll_object();
+            transportObjects[i].futureNumTransporters = 0;
         }
         numTransportersInMaya = transportersArray.length;
         numWarriorsInMaya = warriorsArray.length;
         numWorkersInMaya = workersArray.length;
-        destroyObjects = (genericDestroyObject[])UnityEngine.Object.FindObjectsOfType(typeof(genericDestroyObject));
-        int j = 0;
-        genericDestroyObject[] genericArray = destroyObjects;
-        for (int genericArrayLength = genericArray.Length; j < genericArrayLength; j++)
+        genericDestroyObject[] destroyObjects = (genericDestroyObject[])UnityEngine.Object.FindObjectsOfType(typeof(genericDestroyObject));
+        for (int i = 0; i < destroyObjects.Length; i++)
         {
-            ((DestroyObject)genericArray[j]).futureNumWorkers = 0;
+            ((DestroyObject)destroyObjects[i]).futureNumWorkers = 0;
         }
     }
 
@@ -583,10 +577,10 @@ public class MayaController : MonoBehaviour
         if (!(bool)mCamController)
             yield break;
         mCamController.processPoint = false;
-        float newHeight = ((transform.position.y + 0.5f));
-        Vector3 newPosition = (transform.position);
+        float newHeight = transform.position.y + 0.5f;
+        Vector3 newPosition = transform.position;
         newPosition.y = newHeight;
-        Vector3 vector3 = (transform.position = newPosition);
+        transform.position = newPosition;
         // A large timer puts movement in the stop phase, so no earlier target is chased.
         // processPoint is cleared again after the wait to drop any click made during it.
         proccesPointTime = 10;
@@ -616,7 +610,6 @@ public class MayaController : MonoBehaviour
     /// </summary>
     public virtual void animation()
     {
-        bool flag = true;
         if (unfollowing)
         {
             anim["Drop"].speed = 2f;
@@ -625,7 +618,7 @@ public class MayaController : MonoBehaviour
         }
         else
         {
-            if (restartSummoning == flag && summoning == flag)
+            if (restartSummoning && summoning)
             {
                 restartSummoning = false;
                 // A summon that is already past 20% is rewound, so a repeated call replays it from
@@ -642,7 +635,7 @@ public class MayaController : MonoBehaviour
             {
                 if (toButton)
                 {
-                    float sqrDistance = ((goToPoint - transform.position)).sqrMagnitude;
+                    float sqrDistance = (goToPoint - transform.position).sqrMagnitude;
                     // Lever plays within about 2.45 units (sqrDistance 6) of the target. toButton
                     // is cleared once Lever passes 90%.
                     if (sqrDistance < 6)
@@ -696,8 +689,7 @@ public class MayaController : MonoBehaviour
 
     public virtual void normalMove()
     {
-        Vector3 keyInput;
-        keyInput = new Vector3();
+        Vector3 keyInput = new Vector3();
 
         keyInput.x = Input.GetAxis("Horizontal");
         keyInput.z = Input.GetAxis("Vertical");
@@ -706,7 +698,7 @@ public class MayaController : MonoBehaviour
         keyInput.y = -0.1f;
 
         Vector3 joyInput;
-        if ((keyInput.x > 0.01f || keyInput.x < -0.01f || keyInput.z > 0.01f || keyInput.z < -0.01f))
+        if (keyInput.x > 0.01f || keyInput.x < -0.01f || keyInput.z > 0.01f || keyInput.z < -0.01f)
         {
             goToPoint = transform.position + keyInput * 10;
 
@@ -743,7 +735,7 @@ public class MayaController : MonoBehaviour
         }
         if (!toButton)
             proccesPointTime += Time.deltaTime;
-        float sqrDistance = ((goToPoint - transform.position)).sqrMagnitude;
+        float sqrDistance = (goToPoint - transform.position).sqrMagnitude;
         Vector3 flatVelocity;
         Quaternion lookRotation;
         // proccesPointTime sets the movement phase. A new target resets it to 0. Below 0.1 s the
@@ -775,7 +767,7 @@ public class MayaController : MonoBehaviour
             // This starts a new touchButton coroutine on every frame spent in the full-strength
             // phase within sqrDistance 2 of the button.
             if (toButton && sqrDistance < 2)
-                StartCoroutine(((movePlatform)((Component)((Transform)buttonTrans.parent)).GetComponent<movePlatform>()).touchButton());
+                StartCoroutine(buttonTrans.parent.GetComponent<movePlatform>().touchButton());
         }
         else if (proccesPointTime < 0.2f)
         {
@@ -864,15 +856,12 @@ public class MayaController : MonoBehaviour
         if (((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportState == 2)
         {
             FollowerObjectTransport transportObject = (FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).folowerObject.GetComponent(typeof(FollowerObjectTransport));
-            Vector3 rayOrigin = ((transportObject.transform.position + Vector3.up));
+            Vector3 rayOrigin = transportObject.transform.position + Vector3.up;
             int layerMask = 1 << 9;
-            RaycastHit hit;
-            hit = new RaycastHit();
-            float distance = 100f;
+            RaycastHit hit = new RaycastHit();
 
             if (Physics.Raycast(rayOrigin, Vector3.up * -1, out hit, 50, layerMask))
             {
-                distance = hit.distance;
                 Debug.Log(hit.transform.InverseTransformPoint(hit.point));
                 Debug.Log("Estorbando");
                 // The object's component is disabled while its position is moved and enabled again
