@@ -12,19 +12,19 @@ using Boo.Lang.Runtime;
 [Serializable]
 public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	
-	protected UnityEngine.NavMeshAgent agent;
+	protected NavMeshAgent agent;
 	
 	protected float mDistancePhysic;
 	
 	protected bool attacking;
 	
-	private UnityEngine.AudioSource atackSound01;
+	private AudioSource atackSound01;
 	
-	private UnityEngine.AudioSource atackSound02;
+	private AudioSource atackSound02;
 	
-	private UnityEngine.AudioSource atackSound03;
+	private AudioSource atackSound03;
 	
-	private UnityEngine.AudioSource currentSound;
+	private AudioSource currentSound;
 	
 	private int attackSoundNum;
 	
@@ -39,13 +39,13 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	public override void Start() {
 		// Detach from any spawn parent so the agent moves the ant in world space.
 		transform.parent = null;
-		mesh = (UnityEngine.Transform) transform.Find("Ant").GetComponent(typeof(UnityEngine.Transform));
-		mRender = (UnityEngine.Renderer) mesh.Find("Ant_Low").GetComponent(typeof(UnityEngine.Renderer));
-		anim = (UnityEngine.Animation) mesh.GetComponent(typeof(UnityEngine.Animation));
-		toFollow = (UnityEngine.Transform) UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(UnityEngine.Transform));
+		mesh = (Transform) transform.Find("Ant").GetComponent(typeof(Transform));
+		mRender = (Renderer) mesh.Find("Ant_Low").GetComponent(typeof(Renderer));
+		anim = (Animation) mesh.GetComponent(typeof(Animation));
+		toFollow = (Transform) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(Transform));
 		mallaTransform = toFollow.Find("Maya");
 		numFollower = 0;
-		agent = (UnityEngine.NavMeshAgent) GetComponent(typeof(UnityEngine.NavMeshAgent));
+		agent = (NavMeshAgent) GetComponent(typeof(NavMeshAgent));
 		agent.speed = speed;
 		life = 3;
 		// Start stopped; normalMove resumes the agent once the follow point is far enough away.
@@ -53,22 +53,22 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		mMmayaController = (MayaController) toFollow.GetComponent(typeof(MayaController));
 		int num = 0;
 		// There is one slot per child of "Sounds". More than 11 children would overrun the array.
-		walkSounds = ((UnityEngine.AudioSource[]) (new UnityEngine.AudioSource[11]));
+		walkSounds = ((AudioSource[]) (new AudioSource[11]));
 		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform.Find("Sounds"));
 		while (enumerator.MoveNext()) {
-			UnityEngine.Transform soundTransform = (UnityEngine.Transform) RuntimeServices.Coerce(enumerator.Current, typeof(UnityEngine.Transform));
-			walkSounds[num] = ((UnityEngine.AudioSource) soundTransform.GetComponent(typeof(UnityEngine.AudioSource)));
+			Transform soundTransform = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
+			walkSounds[num] = ((AudioSource) soundTransform.GetComponent(typeof(AudioSource)));
 			UnityRuntimeServices.Update(enumerator, soundTransform);
 			num++;
 		}
-		atackSound01 = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/atk01").GetComponent(typeof(UnityEngine.AudioSource));
-		atackSound02 = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/atk02").GetComponent(typeof(UnityEngine.AudioSource));
-		atackSound03 = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/atk03").GetComponent(typeof(UnityEngine.AudioSource));
+		atackSound01 = (AudioSource) GameObject.Find("00GameCamera/Sounds/atk01").GetComponent(typeof(AudioSource));
+		atackSound02 = (AudioSource) GameObject.Find("00GameCamera/Sounds/atk02").GetComponent(typeof(AudioSource));
+		atackSound03 = (AudioSource) GameObject.Find("00GameCamera/Sounds/atk03").GetComponent(typeof(AudioSource));
 		attackSoundNum = UnityEngine.Random.Range(0, 2);
 		// The integer overload of Random.Range excludes the upper bound, so any loaded clip can be
 		// drawn.
 		currentWalk = walkSounds[UnityEngine.Random.Range(0, num)];
-		damageSound = (UnityEngine.AudioSource) UnityEngine.GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(UnityEngine.AudioSource));
+		damageSound = (AudioSource) GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource));
 	}
 	
 	/// <summary>
@@ -84,7 +84,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		if (goToHome == 0) {
 			((MayaController) toFollow.GetComponent(typeof(MayaController))).damagedAnts = ((MayaController) toFollow.GetComponent(typeof(MayaController))).damagedAnts + 1;
 			if (alertObject == null) {
-				alertObject = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(((PatrolCamera) UnityEngine.GameObject.FindGameObjectWithTag("camPatrol").GetComponent(typeof(PatrolCamera))).alertObject, transform.position, transform.rotation));
+				alertObject = ((GameObject) UnityEngine.Object.Instantiate(((PatrolCamera) GameObject.FindGameObjectWithTag("camPatrol").GetComponent(typeof(PatrolCamera))).alertObject, transform.position, transform.rotation));
 				alertObject.active = true;
 			}
 		}
@@ -100,7 +100,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	/// Riding a platform. The agent is disabled so it does not fight the parent's movement, and
 	/// Update returns early while it is off.
 	/// </summary>
-	public override System.Collections.IEnumerator activePlatform(UnityEngine.Transform mPlatform) {
+	public override System.Collections.IEnumerator activePlatform(Transform mPlatform) {
 		shouldFollow = false;
 		restartWarriorState();
 		agent.Stop(true);
@@ -122,7 +122,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	
 	public virtual System.Collections.IEnumerator waitAndDesactive() {
 		// Short delay before rebinding so the ant has left the platform.
-		yield return new UnityEngine.WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(0.1f);
 		agent.enabled = false;
 		agent.enabled = true;
 		inPlatform = false;
@@ -240,30 +240,30 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			// horizontalVelocity doubles as the seconds spent on the link. Zero marks the first
 			// frame, when the flat jump direction is captured.
 			if (horizontalVelocity == 0) {
-				UnityEngine.OffMeshLinkData link = agent.currentOffMeshLinkData;
+				OffMeshLinkData link = agent.currentOffMeshLinkData;
 				offMesshDir = link.endPos - link.startPos;
 				offMesshDir.y = 0;
 				agent.Stop(true);
 			}
 			// The vertical change per frame grows with elapsed time, scaled by mGravity.
-			float y = transform.position.y - horizontalVelocity * mGravity * 1.5f * UnityEngine.Time.deltaTime;
-			UnityEngine.Vector3 position = transform.position;
+			float y = transform.position.y - horizontalVelocity * mGravity * 1.5f * Time.deltaTime;
+			Vector3 position = transform.position;
 			float newY;
 			position.y = newY = y;
-			UnityEngine.Vector3 vector;
+			Vector3 vector;
 			transform.position = vector = position;
-			horizontalVelocity += UnityEngine.Time.deltaTime;
-			transform.position += offMesshDir * 1.5f * UnityEngine.Time.deltaTime;
-			UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(offMesshDir);
-			if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
-				mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation, UnityEngine.Time.deltaTime * 10);
+			horizontalVelocity += Time.deltaTime;
+			transform.position += offMesshDir * 1.5f * Time.deltaTime;
+			Quaternion rotation = Quaternion.LookRotation(offMesshDir);
+			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
-			UnityEngine.Vector3 position2 = transform.position + offMesshDir.normalized;
+			Vector3 position2 = transform.position + offMesshDir.normalized;
 			// Layer mask 1 << 8: only that layer counts as landing ground.
 			int num = 256;
-			UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
+			RaycastHit hit = default(RaycastHit);
 			float num2 = 100;
-			if (UnityEngine.Physics.Raycast(position2, UnityEngine.Vector3.up * -1, out hit, 50, num)) {
+			if (Physics.Raycast(position2, Vector3.up * -1, out hit, 50, num)) {
 				num2 = hit.distance;
 			}
 			// The jump lasts at least 0.5 s. After that it ends when ground is within 0.6 units
@@ -302,7 +302,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		else {
 			if (shouldFollow && !(mDistance <= 2)) {
 				// slowDown grows by 5 per second. After 0.2 s it is 2, which halves the speed.
-				slowDown = slowDown + UnityEngine.Time.deltaTime * 5;
+				slowDown = slowDown + Time.deltaTime * 5;
 				agent.speed = speed / slowDown;
 				moving = true;
 				agent.Resume();
@@ -320,19 +320,19 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 				}
 			}
 		}
-		UnityEngine.Vector3 velocity = agent.velocity;
+		Vector3 velocity = agent.velocity;
 		velocity.y = 0;
-		if (moving && velocity != UnityEngine.Vector3.zero) {
-			UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(velocity);
-			if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
-				mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation, UnityEngine.Time.deltaTime * 10);
+		if (moving && velocity != Vector3.zero) {
+			Quaternion rotation = Quaternion.LookRotation(velocity);
+			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
 		}
 		// When not following, turn to face world -Z.
 		if (!shouldFollow) {
-			UnityEngine.Quaternion rotation2 = UnityEngine.Quaternion.LookRotation(UnityEngine.Vector3.forward * -1);
-			if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation2) <= 2)) {
-				mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation2, UnityEngine.Time.deltaTime * 10);
+			Quaternion rotation2 = Quaternion.LookRotation(Vector3.forward * -1);
+			if (!(Quaternion.Angle(mesh.rotation, rotation2) <= 2)) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation2, Time.deltaTime * 10);
 			}
 		}
 	}
@@ -349,7 +349,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		}
 		else {
 			if (shouldFollow && !(mDistance <= 1)) {
-				slowDown = slowDown + UnityEngine.Time.deltaTime * 5;
+				slowDown = slowDown + Time.deltaTime * 5;
 				agent.speed = speed / slowDown;
 				moving = true;
 				agent.Resume();
@@ -362,27 +362,27 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 				}
 			}
 		}
-		UnityEngine.Vector3 velocity = agent.velocity;
+		Vector3 velocity = agent.velocity;
 		velocity.y = 0;
-		if (moving && velocity != UnityEngine.Vector3.zero) {
-			UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(velocity);
-			if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
-				mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation, UnityEngine.Time.deltaTime * 10);
+		if (moving && velocity != Vector3.zero) {
+			Quaternion rotation = Quaternion.LookRotation(velocity);
+			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
 		}
 	}
 	
 	public override System.Collections.IEnumerator waitToLive() {
-		yield return new UnityEngine.WaitForSeconds(2f);
+		yield return new WaitForSeconds(2f);
 		shouldFollow = false;
 		goToHome = 3;
 		life = 3;
 		mRender.material = normalMat;
 	}
 	
-	public override void goToEnemyObjet(UnityEngine.GameObject mObject) {
+	public override void goToEnemyObjet(GameObject mObject) {
 		shouldFollow = false;
-		enemyObject = (UnityEngine.Transform) mObject.GetComponent(typeof(UnityEngine.Transform));
+		enemyObject = (Transform) mObject.GetComponent(typeof(Transform));
 		atackWarriorState = 1;
 	}
 	
@@ -427,19 +427,19 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			agent.Stop(true);
 			moving = false;
 			restartStateWithoutDeleting();
-			((MayaController) UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
+			((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
 			shouldFollow = true;
 			return;
 		}
 		mDistancePhysic = 100;
 		// The ray starts 3 units behind and 1 unit up. A hit below 4 therefore means the target is
 		// within about 1 unit ahead.
-		UnityEngine.Vector3 position = transform.position - mesh.forward * 3;
+		Vector3 position = transform.position - mesh.forward * 3;
 		position.y = position.y + 1;
 		// Layer mask 1 << 19.
 		int num = 524288;
-		UnityEngine.RaycastHit hit = default(UnityEngine.RaycastHit);
-		if (UnityEngine.Physics.Raycast(position, mesh.forward, out hit, 10, num)) {
+		RaycastHit hit = default(RaycastHit);
+		if (Physics.Raycast(position, mesh.forward, out hit, 10, num)) {
 			mDistancePhysic = hit.distance;
 		}
 		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
@@ -447,7 +447,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		// player.
 		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
 			restartStateWithoutDeleting();
-			((MayaController) UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
+			((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
 			shouldFollow = true;
 		}
 		else {
@@ -463,19 +463,19 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 					atackWarriorState = 2;
 				}
 			}
-			UnityEngine.Vector3 velocity = agent.velocity;
+			Vector3 velocity = agent.velocity;
 			velocity.y = 0;
 			// Turn only when the squared speed exceeds 3, to avoid jitter while braking.
 			if (moving && !(agent.velocity.sqrMagnitude <= 3)) {
-				UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(velocity);
-				if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
-					mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation, UnityEngine.Time.deltaTime * 10);
+				Quaternion rotation = Quaternion.LookRotation(velocity);
+				if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+					mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 				}
 			}
 		}
 	}
 	
-	public virtual System.Collections.IEnumerator waitPlay(UnityEngine.AudioSource toWait) {
+	public virtual System.Collections.IEnumerator waitPlay(AudioSource toWait) {
 		while (toWait.isPlaying) {
 			yield return null;
 		}
@@ -486,7 +486,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
 		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
 			restartStateWithoutDeleting();
-			((MayaController) UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
+			((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
 			shouldFollow = true;
 		}
 		else {
@@ -515,11 +515,11 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			}
 			goToPoint = enemyObject.position;
 			mDistancePhysic = 100;
-			UnityEngine.Vector3 position = transform.position - mesh.forward * 3;
+			Vector3 position = transform.position - mesh.forward * 3;
 			position.y = position.y + 1;
 			int num = 524288;
-			UnityEngine.RaycastHit raycastHit = default(UnityEngine.RaycastHit);
-			if (UnityEngine.Physics.Raycast(position, mesh.forward, out raycastHit, 10, num)) {
+			RaycastHit raycastHit = default(RaycastHit);
+			if (Physics.Raycast(position, mesh.forward, out raycastHit, 10, num)) {
 				mDistancePhysic = raycastHit.distance;
 			}
 			// The ant goes back to chasing once the hit is more than about 3 units ahead.
@@ -533,14 +533,14 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 				// second.
 				StartCoroutine(atackAndWait());
 				if ((bool) enemyObject) {
-					UnityEngine.Vector3 vector = enemyObject.position;
+					Vector3 vector = enemyObject.position;
 					vector.y = 0;
-					UnityEngine.Vector3 position2 = transform.position;
+					Vector3 position2 = transform.position;
 					position2.y = 0;
-					UnityEngine.Vector3 forward = vector - position2;
-					UnityEngine.Quaternion rotation = UnityEngine.Quaternion.LookRotation(forward);
-					if (!(UnityEngine.Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
-						mesh.rotation = UnityEngine.Quaternion.Lerp(mesh.rotation, rotation, UnityEngine.Time.deltaTime * 10);
+					Vector3 forward = vector - position2;
+					Quaternion rotation = Quaternion.LookRotation(forward);
+					if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+						mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 					}
 				}
 			}
@@ -555,7 +555,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		}
 		attacking = true;
 		((EnemyController) enemyObject.GetComponent(typeof(EnemyController))).damage();
-		yield return new UnityEngine.WaitForSeconds(1f);
+		yield return new WaitForSeconds(1f);
 		attacking = false;
 	}
 }
