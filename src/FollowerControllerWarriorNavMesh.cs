@@ -51,15 +51,15 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		// Start stopped; normalMove resumes the agent once the follow point is far enough away.
 		agent.Stop(true);
 		mMmayaController = (MayaController) toFollow.GetComponent(typeof(MayaController));
-		int num = 0;
+		int soundCount = 0;
 		// There is one slot per child of "Sounds". More than 11 children would overrun the array.
-		walkSounds = ((AudioSource[]) (new AudioSource[11]));
+		walkSounds = new AudioSource[11];
 		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform.Find("Sounds"));
 		while (enumerator.MoveNext()) {
 			Transform soundTransform = (Transform) RuntimeServices.Coerce(enumerator.Current, typeof(Transform));
-			walkSounds[num] = ((AudioSource) soundTransform.GetComponent(typeof(AudioSource)));
+			walkSounds[soundCount] = (AudioSource) soundTransform.GetComponent(typeof(AudioSource));
 			UnityRuntimeServices.Update(enumerator, soundTransform);
-			num++;
+			soundCount++;
 		}
 		atackSound01 = (AudioSource) GameObject.Find("00GameCamera/Sounds/atk01").GetComponent(typeof(AudioSource));
 		atackSound02 = (AudioSource) GameObject.Find("00GameCamera/Sounds/atk02").GetComponent(typeof(AudioSource));
@@ -67,7 +67,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		attackSoundNum = UnityEngine.Random.Range(0, 2);
 		// The integer overload of Random.Range excludes the upper bound, so any loaded clip can be
 		// drawn.
-		currentWalk = walkSounds[UnityEngine.Random.Range(0, num)];
+		currentWalk = walkSounds[UnityEngine.Random.Range(0, soundCount)];
 		damageSound = (AudioSource) GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource));
 	}
 	
@@ -181,11 +181,11 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		else {
 			if (atackWarriorState == 2) {
 				// Punch and kick alternate. Each hands over once the playing clip passes 80%.
-				if (anim.IsPlaying("Attack_Punch") && !(anim["Attack_Punch"].normalizedTime <= 0.8f)) {
+				if (anim.IsPlaying("Attack_Punch") && anim["Attack_Punch"].normalizedTime > 0.8f) {
 					anim.CrossFade("Attack_Kick", 0.1f);
 				}
 				else {
-					if (anim.IsPlaying("Attack_Kick") && !(anim["Attack_Kick"].normalizedTime <= 0.8f)) {
+					if (anim.IsPlaying("Attack_Kick") && anim["Attack_Kick"].normalizedTime > 0.8f) {
 						anim.CrossFade("Attack_Punch", 0.1f);
 					}
 					else {
@@ -195,7 +195,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 					}
 				}
 				// The opening punch switches straight into the punch loop without a cross-fade.
-				if (anim.IsPlaying("Attack_FirstPunch") && !(anim["Attack_FirstPunch"].normalizedTime <= 0.8f)) {
+				if (anim.IsPlaying("Attack_FirstPunch") && anim["Attack_FirstPunch"].normalizedTime > 0.8f) {
 					anim.Play("Attack_Punch");
 				}
 			}
@@ -203,11 +203,11 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 				if (moving) {
 					// mDistance is squared, so 7 means about 2.65 units. At or below 1 the
 					// previous speed is kept.
-					if (!(mDistance <= 7)) {
+					if (mDistance > 7) {
 						anim["Move"].speed = 1f;
 					}
 					else {
-						if (!(mDistance <= 1)) {
+						if (mDistance > 1) {
 							anim["Move"].speed = 0.9f;
 						}
 					}
@@ -248,28 +248,26 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			// The vertical change per frame grows with elapsed time, scaled by mGravity.
 			float y = transform.position.y - horizontalVelocity * mGravity * 1.5f * Time.deltaTime;
 			Vector3 position = transform.position;
-			float newY;
-			position.y = newY = y;
-			Vector3 vector;
-			transform.position = vector = position;
+			position.y = y;
+			transform.position = position;
 			horizontalVelocity += Time.deltaTime;
 			transform.position += offMesshDir * 1.5f * Time.deltaTime;
 			Quaternion rotation = Quaternion.LookRotation(offMesshDir);
-			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+			if (Quaternion.Angle(mesh.rotation, rotation) > 2) {
 				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
-			Vector3 position2 = transform.position + offMesshDir.normalized;
+			Vector3 frontPoint = transform.position + offMesshDir.normalized;
 			// Layer mask 1 << 8: only that layer counts as landing ground.
-			int num = 256;
+			int groundMask = 256;
 			RaycastHit hit = default(RaycastHit);
-			float num2 = 100;
-			if (Physics.Raycast(position2, Vector3.up * -1, out hit, 50, num)) {
-				num2 = hit.distance;
+			float groundDistance = 100;
+			if (Physics.Raycast(frontPoint, Vector3.up * -1, out hit, 50, groundMask)) {
+				groundDistance = hit.distance;
 			}
 			// The jump lasts at least 0.5 s. After that it ends when ground is within 0.6 units
 			// below, or when nothing is hit within 50 units.
-			if (!(horizontalVelocity <= 0.5f)) {
-				if (num2 < 0.6f || num2 == 100) {
+			if (horizontalVelocity > 0.5f) {
+				if (groundDistance < 0.6f || groundDistance == 100) {
 					agent.CompleteOffMeshLink();
 					agent.Resume();
 					horizontalVelocity = 0;
@@ -292,7 +290,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
 		// Squared thresholds: full speed beyond about 2.65 units, easing in down to about 1.41
 		// units.
-		if (shouldFollow && !(mDistance <= 7)) {
+		if (shouldFollow && mDistance > 7) {
 			agent.speed = speed;
 			moving = true;
 			slowDown = 1;
@@ -300,7 +298,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			agent.destination = goToPoint;
 		}
 		else {
-			if (shouldFollow && !(mDistance <= 2)) {
+			if (shouldFollow && mDistance > 2) {
 				// slowDown grows by 5 per second. After 0.2 s it is 2, which halves the speed.
 				slowDown = slowDown + Time.deltaTime * 5;
 				agent.speed = speed / slowDown;
@@ -324,15 +322,15 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		velocity.y = 0;
 		if (moving && velocity != Vector3.zero) {
 			Quaternion rotation = Quaternion.LookRotation(velocity);
-			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+			if (Quaternion.Angle(mesh.rotation, rotation) > 2) {
 				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
 		}
 		// When not following, turn to face world -Z.
 		if (!shouldFollow) {
-			Quaternion rotation2 = Quaternion.LookRotation(Vector3.forward * -1);
-			if (!(Quaternion.Angle(mesh.rotation, rotation2) <= 2)) {
-				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation2, Time.deltaTime * 10);
+			Quaternion backRotation = Quaternion.LookRotation(Vector3.forward * -1);
+			if (Quaternion.Angle(mesh.rotation, backRotation) > 2) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, backRotation, Time.deltaTime * 10);
 			}
 		}
 	}
@@ -340,7 +338,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	public virtual void goHomeMove() {
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
 		// Retreat uses tighter squared thresholds: about 1.73 and 1 unit.
-		if (shouldFollow && !(mDistance <= 3)) {
+		if (shouldFollow && mDistance > 3) {
 			agent.speed = speed;
 			moving = true;
 			slowDown = 1;
@@ -348,7 +346,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			agent.destination = goToPoint;
 		}
 		else {
-			if (shouldFollow && !(mDistance <= 1)) {
+			if (shouldFollow && mDistance > 1) {
 				slowDown = slowDown + Time.deltaTime * 5;
 				agent.speed = speed / slowDown;
 				moving = true;
@@ -366,7 +364,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		velocity.y = 0;
 		if (moving && velocity != Vector3.zero) {
 			Quaternion rotation = Quaternion.LookRotation(velocity);
-			if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+			if (Quaternion.Angle(mesh.rotation, rotation) > 2) {
 				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 			}
 		}
@@ -388,7 +386,7 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	
 	public override void restartWarriorState() {
 		// Tell the enemy only if this ant registered with it. Otherwise its index would be stale.
-		if ((bool) enemyObject == true && alreadyAdded == true)
+		if ((bool) enemyObject && alreadyAdded)
 		{
 			enemyObject.GetComponent<EnemyController>().removeWarrior(indexOnObject);
 		}
@@ -434,18 +432,18 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		mDistancePhysic = 100;
 		// The ray starts 3 units behind and 1 unit up. A hit below 4 therefore means the target is
 		// within about 1 unit ahead.
-		Vector3 position = transform.position - mesh.forward * 3;
-		position.y = position.y + 1;
+		Vector3 rayOrigin = transform.position - mesh.forward * 3;
+		rayOrigin.y = rayOrigin.y + 1;
 		// Layer mask 1 << 19.
-		int num = 524288;
+		int enemyMask = 524288;
 		RaycastHit hit = default(RaycastHit);
-		if (Physics.Raycast(position, mesh.forward, out hit, 10, num)) {
+		if (Physics.Raycast(rayOrigin, mesh.forward, out hit, 10, enemyMask)) {
 			mDistancePhysic = hit.distance;
 		}
-		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
+		EnemyController enemy = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
 		// A missing enemy, a missing EnemyController or life below zero sends the ant back to the
 		// player.
-		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
+		if (!((bool) enemyObject && (bool) enemy && enemy.currentLife >= 0)) {
 			restartStateWithoutDeleting();
 			((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
 			shouldFollow = true;
@@ -453,22 +451,22 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 		else {
 			// The ant registers with the enemy only once; alreadyAdded guards a repeated
 			// addWarrior.
-			if (alreadyAdded == false && atackWarriorState == 1 && !(mDistancePhysic >= 4)) {
+			if (alreadyAdded == false && atackWarriorState == 1 && mDistancePhysic < 4) {
 				atackWarriorState = 2;
 				alreadyAdded = true;
 				enemyObject.GetComponent<EnemyController>().addWarrior(this);
 			}
 			else {
-				if (atackWarriorState == 1 && !(mDistancePhysic >= 4)) {
+				if (atackWarriorState == 1 && mDistancePhysic < 4) {
 					atackWarriorState = 2;
 				}
 			}
 			Vector3 velocity = agent.velocity;
 			velocity.y = 0;
 			// Turn only when the squared speed exceeds 3, to avoid jitter while braking.
-			if (moving && !(agent.velocity.sqrMagnitude <= 3)) {
+			if (moving && agent.velocity.sqrMagnitude > 3) {
 				Quaternion rotation = Quaternion.LookRotation(velocity);
-				if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+				if (Quaternion.Angle(mesh.rotation, rotation) > 2) {
 					mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 				}
 			}
@@ -483,8 +481,8 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 	}
 	
 	public virtual void inObject() {
-		EnemyController component = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
-		if (((bool) enemyObject == true && (bool) component == true && !(component.currentLife < 0)) == false) {
+		EnemyController enemy = (bool) enemyObject ? enemyObject.GetComponent<EnemyController>() : null;
+		if (!((bool) enemyObject && (bool) enemy && enemy.currentLife >= 0)) {
 			restartStateWithoutDeleting();
 			((MayaController) GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWarrior(this);
 			shouldFollow = true;
@@ -515,15 +513,15 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 			}
 			goToPoint = enemyObject.position;
 			mDistancePhysic = 100;
-			Vector3 position = transform.position - mesh.forward * 3;
-			position.y = position.y + 1;
-			int num = 524288;
+			Vector3 rayOrigin = transform.position - mesh.forward * 3;
+			rayOrigin.y = rayOrigin.y + 1;
+			int enemyMask = 524288;
 			RaycastHit raycastHit = default(RaycastHit);
-			if (Physics.Raycast(position, mesh.forward, out raycastHit, 10, num)) {
+			if (Physics.Raycast(rayOrigin, mesh.forward, out raycastHit, 10, enemyMask)) {
 				mDistancePhysic = raycastHit.distance;
 			}
 			// The ant goes back to chasing once the hit is more than about 3 units ahead.
-			if (atackWarriorState == 2 && !(mDistancePhysic <= 6)) {
+			if (atackWarriorState == 2 && mDistancePhysic > 6) {
 				atackWarriorState = 1;
 			}
 			else {
@@ -533,13 +531,13 @@ public class FollowerControllerWarriorNavMesh : FollowerControllerWarrior {
 				// second.
 				StartCoroutine(atackAndWait());
 				if ((bool) enemyObject) {
-					Vector3 vector = enemyObject.position;
-					vector.y = 0;
-					Vector3 position2 = transform.position;
-					position2.y = 0;
-					Vector3 forward = vector - position2;
+					Vector3 enemyPosition = enemyObject.position;
+					enemyPosition.y = 0;
+					Vector3 ownPosition = transform.position;
+					ownPosition.y = 0;
+					Vector3 forward = enemyPosition - ownPosition;
 					Quaternion rotation = Quaternion.LookRotation(forward);
-					if (!(Quaternion.Angle(mesh.rotation, rotation) <= 2)) {
+					if (Quaternion.Angle(mesh.rotation, rotation) > 2) {
 						mesh.rotation = Quaternion.Lerp(mesh.rotation, rotation, Time.deltaTime * 10);
 					}
 				}
