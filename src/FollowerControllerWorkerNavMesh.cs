@@ -13,9 +13,9 @@ using System.Collections.Generic;
 [System.Serializable]
 public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 	
-	private UnityEngine.Vector3 destroyA;
+	private Vector3 destroyA;
 	
-	private UnityEngine.Vector3 destroyB;
+	private Vector3 destroyB;
 	
 	private object leftOrRigh;
 	
@@ -26,36 +26,36 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
             // Detached from any spawn parent, because normalMove does nothing while the ant has a
             // parent.
             transform.parent = null;
-			mesh = ((Transform)(transform.Find("Ant")).GetComponent(typeof(Transform)));
-			 mRender = ((Renderer)(mesh.Find("Ant_Low")).GetComponent(typeof(Renderer)));
-			 anim = ((UnityEngine.Animation)(mesh).GetComponent(typeof(UnityEngine.Animation)));
-			 toFollow = ((Transform)(GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(Transform))));
+			mesh = (Transform)transform.Find("Ant").GetComponent(typeof(Transform));
+			 mRender = (Renderer)mesh.Find("Ant_Low").GetComponent(typeof(Renderer));
+			 anim = (Animation)mesh.GetComponent(typeof(Animation));
+			 toFollow = (Transform)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(Transform));
 			 mallaTransform = toFollow.Find("Maya");
 			 numFollower = 0;
-			 agent = ((NavMeshAgent)(GetComponent(typeof(NavMeshAgent))));
+			 agent = (NavMeshAgent)GetComponent(typeof(NavMeshAgent));
 			agent.speed = speed;
 			agent.Stop(true);
-			 mMmayaController = ((MayaController)(toFollow.GetComponent(typeof(MayaController))));
+			 mMmayaController = (MayaController)toFollow.GetComponent(typeof(MayaController));
 
 			int ind = 0;
 			// Holds at most 11 clips, so more children under "Sounds" would run past the array.
 			walkSounds = new AudioSource[11];
 			foreach (Transform s in transform.Find("Sounds")) {
-				walkSounds[ind] = ((AudioSource)(s.GetComponent(typeof(AudioSource))));
+				walkSounds[ind] = (AudioSource)s.GetComponent(typeof(AudioSource));
 				ind++;
 			}
 			
 			// Integer Random.Range excludes the upper bound, so any loaded clip can be chosen.
 			currentWalk = walkSounds[UnityEngine.Random.Range(0,ind)];
 			
-			damageSound = ((AudioSource)(GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource))));
+			damageSound = (AudioSource)GameObject.Find("00GameCamera/Sounds/antDamage").GetComponent(typeof(AudioSource));
 	}
 	
 	public override void  goHome() {
 		// Frees the follower slot only if this ant still holds it.
-		if (((MayaController)(toFollow.GetComponent(typeof(MayaController)))).numFollowers[numFollower] == 1) {
-			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).numFollowers[numFollower] = 0;
-			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).removeAntGoHome(gameObject);
+		if (((MayaController)toFollow.GetComponent(typeof(MayaController))).numFollowers[numFollower] == 1) {
+			((MayaController)toFollow.GetComponent(typeof(MayaController))).numFollowers[numFollower] = 0;
+			((MayaController)toFollow.GetComponent(typeof(MayaController))).removeAntGoHome(gameObject);
 		}
 		// State 1 means the object counted this ant as coming but has not added it yet, so that
 		// count is given back here. An added ant is removed by restartDestroyState.
@@ -65,9 +65,9 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		// Only the first call counts the damage and spawns the alert. Later calls while already
 		// heading home do not repeat them.
 		if (goToHome == 0) {
-			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).damagedAnts = ((MayaController)(toFollow.GetComponent(typeof(MayaController)))).damagedAnts + 1;
+			((MayaController)toFollow.GetComponent(typeof(MayaController))).damagedAnts = ((MayaController)toFollow.GetComponent(typeof(MayaController))).damagedAnts + 1;
 			if (alertObject == null) {
-				alertObject = ((GameObject)(UnityEngine.Object.Instantiate(((PatrolCamera)(GameObject.FindGameObjectWithTag("camPatrol").GetComponent(typeof(PatrolCamera)))).alertObject, transform.position, transform.rotation)));
+				alertObject = (GameObject)UnityEngine.Object.Instantiate(((PatrolCamera)GameObject.FindGameObjectWithTag("camPatrol").GetComponent(typeof(PatrolCamera))).alertObject, transform.position, transform.rotation);
 				alertObject.active = true;
 			}
 		}
@@ -88,7 +88,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		transform.parent =  mPlatform;
 		inPlatform = true;
 		agent.enabled = false;
-		((MayaController)(toFollow.GetComponent(typeof(MayaController)))).removeAntGoHome(gameObject);
+		((MayaController)toFollow.GetComponent(typeof(MayaController))).removeAntGoHome(gameObject);
 		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
 	}
 	
@@ -143,11 +143,11 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		if (moving) {
 			// mDistance is squared, so 7 and 1 mean about 2.6 and 1 units. At or under 1 the
 			// previous speed is kept.
-			if (!(mDistance <= 7)) {
+			if (mDistance > 7) {
 				anim["Move"].speed = 1;
 			} 
 			else {
-				if (!(mDistance <= 1)) {
+				if (mDistance > 1) {
 					anim["Move"].speed = 0.9f;
 				}
 			}
@@ -190,21 +190,20 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 			horizontalVelocity = horizontalVelocity + Time.deltaTime;
 			transform.position = transform.position + offMesshDir*1.5f* Time.deltaTime;
 			Quaternion rotacion = Quaternion.LookRotation(offMesshDir);
-			if (!(Quaternion.Angle((mesh).rotation, rotacion) <= 2)) {
-				mesh.rotation = (( Quaternion.Lerp(((mesh).rotation), rotacion, (Time.deltaTime*10))));
+			if (Quaternion.Angle(mesh.rotation, rotacion) > 2) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rotacion, Time.deltaTime*10);
 			}
 			Vector3 startP = transform.position + offMesshDir.normalized;
 			// The mask 1 << 8 makes the ray hit layer 8 only.
-			int ignoreLayer = 1 << 8;
+			int groundMask = 1 << 8;
 			RaycastHit mHit= new RaycastHit();
 			float distFloor = 100;
-			float vert = -1;
-			if ( Physics.Raycast(startP, new Vector3(0, vert, 0), out mHit, 50, ignoreLayer) ) {
+			if ( Physics.Raycast(startP, new Vector3(0, -1, 0), out mHit, 50, groundMask) ) {
 				distFloor = mHit.distance;
 			}
 			// The jump ends after 0.5 s once floor is within 0.6 below the point one unit ahead.
 			// It also ends when no floor is found and distFloor keeps 100.
-			if (!(horizontalVelocity <= 0.5f)) {
+			if (horizontalVelocity > 0.5f) {
 				if (distFloor < 0.6f || distFloor == 100) {
 					agent.CompleteOffMeshLink();
 					agent.Resume();
@@ -229,13 +228,13 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		}
 		// While going home, goToPoint stays the retreat point set by goHome.
 		if (goToHome == 0) {
-			goToPoint = ((MayaController)(toFollow.GetComponent(typeof(MayaController)))).getFollowPoint(numFollower);
+			goToPoint = ((MayaController)toFollow.GetComponent(typeof(MayaController))).getFollowPoint(numFollower);
 
 		}
 		// Squared distance: beyond 7 the ant runs at full speed, between 2 and 7 it brakes, within
 		// 2 it stops.
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
-		if (shouldFollow && !(mDistance <= 7)) {
+		if (shouldFollow && mDistance > 7) {
 			agent.speed = this.speed;
 			moving = true;
 			slowDown = 1;
@@ -243,7 +242,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 			agent.destination = goToPoint;
 		} 
 		else {
-			if (shouldFollow && !(mDistance <= 2)) {
+			if (shouldFollow && mDistance > 2) {
 				// slowDown grows by 5 per second from 1. For example, after 0.2 s it is 2 and the
 				// speed is halved.
 				slowDown = slowDown + Time.deltaTime*5;
@@ -267,22 +266,22 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		vel.y = 0;
 		if (moving && vel != Vector3.zero) {
 			Quaternion newRotation = Quaternion.LookRotation(vel);
-			if (!(Quaternion.Angle(mesh.rotation, newRotation) <= 2)) {
-				mesh.rotation = (( Quaternion.Lerp(mesh.rotation, newRotation, (Time.deltaTime*10))));
+			if (Quaternion.Angle(mesh.rotation, newRotation) > 2) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, newRotation, Time.deltaTime*10);
 			}
 		}
 		if (!shouldFollow) {
 			// An ant that is not following turns to face world -Z.
 			Quaternion newRotation = Quaternion.LookRotation(Vector3.forward*-1);
-			if (!(Quaternion.Angle(mesh.rotation, newRotation) <= 2)) {
-				mesh.rotation = (( Quaternion.Lerp(mesh.rotation, newRotation, (Time.deltaTime*10))));
+			if (Quaternion.Angle(mesh.rotation, newRotation) > 2) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, newRotation, Time.deltaTime*10);
 			}
 		}
 	}
 	
 	public virtual void  goHomeMove() {
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
-		if (shouldFollow && !(mDistance <= 3)) {
+		if (shouldFollow && mDistance > 3) {
 			agent.speed = this.speed;
 			moving = true;
 			slowDown = 1;
@@ -290,7 +289,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 			agent.destination = goToPoint;
 		} 
 		else {
-			if (shouldFollow && !(mDistance <= 1)) {
+			if (shouldFollow && mDistance > 1) {
 				slowDown = slowDown + Time.deltaTime*5;
 				agent.speed = speed/slowDown;
 				moving = true;
@@ -307,15 +306,15 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		vel.y = 0;
 		if (moving && vel != Vector3.zero) {
 			Quaternion newRotation = Quaternion.LookRotation(vel);
-			if (!(Quaternion.Angle(mesh.rotation, newRotation) <= 2)) {
-				mesh.rotation = (( Quaternion.Lerp(mesh.rotation, newRotation, (Time.deltaTime*10))));
+			if (Quaternion.Angle(mesh.rotation, newRotation) > 2) {
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, newRotation, Time.deltaTime*10);
 			}
 		}
 	}
 
 	public override void  goToDestroyObjet(GameObject mObject) {
 		shouldFollow = false;
-		destroyObject = ((Transform)(mObject.GetComponent(typeof(Transform))));
+		destroyObject = (Transform)mObject.GetComponent(typeof(Transform));
 		// Two points 0.1 units either side of the object, and the ant heads for the nearer one. If
 		// both are equally far, leftOrRigh stays 0 and goToPoint is not changed.
 		destroyA = destroyObject.position+(destroyObject.right* 0.1f);
@@ -323,10 +322,10 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		leftOrRigh = 0;
 		float mdASq = (destroyA-transform.position).sqrMagnitude;
 		float mdBSq = (destroyB-transform.position).sqrMagnitude;
-		if (!(mdASq <= mdBSq)) {
+		if (mdASq > mdBSq) {
 			leftOrRigh = 1;
 		} 
-		if (!(mdASq >= mdBSq)) {
+		if (mdASq < mdBSq) {
 			leftOrRigh = -1;
 		}
 		destroyState = 1;
@@ -334,7 +333,7 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 	
 	public override void  restartDestroyState() {
 		// The object drops this worker only if addWorker was already called for it.
-		if (((bool)destroyObject) && alreadyAdded) {
+		if ((bool)destroyObject && alreadyAdded) {
 			destroyObject.parent.GetComponent<DestroyObject>().removeWorker(indexOnObject);
 		}
 		restartStateWithoutDeleting();
@@ -362,7 +361,6 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 	}
 	
 	public virtual void  toObjectMove() {
-		bool ri = true;
 		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(leftOrRigh, 1)) {
 			goToPoint = destroyB;
 		}
@@ -382,16 +380,16 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		if (!alreadyAdded && destroyState == 1) {
 			// Within about 2.2 units the ant joins only if the object still lacks workers and its
 			// collider is active. Otherwise it goes back to following the player.
-			if (!((goToPoint-transform.position).sqrMagnitude >= 5)) {
+			if ((goToPoint-transform.position).sqrMagnitude < 5) {
 				DestroyObject mDestroy = destroyObject.parent.GetComponent<DestroyObject>();
-				if (mDestroy.numWorkers < mDestroy.minNumWorkers && mDestroy.mCollider.active == ri) {
+				if (mDestroy.numWorkers < mDestroy.minNumWorkers && mDestroy.mCollider.active) {
 					destroyState = 2;
 					alreadyAdded = true;
-					mDestroy.addWorker(((FollowerControllerWorker)(this)));
+					mDestroy.addWorker(this);
 				} else {
 					mDestroy.futureNumWorkers = mDestroy.futureNumWorkers - 1;
 					restartStateWithoutDeleting();
-					((MayaController)((MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController)))).addWorker(((FollowerController)(this)));
+					((MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))).addWorker(this);
 					shouldFollow = true;
 				}
 			}
@@ -401,8 +399,8 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 			vel.y = 0;
 			if (moving && vel != Vector3.zero) {
 				Quaternion RotacionNueva = Quaternion.LookRotation(vel);
-				if (!(Quaternion.Angle(mesh.rotation, RotacionNueva) <= 2)) {
-					mesh.rotation = (( Quaternion.Lerp(mesh.rotation, RotacionNueva, (Time.deltaTime*10))));
+				if (Quaternion.Angle(mesh.rotation, RotacionNueva) > 2) {
+					mesh.rotation = Quaternion.Lerp(mesh.rotation, RotacionNueva, Time.deltaTime*10);
 				}
 			}
 		
@@ -418,8 +416,8 @@ public class FollowerControllerWorkerNavMesh : FollowerControllerWorker {
 		transPos.y = 0;
 		Vector3 direction = destpos-transPos;
 		Quaternion RotacionNueva = Quaternion.LookRotation(direction);
-		if (!(Quaternion.Angle(mesh.rotation, RotacionNueva) <= 2)) {
-			mesh.rotation = (( Quaternion.Lerp(mesh.rotation, RotacionNueva, (Time.deltaTime*10))));
+		if (Quaternion.Angle(mesh.rotation, RotacionNueva) > 2) {
+			mesh.rotation = Quaternion.Lerp(mesh.rotation, RotacionNueva, Time.deltaTime*10);
 		}
 	}
 	
