@@ -96,9 +96,8 @@ public class FollowerObjectTransport : MonoBehaviour {
 		moveDirection = new Vector3(0, 0, 0);
 		followState = 0;
 		secretCountSound = new AudioSource[11];
-		int c = 0;
-		for (c = 0; c < 11; c++) {
-			secretCountSound[c] = ((AudioSource)(GameObject.Find("/00GameCamera/Sounds/sc"+c.ToString()).GetComponent(typeof(AudioSource))));
+		for (int i = 0; i < 11; i++) {
+			secretCountSound[i] = (AudioSource)GameObject.Find("/00GameCamera/Sounds/sc"+i.ToString()).GetComponent(typeof(AudioSource));
 		}
 	}
 	
@@ -147,7 +146,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 		// neither state 1 nor 2.
 		bool found = false;
 		if (numTransporters < minNumTransporters) {
-			FollowerControllerTransporter[] mTransporters =  ((FollowerControllerTransporter[])(FindObjectsOfType(typeof(FollowerControllerTransporter))));
+			FollowerControllerTransporter[] mTransporters =  (FollowerControllerTransporter[])FindObjectsOfType(typeof(FollowerControllerTransporter));
 			foreach (FollowerControllerTransporter f  in  mTransporters) {
 				if (f.transportState != 1 && f.transportState != 2) {
 					found = true;
@@ -200,7 +199,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 	
 	public virtual IEnumerator normalMove() {
 		if (followState == 0) {
-			if (!(numTransporters < minNumTransporters)) {
+			if (numTransporters >= minNumTransporters) {
 				yield return new WaitForSeconds(1);
 				shouldFollow = true;
 				followState = 1;
@@ -235,17 +234,17 @@ public class FollowerObjectTransport : MonoBehaviour {
 		goToPointWithoutY.y = 0;
 			if (shouldFollow) {
 				// Arrived once within 0.5 units horizontally (0.25 squared).
-				if (!((positionWithouY- goToPointWithoutY).sqrMagnitude <= 0.25F)) {
+				if ((positionWithouY- goToPointWithoutY).sqrMagnitude > 0.25F) {
 					moveDirection = goToPoint - transform.position;
 					moveDirection = moveDirection.normalized;
 					moveDirection = moveDirection * speed;
 					// A target more than 0.2 higher gets only a light downward pull so the object
 					// can climb.
-					if (!(goToPoint.y <= (transform.position.y + 0.2F))) {
+					if (goToPoint.y > transform.position.y + 0.2F) {
 						gravity = -0.1F;
 					} 
 					else {
-						if (!(transform.rigidbody.velocity.y > 0)) {
+						if (transform.rigidbody.velocity.y <= 0) {
 							gravity = -5;
 						}
 						else {
@@ -292,7 +291,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 		// Touching layer 9 while not falling faster than 0.5 zeroes gravity, and leaving restores
 		// -10.
 		if (collision.gameObject.layer == 9) {
-			if (!(controller.velocity.y <= (-0.5F))) {
+			if (controller.velocity.y > -0.5F) {
 				gravity = 0;
 			}
 		}
