@@ -35,11 +35,10 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		mUpdateText2 = (mUpdateText.transform.GetChild(0).GetComponent(typeof(TextMesh)) as TextMesh);
 		mayaController= GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController)) as MayaController;
 		secretCountSound = new AudioSource[11];
-		int s= 0;
 		// Count sounds sc0..sc10 are looked up by name under the game camera. Index 9 plays when
 		// the minimum is reached and 10 plays for the missing-carrier cue, so at most 9 ordinary
 		// count sounds are reachable.
-		for(s= 0; s < 11; s++) secretCountSound[s]= GameObject.Find("/00GameCamera/Sounds/sc" + "" + s).GetComponent(typeof(AudioSource)) as AudioSource;
+		for(int i= 0; i < 11; i++) secretCountSound[i]= GameObject.Find("/00GameCamera/Sounds/sc" + "" + i).GetComponent(typeof(AudioSource)) as AudioSource;
 	}
 	public override void  addTransporter ( FollowerControllerTransporter mTransporter  ){
 		// The first carrier registers the mirror with the player controller. removeTransporter
@@ -217,8 +216,8 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		goToPoint= mPlatform.GetChild(0).transform.position;
 		Vector3 goToPointWithoutY = goToPoint;
 		goToPointWithoutY.y= 0;
-        float movingSpeedSqr = (positionWithouY - goToPointWithoutY).sqrMagnitude;
-		while(movingSpeedSqr > 1)
+        float sqrDistance = (positionWithouY - goToPointWithoutY).sqrMagnitude;
+		while(sqrDistance > 1)
 		{
 			goToPoint= mPlatform.GetChild(0).transform.position;
 			agent.speed = speed;
@@ -228,7 +227,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 			positionWithouY.y= 0;
 			goToPointWithoutY = goToPoint;
 			goToPointWithoutY.y= 0;
-			movingSpeedSqr = (positionWithouY - goToPointWithoutY).sqrMagnitude;
+			sqrDistance = (positionWithouY - goToPointWithoutY).sqrMagnitude;
 			yield return null;
 		}
 	 	agent.enabled = false;
@@ -262,8 +261,6 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 
 	public override IEnumerator  normalMove (){		
 		
-		bool check= true;
-
 		// The 1 s wait gives carriers time to settle before the mirror starts following. It also
 		// leaves an active place's mechanism running for that second.
 		if(followState == 0 && numTransporters >= minNumTransporters)
@@ -305,14 +302,14 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 		if(followState == 1 && !isTronco)goToPoint = toFollow.position + mallaTransform.forward * -6 + mallaTransform.forward * (-4 * numFollower);
 		// Two columns 1.25 units to each side. Integer division pairs the followers, so followers
 		// 2 and 3 both sit 4 + 2 = 6 units behind.
-		if(followState == 1 && isTronco == check)goToPoint = toFollow.position + mallaTransform.forward * -4 + mallaTransform.right * 1.25f * parImpar + mallaTransform.forward * (numFollower / 2) * (-2);
+		if(followState == 1 && isTronco)goToPoint = toFollow.position + mallaTransform.forward * -4 + mallaTransform.right * 1.25f * parImpar + mallaTransform.forward * (numFollower / 2) * (-2);
 		if(followState == 2) goToPoint = toFollowPlace.position;
 		Vector3 positionWithouY= transform.position;
 		positionWithouY.y= 0;
 		Vector3 goToPointWithoutY = goToPoint;
 		goToPointWithoutY.y= 0;
-        float movingSpeedSqr = (positionWithouY - goToPointWithoutY).sqrMagnitude;
-		if(shouldFollow && movingSpeedSqr > 0.1f)
+        float sqrDistance = (positionWithouY - goToPointWithoutY).sqrMagnitude;
+		if(shouldFollow && sqrDistance > 0.1f)
 		{
 			checkAgentAnts(1);
 			agent.enabled = true;
@@ -325,7 +322,7 @@ public class FollowerObjectTransportNavMeshMirror : FollowerObjectTransport {
 			if(toFollowPlace && followState == 2) horizontalVel = toFollowPlace.forward;
 			// Arrival is a squared distance of 1 or less. A target within 0.1 is ignored
 			// altogether by the check above.
-			if(movingSpeedSqr > 1 && horizontalVel != Vector3.zero)
+			if(sqrDistance > 1 && horizontalVel != Vector3.zero)
 			{
 				Quaternion rot= Quaternion.LookRotation(horizontalVel);
 				if(Quaternion.Angle(transform.rotation, rot) > 2) transform.rotation = Quaternion.Lerp(transform.rotation, rot, Time.deltaTime * 1);

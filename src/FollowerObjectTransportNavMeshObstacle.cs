@@ -248,8 +248,8 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         goToPoint = mPlatform.GetChild(0).transform.position;
         Vector3 goToPointWithoutY = goToPoint;
         goToPointWithoutY.y=0;
-        float movingSpeedSqr = (positionWithouY-goToPointWithoutY).sqrMagnitude;
-        while(movingSpeedSqr > 1)
+        float sqrDistance = (positionWithouY-goToPointWithoutY).sqrMagnitude;
+        while(sqrDistance > 1)
         {
             goToPoint = mPlatform.GetChild(0).transform.position;
             agent.speed = speed;
@@ -259,7 +259,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
             positionWithouY.y = 0;
             goToPointWithoutY = goToPoint;
             goToPointWithoutY.y=0;
-            movingSpeedSqr = (positionWithouY-goToPointWithoutY).sqrMagnitude;
+            sqrDistance = (positionWithouY-goToPointWithoutY).sqrMagnitude;
             yield return null;
         }//while
         agent.enabled = false;
@@ -303,7 +303,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         isUporDown = true;
         while(objectMesh.localPosition.y < objectMeshOriginal + 0.09f)
         {
-            objectMesh.localPosition = (objectMesh.localPosition = new Vector3(objectMesh.localPosition.x, Mathf.Lerp(objectMesh.localPosition.y, objectMeshOriginal + 0.10f, Time.deltaTime*10), objectMesh.localPosition.z));
+            objectMesh.localPosition = new Vector3(objectMesh.localPosition.x, Mathf.Lerp(objectMesh.localPosition.y, objectMeshOriginal + 0.10f, Time.deltaTime*10), objectMesh.localPosition.z);
             yield return null;
         }
         isUporDown = false;
@@ -320,7 +320,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         while(objectMesh.localPosition.y > objectMeshOriginal)
         {
             // Aims 0.01 below the rest height so the loop can end at the rest height.
-            objectMesh.localPosition = (objectMesh.localPosition = new Vector3(objectMesh.localPosition.x, Mathf.Lerp(objectMesh.localPosition.y, objectMeshOriginal - 0.01f, Time.deltaTime*10), objectMesh.localPosition.z));
+            objectMesh.localPosition = new Vector3(objectMesh.localPosition.x, Mathf.Lerp(objectMesh.localPosition.y, objectMeshOriginal - 0.01f, Time.deltaTime*10), objectMesh.localPosition.z);
             yield return null;
         }
         isUporDown = false;
@@ -328,7 +328,6 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
     }//__
     public override IEnumerator normalMove()
     {
-        bool isFollowing = true;
         if(followState == -1)
             yield break;
         if(followState == 0 && numTransporters >= minNumTransporters)
@@ -381,7 +380,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
             goToPoint = toFollow.position + this.mallaTransform.forward*-6 + this.mallaTransform.forward *-4 * this.numFollower;
         }
         
-        if(this.followState == 1 && this.isTronco == isFollowing)
+        if(this.followState == 1 && this.isTronco)
         {
             // Log mode uses two columns. Even numFollower goes 1.25 units right, odd goes left,
             // and integer division pairs the rows: numFollower 3 gives 4 + 2 = 6 units behind.
@@ -401,10 +400,10 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         positionWithouY.y = 0;
         Vector3 goToPointWithoutY = goToPoint;
         goToPointWithoutY.y=0;
-        float movingSpeedSqr = (positionWithouY-goToPointWithoutY).sqrMagnitude;
+        float sqrDistance = (positionWithouY-goToPointWithoutY).sqrMagnitude;
         // Arrival means within about 0.71 units horizontally (squared 0.5). When not following,
         // this branch runs even while far away.
-        if(!shouldFollow || movingSpeedSqr <= 0.5f)
+        if(!shouldFollow || sqrDistance <= 0.5f)
         {
             checkAgentAnts(2);
             if(followState == 2)
@@ -483,7 +482,7 @@ public class FollowerObjectTransportNavMeshObstacle : FollowerObjectTransport
         // than 1 unit from the goal and more than 2 degrees off.
         Vector3 horizontalVel = mallaTransform.position - transform.position;
         horizontalVel.y = 0;
-        if(movingSpeedSqr>1 && horizontalVel != Vector3.zero)
+        if(sqrDistance>1 && horizontalVel != Vector3.zero)
 		{
 			Quaternion rot = Quaternion.LookRotation(horizontalVel);
             if(Quaternion.Angle(transform.rotation, rot) > 2)
