@@ -31,8 +31,8 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 		// Sounds sc0 to sc10 are used. Index 9 marks reaching the minimum, index 10 is played by
 		// CheckTransporters, and the lower ones count helpers.
 		secretCountSound = new AudioSource[11];
-		for(int i1 = 0; i1 < 11; i1 ++){
-			secretCountSound[i1] = GameObject.Find("/00GameCamera/Sounds/sc" + i1).GetComponent<AudioSource>();
+		for(int i = 0; i < 11; i ++){
+			secretCountSound[i] = GameObject.Find("/00GameCamera/Sounds/sc" + i).GetComponent<AudioSource>();
 		}
 	}
 
@@ -113,7 +113,6 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 	}
 
 	public virtual void checkAgentAnts(int mCase) {
-		bool mBool = true;
 		//Desactiva los Agentes cuando se para
 		if(mCase == 1 && agent.enabled == false){
 			for(int i = 0; i < 25; i++){
@@ -123,10 +122,10 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 			}
 		}
 		//Activa los Agentes cuando empieza
-		if(mCase == 2 && agent.enabled == mBool){
-			for(int i1 = 0; i1 < 25; i1 ++){
-				if(numTransportersIndex[i1] == 1){
-					transportersArray[i1].agent.enabled = true;
+		if(mCase == 2 && agent.enabled){
+			for(int i = 0; i < 25; i ++){
+				if(numTransportersIndex[i] == 1){
+					transportersArray[i].agent.enabled = true;
 				}
 			}
 		}
@@ -134,16 +133,16 @@ public class FollowerObjectTransportNavMesh : FollowerObjectTransport {
 			Debug.Log("Add Transport");
 			if(agent.enabled == false){
 				Debug.Log("Agent parado");
-				for(int i2 = 0; i2 < 25; i2++){
-					if(numTransportersIndex[i2] == 1){
-						transportersArray[i2].agent.enabled = true;
+				for(int i = 0; i < 25; i++){
+					if(numTransportersIndex[i] == 1){
+						transportersArray[i].agent.enabled = true;
 					}
 				}				
-			} else if(agent.enabled == mBool){
+			} else if(agent.enabled){
 				Debug.Log("Agent Moviendose");
-				for(int i3 = 0; i3 < 25; i3 ++){
-					if(numTransportersIndex[i3] == 1){
-						transportersArray[i3].agent.enabled = false;
+				for(int i = 0; i < 25; i ++){
+					if(numTransportersIndex[i] == 1){
+						transportersArray[i].agent.enabled = false;
 						Debug.Log("desactivande agent");
 					}
 				}

@@ -48,8 +48,8 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		mayaController = GameObject.FindGameObjectWithTag("Player").GetComponent<MayaController>();
 		
 		secretCountSound = new AudioSource[11];
-		for(int i1 = 0; i1 < 11; i1 ++){
-			secretCountSound[i1] = GameObject.Find("/00GameCamera/Sounds/sc" + i1).GetComponent<AudioSource>();
+		for(int i = 0; i < 11; i ++){
+			secretCountSound[i] = GameObject.Find("/00GameCamera/Sounds/sc" + i).GetComponent<AudioSource>();
 		}
 	}
 
@@ -114,9 +114,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 	/// 0.1 s.
 	/// </summary>
 	public virtual FollowerControllerTransporter removeTransporter(int indexOfTranspoerter, bool shouldFollow) {
-		FollowerControllerTransporter mTransporter;
-
-		mTransporter = transportersArray[indexOfTranspoerter];
+		FollowerControllerTransporter mTransporter = transportersArray[indexOfTranspoerter];
 		transportersArray[indexOfTranspoerter].restartStateWithoutDeleting();
 		transportersArray[indexOfTranspoerter] = null;
 		numTransportersIndex[indexOfTranspoerter] = 0;
@@ -141,9 +139,7 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 	/// This overload always queues the helper to rejoin the player.
 	/// </summary>
 	public override FollowerControllerTransporter removeTransporter(int indexOfTranspoerter) {
-		FollowerControllerTransporter mTransporter;
-
-		mTransporter = transportersArray[indexOfTranspoerter];
+		FollowerControllerTransporter mTransporter = transportersArray[indexOfTranspoerter];
 		transportersArray[indexOfTranspoerter].restartStateWithoutDeleting();
 		transportersArray[indexOfTranspoerter] = null;
 		numTransportersIndex[indexOfTranspoerter] = 0;
@@ -210,11 +206,11 @@ public class FollowerObjectTransportNavMeshHandle : FollowerObjectTransport {
 		agent.Stop(true);
 		shouldFollow = false;
 		followState = 0;
-		FollowerControllerTransporter wwTransporter;
+		FollowerControllerTransporter transporter;
 		for(int i = 0; i < 25; i++){
 			if(this.numTransportersIndex[i] == 1){
-				wwTransporter = removeTransporter(i);
-				StartCoroutine(wwTransporter.activePlatform(mPlatform));
+				transporter = removeTransporter(i);
+				StartCoroutine(transporter.activePlatform(mPlatform));
 			}
 		}
 		transform.parent = mPlatform;
