@@ -41,19 +41,19 @@ public class movePlatform : MonoBehaviour
 		activeNav( layerNameRight );
 		mayaController = (MayaController)GameObject.FindGameObjectWithTag( "Player" ).GetComponent( typeof( MayaController ) );
 		lever = transform.Find( "Button/LEVER/seta009" );
-		Quaternion rotation2 = lever.localRotation;
-		Vector3 eulerAngles = rotation2.eulerAngles;
+		Quaternion leverRotation = lever.localRotation;
+		Vector3 eulerAngles = leverRotation.eulerAngles;
 		eulerAngles.y = 330;
-		rotation2.eulerAngles = eulerAngles;
-		lever.localRotation = rotation2;
+		leverRotation.eulerAngles = eulerAngles;
+		lever.localRotation = leverRotation;
 		yield return null;
 		mRotation1 = lever.rotation;
 		yield return null;
-		rotation2 = lever.localRotation;
-		eulerAngles = rotation2.eulerAngles;
+		leverRotation = lever.localRotation;
+		eulerAngles = leverRotation.eulerAngles;
 		eulerAngles.y = 30;
-		rotation2.eulerAngles = eulerAngles;
-		lever.localRotation = rotation2;
+		leverRotation.eulerAngles = eulerAngles;
+		lever.localRotation = leverRotation;
 		yield return null;
 		mRotation2 = lever.rotation;
 		yield return null;
@@ -177,17 +177,13 @@ public class movePlatform : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator checkForAntsOnPlatform()
 	{
-		FollowerController[] ants;
-		ants = (FollowerController[])FindObjectsOfType( typeof( FollowerController ) );
-		FollowerObjectTransport[] movable;
-		movable = (FollowerObjectTransport[])FindObjectsOfType( typeof( FollowerObjectTransport ) );
+		FollowerController[] ants = (FollowerController[])FindObjectsOfType( typeof( FollowerController ) );
+		FollowerObjectTransport[] movable = (FollowerObjectTransport[])FindObjectsOfType( typeof( FollowerObjectTransport ) );
 		mTransportObject = null;
-		int i2 = 0;
-		FollowerObjectTransport[] antsArray = movable;
-		int antsCount = ((System.Array)antsArray).Length;
+		int i = 0;
 		RaycastHit hitInfo;
-		while ( i2 < antsCount ) {
-			Vector3 origin = antsArray[i2].transform.position + Vector3.up;
+		while ( i < movable.Length ) {
+			Vector3 origin = movable[i].transform.position + Vector3.up;
 			// The platform ground mask depends on numPlatform; this pair of values repeats in
 			// every ray test in this class.
 			int layerMask = 4194304;
@@ -198,28 +194,26 @@ public class movePlatform : MonoBehaviour
 			// over this platform match.
 			if ( Physics.Raycast( origin, Vector3.up * -1, out hitInfo, 10, layerMask ) ) {
 				waitToMove = true;
-				StartCoroutine( antsArray[i2].activePlatform( platAnimation.transform ) );
-				mTransportObject = antsArray[i2];
+				StartCoroutine( movable[i].activePlatform( platAnimation.transform ) );
+				mTransportObject = movable[i];
 			}
-			i2++;
+			i++;
 		}
 		while ( waitToMove ) {
 			yield return null;
 		}
 		ants = (FollowerController[])FindObjectsOfType( typeof( FollowerController ) );
-		i2 = 0;
-		FollowerController[] antsArray2 = ants;
-		int antsCount2 = ((System.Array)antsArray2).Length;
-		while ( i2 < antsCount2 ) {
-			Vector3 origin2 = antsArray2[i2].transform.position + Vector3.up;
-			int layerMask2 = 4194304;
+		i = 0;
+		while ( i < ants.Length ) {
+			Vector3 origin = ants[i].transform.position + Vector3.up;
+			int layerMask = 4194304;
 			if ( numPlatform == 2 ) {
-				layerMask2 = 16777216;
+				layerMask = 16777216;
 			}
-			if ( Physics.Raycast( origin2, Vector3.up * -1, out hitInfo, 10, layerMask2 ) && antsArray2[i2] ) {
-				StartCoroutine( antsArray2[i2].activePlatform( platAnimation.transform ) );
+			if ( Physics.Raycast( origin, Vector3.up * -1, out hitInfo, 10, layerMask ) && ants[i] ) {
+				StartCoroutine( ants[i].activePlatform( platAnimation.transform ) );
 			}
-			i2++;
+			i++;
 		}
 	}
 
@@ -242,15 +236,14 @@ public class movePlatform : MonoBehaviour
 				StartCoroutine( waitAndCallAgain( ant ) );
 			}
 		}
-		FollowerObjectTransport[] movable;
-		movable = (FollowerObjectTransport[])FindObjectsOfType( typeof( FollowerObjectTransport ) );
+		FollowerObjectTransport[] movable = (FollowerObjectTransport[])FindObjectsOfType( typeof( FollowerObjectTransport ) );
 		foreach ( FollowerObjectTransport transportObject in movable ) {
-			Vector3 origin2 = transportObject.transform.position + Vector3.up;
-			int layerMask2 = 4194304;
+			Vector3 origin = transportObject.transform.position + Vector3.up;
+			int layerMask = 4194304;
 			if ( numPlatform == 2 ) {
-				layerMask2 = 16777216;
+				layerMask = 16777216;
 			}
-			if ( Physics.Raycast( origin2, Vector3.up * -1, out hitInfo, 10, layerMask2 ) ) {
+			if ( Physics.Raycast( origin, Vector3.up * -1, out hitInfo, 10, layerMask ) ) {
 				if ( transportObject.inPlatform ) {
 					transportObject.desactivePlatform();
 				}
