@@ -128,8 +128,7 @@ public class DestroyObject : genericDestroyObject
 		}
 	}
 	public virtual void removeWorker(int indexOfWorker){
-		FollowerControllerWorker mWorker = null;
-		mWorker =  workersArray[indexOfWorker];
+		FollowerControllerWorker mWorker = workersArray[indexOfWorker];
 		workersArray[indexOfWorker].restartStateWithoutDeleting();
 		workersArray[indexOfWorker] = null;
 		numWorkersIndex[indexOfWorker] = 0;
@@ -148,7 +147,7 @@ public class DestroyObject : genericDestroyObject
 		yield return new WaitForSeconds(0.1f);
 
 		if(!mWorker.shouldFollow){
-			mayaController.addWorker(mWorker as FollowerController);
+			mayaController.addWorker(mWorker);
 			mWorker.shouldFollow = true;
 		}
 	
@@ -207,9 +206,9 @@ public class DestroyObject : genericDestroyObject
 			}
 			numWorkers = 0;
 			if(mNavObject){
-				foreach(NavMeshAgent afg in agents){
-					if(afg.active){
-						StartCoroutine(waitAndMask(afg));
+				foreach(NavMeshAgent agent in agents){
+					if(agent.active){
+						StartCoroutine(waitAndMask(agent));
 					}
 				}
 				

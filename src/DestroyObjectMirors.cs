@@ -36,9 +36,9 @@ public class DestroyObjectMirors : MonoBehaviour {
 				aRend.active = false;
 			}
 			if(mNavObject){
-				foreach(NavMeshAgent afg in agents){
-					if(afg.active){
-						StartCoroutine(waitAndMask(afg));
+				foreach(NavMeshAgent agent in agents){
+					if(agent.active){
+						StartCoroutine(waitAndMask(agent));
 					}
 				}
 				foreach(Animation aMir in mirrorAnims){

@@ -36,8 +36,7 @@ public class ConstructBridge : MonoBehaviour
 	// Sound objects sc0 to sc10 must all exist under the camera path, or Start fails while filling
 	// the array.
 	secretCountSound = new AudioSource[11];
-		int i=0;
-		for(i=0 ; i < 11 ; i++)
+		for(int i=0 ; i < 11 ; i++)
 			secretCountSound[i] = GameObject.Find("/00GameCamera/Sounds/sc" + i).GetComponent("AudioSource") as AudioSource;
 
 
@@ -45,7 +44,7 @@ public class ConstructBridge : MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator  mUpdate ()
 	{
-		while(!(once))
+		while(!once)
 		{
 			// Only the piece at the old count is revealed, so several objects placed in one frame
 			// show just one piece.
@@ -58,7 +57,7 @@ public class ConstructBridge : MonoBehaviour
 				
 				// A count of 5 plays sound 9 instead of sound 5; every other change plays the
 				// sound matching the new count.
-				if((mPlaceableObject.numObjects) ==5)
+				if(mPlaceableObject.numObjects ==5)
 				{
 					secretCountSound[9].Play();
 				}
