@@ -1,6 +1,6 @@
 using UnityEngine;
 public class FollowerControllerNavMesh : FollowerController {
-	protected UnityEngine.NavMeshAgent agent;
+	protected NavMeshAgent agent;
 	   
 	public FollowerControllerNavMesh()
 	{
@@ -9,7 +9,7 @@ public class FollowerControllerNavMesh : FollowerController {
 	
 	  public override void Start () {
 		base.Start();
-		agent = (UnityEngine.NavMeshAgent)this.GetComponent(typeof(UnityEngine.NavMeshAgent));
+		agent = (NavMeshAgent)this.GetComponent(typeof(NavMeshAgent));
 		agent.speed = speed;
 		
  	}
@@ -48,8 +48,8 @@ public class FollowerControllerNavMesh : FollowerController {
 		// The target is (row + 1) units behind toFollow along mallaTransform.forward and (column -
 		// 2) units sideways, so columns 0 to 4 span -2 to +2. For numFollower 7 that is 2 back and
 		// 0 sideways.
-		goToPoint = toFollow.position - ((mallaTransform.forward * (float)numInFila) + (mallaTransform.forward * (float)1))
-				+ (( mallaTransform.right * (float)numInColumn * (float)1) - (mallaTransform.right * (float)2));
+		goToPoint = toFollow.position - ((mallaTransform.forward * numInFila) + (mallaTransform.forward * 1))
+				+ (( mallaTransform.right * numInColumn * 1) - (mallaTransform.right * 2));
 				
 		// mDistance is squared, so the 7 and 2 thresholds mean about 2.6 and 1.4 units.
 		mDistance = (this.transform.position - goToPoint).sqrMagnitude;

@@ -118,8 +118,8 @@ public class FollowerController_old : MonoBehaviour {
 		
 		// While going home, goToPoint stays the safety place set by goHome.
 		if(goToHome != 1)
-			goToPoint = toFollow.position - ((mallaTransform.forward * (float)numInFila) + (mallaTransform.forward * (float)1))
-					+ (( mallaTransform.right * (float)numInColumn * (float)1) - (mallaTransform.right * (float)2));
+			goToPoint = toFollow.position - ((mallaTransform.forward * numInFila) + (mallaTransform.forward * 1))
+					+ (( mallaTransform.right * numInColumn * 1) - (mallaTransform.right * 2));
 				
 		mDistance = (this.transform.position - goToPoint).sqrMagnitude;
 		
