@@ -4,7 +4,7 @@ using UnityEngine;
 public class FollowerControllerTransporter : FollowerController
 {
     [HideInInspector]
-    public UnityEngine.NavMeshAgent agent;
+    public NavMeshAgent agent;
 
     /// <summary>
     /// 0 means not transporting, 1 means walking to the object, and 2 means attached and carrying

@@ -19,7 +19,7 @@ public class FollowerControllerTransporterNavMesh : FollowerControllerTransporte
         toFollow = (Transform)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(Transform));
         mallaTransform = toFollow.Find("Maya");
 
-        agent = (UnityEngine.NavMeshAgent)GetComponent(typeof(UnityEngine.NavMeshAgent));
+        agent = (NavMeshAgent)GetComponent(typeof(NavMeshAgent));
         agent.speed = speed;
         agent.Stop(true);
         mMmayaController = (MayaController)toFollow.GetComponent(typeof(MayaController));
@@ -220,7 +220,7 @@ public class FollowerControllerTransporterNavMesh : FollowerControllerTransporte
             // flat link direction and stops the agent.
             if (horizontalVelocity == 0)
             {
-                UnityEngine.OffMeshLinkData offMeshData = agent.currentOffMeshLinkData;
+                OffMeshLinkData offMeshData = agent.currentOffMeshLinkData;
                 offMesshDir = offMeshData.endPos - offMeshData.startPos;
                 offMesshDir.y = 0;
                 agent.Stop(true);

@@ -8,10 +8,10 @@ using System;
 public class FollowerControllerWorker : FollowerController {
 	
 	[HideInInspector]
-	public UnityEngine.NavMeshAgent agent;
+	public NavMeshAgent agent;
 	
 	[HideInInspector]
-	public UnityEngine.Transform destroyObject;
+	public Transform destroyObject;
 	
 	protected bool alreadyAdded;
 	
@@ -29,7 +29,7 @@ public class FollowerControllerWorker : FollowerController {
 	public virtual void restartDestroyState() {
 	}
 	
-	public virtual void goToDestroyObjet(UnityEngine.GameObject mObject) {
+	public virtual void goToDestroyObjet(GameObject mObject) {
 	}
 	
 	public virtual void restartStateWithoutDeleting() {
