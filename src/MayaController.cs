@@ -404,10 +404,10 @@ public class MayaController : MonoBehaviour
         return sentAny;
     }
 
-    public virtual IEnumerator yieldSendWarriortoEnemy(FollowerControllerWarrior mWorkerEsp, GameObject mObject, float mTime)
+    public virtual IEnumerator yieldSendWarriortoEnemy(FollowerControllerWarrior mWarriorEsp, GameObject mObject, float mTime)
     {
         yield return new WaitForSeconds(mTime);
-        mWorkerEsp.goToEnemyObjet(mObject);
+        mWarriorEsp.goToEnemyObjet(mObject);
     }
 
     /// <summary>
