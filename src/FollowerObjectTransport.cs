@@ -92,7 +92,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 		for (int i = 0; i < 25; i++) {
 			numTransportersIndex[i] = 0;
 		}
-		controller = ((Rigidbody)GetComponent(typeof(Rigidbody)));
+		controller = (Rigidbody)GetComponent(typeof(Rigidbody));
 		moveDirection = new Vector3(0, 0, 0);
 		followState = 0;
 		secretCountSound = new AudioSource[11];
@@ -106,7 +106,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 		// unregisters it at zero.
 		if (numTransporters == 0) {
 			print("Add new object");
-			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).addObject(((FollowerObjectTransport)(GetComponent(typeof(FollowerObjectTransport)))));
+			((MayaController)toFollow.GetComponent(typeof(MayaController))).addObject((FollowerObjectTransport)GetComponent(typeof(FollowerObjectTransport)));
 			
 		}
 		for (int i = 0; i < 25; i++) {
@@ -172,7 +172,7 @@ public class FollowerObjectTransport : MonoBehaviour {
 		this.numTransporters--;
 		futureNumTransporters--;
 		if (numTransporters == 0) {
-			((MayaController)(toFollow.GetComponent(typeof(MayaController)))).removeObject(numFollower);
+			((MayaController)toFollow.GetComponent(typeof(MayaController))).removeObject(numFollower);
 		}
 		if (numTransporters < 0) {
 			numTransporters = 0;
