@@ -24,7 +24,7 @@ public class MayaController : MonoBehaviour
     public bool moving;
     protected float proccesPointTime;
     public Transform safetyPlace;
-    public UnityEngine.Renderer mRenderer;
+    public Renderer mRenderer;
     public bool isDamaging;
     protected bool toButton;
     protected Transform buttonTrans;
@@ -70,12 +70,10 @@ public class MayaController : MonoBehaviour
 
     public virtual void Start()
     {
-        int num = 0;
-        float num2 = 0.5f;
-        Vector3 vector = transform.position;
+        Vector3 startPosition = transform.position;
         // The character starts snapped to height 0.5.
-        vector.y = num2;
-        Vector3 vector2 = (transform.position = vector);
+        startPosition.y = 0.5f;
+        transform.position = startPosition;
         anim["Damaged"].speed = 0.7f;
         mCamController = (CameraController)Camera.mainCamera.GetComponent(typeof(CameraController));
         // This is looked up again even when Awake already found or was given a joystick.
@@ -98,13 +96,13 @@ public class MayaController : MonoBehaviour
         transportObjectsArray = new FollowerObjectTransport[10];
         numFollowers = new int[25];
         numObjects = new int[10];
-        for (num = 0; num < 25; num++)
+        for (int i = 0; i < 25; i++)
         {
-            numFollowers[num] = 0;
+            numFollowers[i] = 0;
         }
-        for (num = 0; num < 10; num++)
+        for (int i = 0; i < 10; i++)
         {
-            numObjects[num] = 0;
+            numObjects[i] = 0;
         }
 
         flySound = (AudioSource)GameObject.Find("/00GameCamera/Sounds/myFly").GetComponent(typeof(AudioSource));
@@ -131,12 +129,12 @@ public class MayaController : MonoBehaviour
         // Takes the lowest free slot of 25 (0 free, 1 taken). The index is the follower's
         // numFollower, used by getFollowPoint. When all 25 are taken, numFollower is left
         // unchanged.
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -164,12 +162,12 @@ public class MayaController : MonoBehaviour
         ((FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportObject.GetComponent(typeof(FollowerObjectTransport))).futureNumTransporters = ((FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportObject.GetComponent(typeof(FollowerObjectTransport))).futureNumTransporters - 1;
         mFollower.transform.parent = null;
         ((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).restartTransporterState();
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -191,12 +189,12 @@ public class MayaController : MonoBehaviour
         warriorsArray.Add(mFollower);
         mFollower.transform.parent = null;
         ((FollowerControllerWarrior)mFollower.gameObject.GetComponent(typeof(FollowerControllerWarrior))).restartWarriorState();
-        for (int num = 0; num < 25; num++)
+        for (int slot = 0; slot < 25; slot++)
         {
-            if (numFollowers[num] == 0)
+            if (numFollowers[slot] == 0)
             {
-                numFollowers[num] = 1;
-                mFollower.numFollower = num;
+                numFollowers[slot] = 1;
+                mFollower.numFollower = slot;
                 break;
             }
         }
@@ -212,22 +210,22 @@ public class MayaController : MonoBehaviour
     /// </summary>
     public virtual void addObject(FollowerObjectTransport mObject)
     {
-        for (int num = 0; num < 10; num++)
+        for (int slot = 0; slot < 10; slot++)
         {
-            if (numObjects[num] == 0)
+            if (numObjects[slot] == 0)
             {
-                numObjects[num] = 1;
-                mObject.numFollower = num;
-                transportObjectsArray[num] = mObject;
+                numObjects[slot] = 1;
+                mObject.numFollower = slot;
+                transportObjectsArray[slot] = mObject;
                 break;
             }
         }
     }
 
-    public virtual void removeObject(int num)
+    public virtual void removeObject(int slot)
     {
-        transportObjectsArray[num] = null;
-        numObjects[num] = 0;
+        transportObjectsArray[slot] = null;
+        numObjects[slot] = 0;
     }
 
     /// <summary>
@@ -238,7 +236,7 @@ public class MayaController : MonoBehaviour
     public virtual IEnumerator sendWorkerToObject(GameObject mObject)
     {
         FollowerController mWorker = null;
-        StartCoroutine(((DestroyObject)mObject.transform.parent.GetComponent<DestroyObject>()).resetFutureNum());
+        StartCoroutine(mObject.transform.parent.GetComponent<DestroyObject>().resetFutureNum());
         int numOfCalls = 0;
         while (workersArray.length > 0)
         {
@@ -340,10 +338,10 @@ public class MayaController : MonoBehaviour
             }
             if (i < transportersArray.length)
             {
-                FollowerObjectTransport mTransporter = (FollowerObjectTransport)mObject.GetComponent(typeof(FollowerObjectTransport));
-                if (mTransporter.futureNumTransporters < mTransporter.minNumTransporters)
+                FollowerObjectTransport transportObject = (FollowerObjectTransport)mObject.GetComponent(typeof(FollowerObjectTransport));
+                if (transportObject.futureNumTransporters < transportObject.minNumTransporters)
                 {
-                    mTransporter.futureNumTransporters = mTransporter.futureNumTransporters + 1;
+                    transportObject.futureNumTransporters = transportObject.futureNumTransporters + 1;
                 }
                 else
                 {
@@ -406,10 +404,10 @@ public class MayaController : MonoBehaviour
         return sentAny;
     }
 
-    public virtual IEnumerator yieldSendWarriortoEnemy(FollowerControllerWarrior mWorkerEsp, GameObject mObject, float mTime)
+    public virtual IEnumerator yieldSendWarriortoEnemy(FollowerControllerWarrior mWarriorEsp, GameObject mObject, float mTime)
     {
         yield return new WaitForSeconds(mTime);
-        mWorkerEsp.goToEnemyObjet(mObject);
+        mWarriorEsp.goToEnemyObjet(mObject);
     }
 
     /// <summary>
@@ -448,18 +446,18 @@ public class MayaController : MonoBehaviour
     public virtual void sendObjectToPlace(GameObject mPlace)
     {
         PlaceObject placeObject = (PlaceObject)mPlace.GetComponent(typeof(PlaceObject));
-        int num = placeObject.kindOfObject;
-        FollowerObjectTransport transportObjectsArraynum = null;
-        for (int num2 = 0; num2 < 10; num2++)
+        int kind = placeObject.kindOfObject;
+        FollowerObjectTransport transportObject = null;
+        for (int slot = 0; slot < 10; slot++)
         {
-            if (numObjects[num2] == 1)
+            if (numObjects[slot] == 1)
             {
-                transportObjectsArraynum = transportObjectsArray[num2];
-                if (transportObjectsArraynum.followState > 0 && transportObjectsArraynum.kindOfObject == num)
+                transportObject = transportObjectsArray[slot];
+                if (transportObject.followState > 0 && transportObject.kindOfObject == kind)
                 {
-                        transportObjectsArraynum.toPlaceTransport(mPlace.transform);
-                        numObjects[num2] = 2;
-                        break;
+                    transportObject.toPlaceTransport(mPlace.transform);
+                    numObjects[slot] = 2;
+                    break;
                 }
             }
         }
@@ -507,29 +505,23 @@ public class MayaController : MonoBehaviour
         numWorkersInMaya = 0;
         numWarriorsInMaya = 0;
         numTransportersInMaya = 0;
-        int slot;
-        for (slot = 0; slot < 25; slot++)
+        for (int slot = 0; slot < 25; slot++)
         {
             numFollowers[slot] = 0;
         }
         FollowerObjectTransport[] transportObjects = (FollowerObjectTransport[])UnityEngine.Object.FindObjectsOfType(typeof(FollowerObjectTransport));
-        genericDestroyObject[] destroyObjects;
-        int i = 0;
-        FollowerObjectTransport[] thingArray = transportObjects;
-        for (int thingArrayLength = thingArray.Length; i < thingArrayLength; i++)
+        for (int i = 0; i < transportObjects.Length; i++)
         {
-            thingArray[i].unFollowAll_object();
-            thingArray[i].futureNumTransporters = 0;
+            transportObjects[i].unFollowAll_object();
+            transportObjects[i].futureNumTransporters = 0;
         }
         numTransportersInMaya = transportersArray.length;
         numWarriorsInMaya = warriorsArray.length;
         numWorkersInMaya = workersArray.length;
-        destroyObjects = (genericDestroyObject[])UnityEngine.Object.FindObjectsOfType(typeof(genericDestroyObject));
-        int j = 0;
-        genericDestroyObject[] genericArray = destroyObjects;
-        for (int genericArrayLength = genericArray.Length; j < genericArrayLength; j++)
+        genericDestroyObject[] destroyObjects = (genericDestroyObject[])UnityEngine.Object.FindObjectsOfType(typeof(genericDestroyObject));
+        for (int i = 0; i < destroyObjects.Length; i++)
         {
-            ((DestroyObject)genericArray[j]).futureNumWorkers = 0;
+            ((DestroyObject)destroyObjects[i]).futureNumWorkers = 0;
         }
     }
 
@@ -585,10 +577,10 @@ public class MayaController : MonoBehaviour
         if (!(bool)mCamController)
             yield break;
         mCamController.processPoint = false;
-        float newHeight = ((transform.position.y + 0.5f));
-        Vector3 newPosition = (transform.position);
+        float newHeight = transform.position.y + 0.5f;
+        Vector3 newPosition = transform.position;
         newPosition.y = newHeight;
-        Vector3 vector3 = (transform.position = newPosition);
+        transform.position = newPosition;
         // A large timer puts movement in the stop phase, so no earlier target is chased.
         // processPoint is cleared again after the wait to drop any click made during it.
         proccesPointTime = 10;
@@ -618,7 +610,6 @@ public class MayaController : MonoBehaviour
     /// </summary>
     public virtual void animation()
     {
-        bool flag = true;
         if (unfollowing)
         {
             anim["Drop"].speed = 2f;
@@ -627,7 +618,7 @@ public class MayaController : MonoBehaviour
         }
         else
         {
-            if (restartSummoning == flag && summoning == flag)
+            if (restartSummoning && summoning)
             {
                 restartSummoning = false;
                 // A summon that is already past 20% is rewound, so a repeated call replays it from
@@ -644,7 +635,7 @@ public class MayaController : MonoBehaviour
             {
                 if (toButton)
                 {
-                    float sqrDistance = ((goToPoint - transform.position)).sqrMagnitude;
+                    float sqrDistance = (goToPoint - transform.position).sqrMagnitude;
                     // Lever plays within about 2.45 units (sqrDistance 6) of the target. toButton
                     // is cleared once Lever passes 90%.
                     if (sqrDistance < 6)
@@ -698,8 +689,7 @@ public class MayaController : MonoBehaviour
 
     public virtual void normalMove()
     {
-        Vector3 keyInput;
-        keyInput = new Vector3();
+        Vector3 keyInput = new Vector3();
 
         keyInput.x = Input.GetAxis("Horizontal");
         keyInput.z = Input.GetAxis("Vertical");
@@ -708,7 +698,7 @@ public class MayaController : MonoBehaviour
         keyInput.y = -0.1f;
 
         Vector3 joyInput;
-        if ((keyInput.x > 0.01f || keyInput.x < -0.01f || keyInput.z > 0.01f || keyInput.z < -0.01f))
+        if (keyInput.x > 0.01f || keyInput.x < -0.01f || keyInput.z > 0.01f || keyInput.z < -0.01f)
         {
             goToPoint = transform.position + keyInput * 10;
 
@@ -745,7 +735,7 @@ public class MayaController : MonoBehaviour
         }
         if (!toButton)
             proccesPointTime += Time.deltaTime;
-        float sqrDistance = ((goToPoint - transform.position)).sqrMagnitude;
+        float sqrDistance = (goToPoint - transform.position).sqrMagnitude;
         Vector3 flatVelocity;
         Quaternion lookRotation;
         // proccesPointTime sets the movement phase. A new target resets it to 0. Below 0.1 s the
@@ -777,7 +767,7 @@ public class MayaController : MonoBehaviour
             // This starts a new touchButton coroutine on every frame spent in the full-strength
             // phase within sqrDistance 2 of the button.
             if (toButton && sqrDistance < 2)
-                StartCoroutine(((movePlatform)((Component)((Transform)buttonTrans.parent)).GetComponent<movePlatform>()).touchButton());
+                StartCoroutine(buttonTrans.parent.GetComponent<movePlatform>().touchButton());
         }
         else if (proccesPointTime < 0.2f)
         {
@@ -866,15 +856,12 @@ public class MayaController : MonoBehaviour
         if (((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).transportState == 2)
         {
             FollowerObjectTransport transportObject = (FollowerObjectTransport)((FollowerControllerTransporter)mFollower.gameObject.GetComponent(typeof(FollowerControllerTransporter))).folowerObject.GetComponent(typeof(FollowerObjectTransport));
-            Vector3 rayOrigin = ((transportObject.transform.position + Vector3.up));
+            Vector3 rayOrigin = transportObject.transform.position + Vector3.up;
             int layerMask = 1 << 9;
-            RaycastHit hit;
-            hit = new RaycastHit();
-            float distance = 100f;
+            RaycastHit hit = new RaycastHit();
 
             if (Physics.Raycast(rayOrigin, Vector3.up * -1, out hit, 50, layerMask))
             {
-                distance = hit.distance;
                 Debug.Log(hit.transform.InverseTransformPoint(hit.point));
                 Debug.Log("Estorbando");
                 // The object's component is disabled while its position is moved and enabled again
