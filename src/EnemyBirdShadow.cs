@@ -109,7 +109,7 @@ public class EnemyBirdShadow : EnemyController
     {
         yield return new WaitForSeconds(1);
 
-        birdState = 0;//BIRD_IDLE_STATE;
+        birdState = BIRD_IDLE_STATE;
         StartCoroutine(RestartState());
     }
  

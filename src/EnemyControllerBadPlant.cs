@@ -32,7 +32,7 @@ public class EnemyControllerBadPlant : EnemyController {
             numWarriorIndex[i] = 0;
 
         moveDirection = new Vector3(0, 0, 0);
-        atckState = 0;
+        atckState = AttackState.NormalMove;
 
         agent = (UnityEngine.NavMeshAgent)GetComponent(typeof(UnityEngine.NavMeshAgent));
         agent.speed = speed;

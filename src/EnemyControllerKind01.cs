@@ -38,7 +38,7 @@ public class EnemyControllerKind01 : EnemyController {
             numWarriorIndex[i] = 0;
 
         moveDirection = new Vector3(0, 0, 0);
-        atckState = 0;
+        atckState = AttackState.NormalMove;
 
         agent = (UnityEngine.NavMeshAgent)GetComponent(typeof(UnityEngine.NavMeshAgent));
         Debug.Log(speed);

@@ -96,7 +96,7 @@ public class EnemyControllerKind03 : EnemyController
 
 		moveDirection = new Vector3(0,0,0);
 
-		atckState = 0;
+		atckState = AttackState.NormalMove;
 		agent = GetComponent<NavMeshAgent>();
 		agent.speed = speed;
 

@@ -57,7 +57,7 @@ public class EnemyControllerKind04 : EnemyController
         }
 
         moveDirection = new Vector3(0, 0, 0);
-        atckState = 0;
+        atckState = AttackState.NormalMove;
         agent = (UnityEngine.NavMeshAgent)GetComponent(typeof(UnityEngine.NavMeshAgent));
         Debug.Log(speed);
         agent.speed = speed;

@@ -113,7 +113,7 @@ public class EnemyControllerPatrol : EnemyController
 			numWarriorIndex[j] = 0;
 
 		moveDirection = new Vector3(0,0,0);
-		atckState = 0;
+		atckState = AttackState.NormalMove;
 		
 		agent = (NavMeshAgent) GetComponent(typeof(NavMeshAgent));
 		agent.speed = speed;

@@ -104,7 +104,7 @@ public class EnemyControllerPatrol02 : EnemyController
 				numWarriorIndex [i]=0;
 			moveDirection = new Vector3(0f,0f,0f);
 			//0: Waiting, 1: atacking, 2: Defending
-			atckState = 0;
+			atckState = AttackState.NormalMove;
 			agent = (NavMeshAgent) GetComponent(typeof(NavMeshAgent));
 			agent.speed = speed;
 			shouldFollow = true;
