@@ -19,18 +19,17 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
-		((UnityEngine.Component)mRock).rigidbody.isKinematic = true;
-		var value = 15;
+		mRock.rigidbody.isKinematic = true;
 		var rockPosition = mRock.localPosition;
-		rockPosition.y = (float)value;
+		rockPosition.y = 15;
 		mRock.localPosition = rockPosition;
 		mRock.rotation = UnityEngine.Random.rotation;
-		((UnityEngine.Component)mRock).rigidbody.isKinematic = false;
-		rockSound = (((UnityEngine.Component)((UnityEngine.Component)this).transform as UnityEngine.Component).GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource);
-		((UnityEngine.Component)mShadow).active = false;
+		mRock.rigidbody.isKinematic = false;
+		rockSound = transform.GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource;
+		mShadow.active = false;
 		// The shadow stays hidden for the first second of the fall.
-		yield return new UnityEngine.WaitForSeconds((float)(float)1);
-		((UnityEngine.Component)mShadow).active = true;
+		yield return new UnityEngine.WaitForSeconds(1);
+		mShadow.active = true;
 	}
 
 	public virtual void mUpdate()
@@ -39,21 +38,19 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 
 	public virtual void checkForAnts()
 	{
-		UnityEngine.Collider[] hitColliders = null;
-		int layerMask = default(int);
 		// Layers 11, 12 and 13 hold the followers; the layers are added rather than ORed, which
 		// gives the same mask because the bits are distinct.
-		layerMask = ((int)(1 << 13) + (1 << 12) + (1 << 11));
-		hitColliders = ((UnityEngine.Collider[])UnityEngine.Physics.OverlapSphere(originRay.position,(float)(float)5,((int)layerMask)));
+		int layerMask = (1 << 13) + (1 << 12) + (1 << 11);
+		UnityEngine.Collider[] hitColliders = UnityEngine.Physics.OverlapSphere(originRay.position, 5, layerMask);
 		var i = 0;
-		while (i < ((UnityEngine.Collider[])hitColliders).Length)
+		while (i < hitColliders.Length)
 		{
-			UnityEngine.Debug.Log((object)"Te he dado");
+			UnityEngine.Debug.Log("Te he dado");
 			// Colliders on follower layers without a FollowerController, and followers with goToHome
 			// set, are skipped.
-			if((bool)((UnityEngine.Object)((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).gameObject).GetComponent(typeof(FollowerController)))) && ((int)(((FollowerController)(((UnityEngine.Component)((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController)) as FollowerController)).goToHome)) == 0)
+			if((FollowerController)hitColliders[i].gameObject.GetComponent(typeof(FollowerController)) && (hitColliders[i].transform.GetComponent(typeof(FollowerController)) as FollowerController).goToHome == 0)
 			{
-				((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
+				((FollowerController)hitColliders[i].transform.GetComponent(typeof(FollowerController))).Damage();
 			}
 			i++;
 		}
@@ -61,15 +58,13 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 
 	public virtual void checkForMaya()
 	{
-		UnityEngine.Collider[] hitColliders = null;
-		int layerMask = default(int);
-		layerMask = 1 << 18;
-		hitColliders = ((UnityEngine.Collider[])UnityEngine.Physics.OverlapSphere(originRay.position,(float)(float)5,((int)layerMask)));
+		int layerMask = 1 << 18;
+		UnityEngine.Collider[] hitColliders = UnityEngine.Physics.OverlapSphere(originRay.position, 5, layerMask);
 		var i = 0;
-		while (i < ((UnityEngine.Collider[])hitColliders).Length)
+		while (i < hitColliders.Length)
 		{
-			UnityEngine.Debug.Log((object)"Te he dado");
-			((MayaController)((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform.GetComponent(typeof(MayaController))).Damage();
+			UnityEngine.Debug.Log("Te he dado");
+			((MayaController)hitColliders[i].transform.GetComponent(typeof(MayaController))).Damage();
 			// Only the first player collider found in the sphere is damaged.
 			break;
 		}
@@ -78,30 +73,28 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 	public virtual void OnCollisionEnter(UnityEngine.Collision collision)
 	{
 		// Layer 18 is the player, hurt on any touch during the fall.
-		if(((int)collision.gameObject.layer) == 18)
+		if(collision.gameObject.layer == 18)
 		{
 			((MayaController)collision.transform.GetComponent(typeof(MayaController))).Damage();
 		}
 		// Layers 8 and 9 count as landing surfaces and trigger the impact.
-		if((((int)collision.gameObject.layer) == 8) || ((int)collision.gameObject.layer) == 9)
+		if(collision.gameObject.layer == 8 || collision.gameObject.layer == 9)
 		{
-			((UnityEngine.Component)mShadow).active = false;
+			mShadow.active = false;
 			rockSound.Play();
 			StartCoroutine_Auto(WaitAndDisable(collision));
-			UnityEngine.Collider[] hitColliders = null;
-			int layerMask = default(int);
-			layerMask = ((int)(1 << 13) + (1 << 12) + (1 << 11));
+			int layerMask = (1 << 13) + (1 << 12) + (1 << 11);
 			// The landing blast only reaches followers within half a unit of originRay.
-			hitColliders = ((UnityEngine.Collider[])UnityEngine.Physics.OverlapSphere(originRay.position,(float)(float)0.5f,((int)layerMask)));
+			UnityEngine.Collider[] hitColliders = UnityEngine.Physics.OverlapSphere(originRay.position, 0.5f, layerMask);
 			var i = 0;
-			while (i < ((UnityEngine.Collider[])hitColliders).Length)
+			while (i < hitColliders.Length)
 			{
 				// Colliders on follower layers without a FollowerController are skipped.
-				if((bool)((UnityEngine.Object)((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).gameObject).GetComponent(typeof(FollowerController)))))
+				if((FollowerController)hitColliders[i].gameObject.GetComponent(typeof(FollowerController)))
 				{
-					((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
-					((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
-					((FollowerController)(((UnityEngine.Component)((UnityEngine.Collider[])hitColliders)[((int)i)]).transform as UnityEngine.Component).GetComponent(typeof(FollowerController))).Damage();
+					((FollowerController)hitColliders[i].transform.GetComponent(typeof(FollowerController))).Damage();
+					((FollowerController)hitColliders[i].transform.GetComponent(typeof(FollowerController))).Damage();
+					((FollowerController)hitColliders[i].transform.GetComponent(typeof(FollowerController))).Damage();
 				}
 				i++;
 			}
@@ -112,9 +105,9 @@ public class TecklaFallBall : UnityEngine.MonoBehaviour
 	{
 		// After half a second the rock stops colliding with the surface it landed on, then one
 		// second later the whole parent object, shadow included, is destroyed.
-		yield return new UnityEngine.WaitForSeconds((float)(float)0.5f);
-		UnityEngine.Physics.IgnoreCollision(collision.collider,((UnityEngine.Component)this).collider,true);
-		yield return new UnityEngine.WaitForSeconds((float)(float)1);
-		UnityEngine.Object.Destroy(((UnityEngine.Component)((UnityEngine.Component)this).transform.parent).gameObject);
+		yield return new UnityEngine.WaitForSeconds(0.5f);
+		UnityEngine.Physics.IgnoreCollision(collision.collider,collider,true);
+		yield return new UnityEngine.WaitForSeconds(1);
+		UnityEngine.Object.Destroy(transform.parent.gameObject);
 	}
 }
