@@ -75,32 +75,26 @@ public class EnemyStinger : EnemyController
         enemyHit1 = (UnityEngine.AudioSource)this.transform.Find("hit1").GetComponent(typeof(UnityEngine.AudioSource));
         enemyHit2 = (UnityEngine.AudioSource)this.transform.Find("hit2").GetComponent(typeof(UnityEngine.AudioSource));
         enemyHit3 = (UnityEngine.AudioSource)this.transform.Find("hitSound").GetComponent(typeof(UnityEngine.AudioSource));
-        this.mayaController =
-            ((MayaController)
-             ((UnityEngine.GameObject.FindGameObjectWithTag("Player")).GetComponent(typeof(MayaController))));
-        this.mayaCollider =
-            ((UnityEngine.Collider)
-             ((UnityEngine.GameObject.FindGameObjectWithTag("Player")).GetComponent(typeof(UnityEngine.Collider))));
-        this.mesh = ((UnityEngine.Transform)(this.transform.Find("Stinger").GetComponent(typeof(UnityEngine.Transform))));
-        this.anim = ((UnityEngine.Animation)(this.transform.Find("Stinger").GetComponent(typeof(UnityEngine.Animation))));
+        this.mayaController = (MayaController)UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController));
+        this.mayaCollider = (UnityEngine.Collider)UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(UnityEngine.Collider));
+        this.mesh = (UnityEngine.Transform)this.transform.Find("Stinger").GetComponent(typeof(UnityEngine.Transform));
+        this.anim = (UnityEngine.Animation)this.transform.Find("Stinger").GetComponent(typeof(UnityEngine.Animation));
         this.anim["Attack"].wrapMode = UnityEngine.WrapMode.Once;
-        this.particleAttack = ((UnityEngine.ParticleSystem)(this.transform.Find("Stamp").GetComponent(typeof(UnityEngine.ParticleSystem))));
+        this.particleAttack = (UnityEngine.ParticleSystem)this.transform.Find("Stamp").GetComponent(typeof(UnityEngine.ParticleSystem));
         this.warriorArray = new FollowerControllerWarrior[25];
         this.numWarriorIndex = new int[25];
         for (int i = 0; i < 25; i++)
         {
             this.numWarriorIndex[i] = 0;
         }
-        this.agent = ((UnityEngine.NavMeshAgent)(this.GetComponent(typeof(UnityEngine.NavMeshAgent))));
+        this.agent = (UnityEngine.NavMeshAgent)this.GetComponent(typeof(UnityEngine.NavMeshAgent));
         this.agent.speed = this.speed;
         this.currentLife = this.MaxLife;
         this.particleAttack.Stop();
         this.particleAttack.loop = false;
-        this.flySound = ((UnityEngine.AudioSource)(this.transform.Find("flySound").GetComponent(typeof(UnityEngine.AudioSource))));
-        this.attackTransform = ((UnityEngine.GameObject.FindGameObjectWithTag("Player")).transform);
-        this.mText2 =
-            ((UnityEngine.TextMesh)
-             (((this.mText.transform.GetChild(0)).GetComponent(typeof(UnityEngine.TextMesh)))));
+        this.flySound = (UnityEngine.AudioSource)this.transform.Find("flySound").GetComponent(typeof(UnityEngine.AudioSource));
+        this.attackTransform = UnityEngine.GameObject.FindGameObjectWithTag("Player").transform;
+        this.mText2 = (UnityEngine.TextMesh)this.mText.transform.GetChild(0).GetComponent(typeof(UnityEngine.TextMesh));
         this.enemyState = 10;
         this.RestartState();
     }
@@ -173,7 +167,7 @@ public class EnemyStinger : EnemyController
             yield break;
         }
         this.goOutTime = this.goOutTime + UnityEngine.Time.deltaTime;
-        ((UnityEngine.Behaviour)this.agent).enabled = false;
+        this.agent.enabled = false;
         this.anim.CrossFade("Idle", 0.1f);
         // Lerp toward 4 only approaches its target, so the loop stops at 3 rather than waiting to
         // reach 4 exactly. The door loop (target -3, stops below -2) and the fly-away loop (target
@@ -403,12 +397,12 @@ public class EnemyStinger : EnemyController
     {
         UnityEngine.Vector3 horizontalVel = default(UnityEngine.Vector3);
         UnityEngine.Vector3 attackDirection = (this.attackTransform.position - this.transform.position).normalized;
-        UnityEngine.Vector3 mGoToPoint = (this.transform.position + attackDirection);
+        UnityEngine.Vector3 mGoToPoint = this.transform.position + attackDirection;
         // The charge keeps running only while the state stays 2. Any state change from the hit or
         // the crash checks ends it at once, even when the state is back at 2 by the next frame.
         while (this.enemyState == 2)
         {
-            mGoToPoint = (this.transform.position + attackDirection);
+            mGoToPoint = this.transform.position + attackDirection;
             // Phase 0 becomes 1 (wind-up). animation() moves it to 2 once Load_Attack passes 80
             // percent, and only phase 2 actually moves the agent.
             if (this.atackAnim == 0)
@@ -454,7 +448,7 @@ public class EnemyStinger : EnemyController
             }
             // A busy helper found nearby takes priority as the charge target, even after the
             // direction lock.
-            if (((UnityEngine.Object)this.mBusyAnt))
+            if (this.mBusyAnt)
             {
                 attackDirection = (this.mBusyAnt.position - this.transform.position).normalized;
             }
@@ -464,74 +458,57 @@ public class EnemyStinger : EnemyController
 
     public virtual UnityEngine.Transform checkForBusyAnt()
     {
-        UnityEngine.Collider[] antColliders = null;
-        int mask;
-        {
-            mask = 0;
-        }
         // Layers 11 and 12 give the mask 2048 | 4096 = 6144.
         int layer_numWorking = 11;
         int layer_Enemies = 12;
         int bitmask_numWorking = 1 << layer_numWorking;
         int bitmask_Enemies = 1 << layer_Enemies;
-        mask = bitmask_numWorking | bitmask_Enemies;
-        antColliders = null;
-        antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, ((float)(500)), mask);
+        int mask = bitmask_numWorking | bitmask_Enemies;
+        UnityEngine.Collider[] antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, 500, mask);
         for (int i = 0; i < antColliders.Length; i++)
         {
-            if (((bool) ((FollowerController)
-                        ((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))))))
+            if ((FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController)))
             {
-                FollowerController mFollowerController =
-                    ((FollowerController)((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))));
+                FollowerController mFollowerController = (FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController));
                 UnityEngine.NavMeshPath path = new UnityEngine.NavMeshPath();
-                this.agent.CalculatePath(
-                    ((UnityEngine.Transform)(((antColliders[i]).gameObject.GetComponent(typeof(UnityEngine.Transform)))))
-                        .position, path);
+                this.agent.CalculatePath(((UnityEngine.Transform)antColliders[i].gameObject.GetComponent(typeof(UnityEngine.Transform))).position, path);
                 // Helpers the agent can reach only partly are skipped. The first fully reachable
                 // helper that is busy and not heading home is returned.
-                if ((path.status == UnityEngine.NavMeshPathStatus.PathPartial))
+                if (path.status == UnityEngine.NavMeshPathStatus.PathPartial)
                 {
                     this.mAnt = null;
                 }
                 else
                 {
-                    if ((mFollowerController.isBusy == 1 && mFollowerController.goToHome == 0))
+                    if (mFollowerController.isBusy == 1 && mFollowerController.goToHome == 0)
                     {
-                        return ((antColliders[i]).gameObject.transform);
+                        return antColliders[i].gameObject.transform;
                     }
                 }
             }
         }
-        return (null);
+        return null;
     }
 
     public virtual void checkDistanceToMayaAndAttack(UnityEngine.Vector3 toPoint)
     {
         bool hit = false;
         // Squared distance below 10 means closer than about 3.16 units.
-        float mDistance = ((this.transform.position - this.attackTransform.position).sqrMagnitude);
-        if ((bool)mBusyAnt)
+        float mDistance = (this.transform.position - this.attackTransform.position).sqrMagnitude;
+        if (mBusyAnt)
         {
-            mDistance = ((this.transform.position - this.mBusyAnt.position).sqrMagnitude);
+            mDistance = (this.transform.position - this.mBusyAnt.position).sqrMagnitude;
         }
-        if ((mDistance < 10))
+        if (mDistance < 10)
         {
             // The player is damaged only when inside that range herself, and the impact effect and
             // camera shake play once per hit.
-            if ((this.transform.position - this.attackTransform.position).sqrMagnitude < 10 && ((bool) ((MayaController)(
-                this.attackTransform.GetComponent(typeof(MayaController))))))
+            if ((this.transform.position - this.attackTransform.position).sqrMagnitude < 10 && (MayaController)this.attackTransform.GetComponent(typeof(MayaController)))
             {
-                ((MayaController)(this.attackTransform.GetComponent(typeof(MayaController)))).Damage();
+                ((MayaController)this.attackTransform.GetComponent(typeof(MayaController))).Damage();
                 this.boomParticle();
-                this.StartCoroutine_Auto(((MayaCamera) (UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))
-                                                        )).doShake());
+                this.StartCoroutine_Auto(((MayaCamera)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))).doShake());
                 hit = true;
-            }
-            UnityEngine.Collider[] antColliders = null;
-            int mask;
-            {
-                mask = 0;
             }
             int layer_numWorking = 11;
             int layer_Enemies = 12;
@@ -541,30 +518,22 @@ public class EnemyStinger : EnemyController
             int bitmask_Extra = 1 << layer_Extra;
             // Adds layer 13: 2048 | 4096 | 8192 = 14336. Every helper within 5 units that is not
             // heading home takes three Damage calls.
-            mask = bitmask_numWorking | bitmask_Enemies | bitmask_Extra;
-            antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, ((float)(5)), mask);
+            int mask = bitmask_numWorking | bitmask_Enemies | bitmask_Extra;
+            UnityEngine.Collider[] antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, 5, mask);
             for (int i = 0; i < antColliders.Length; i++)
             {
-                if (((bool) ((FollowerController)
-                            ((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))))))
+                if ((FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController)))
                 {
-                    FollowerController mFollowerController =
-                        ((FollowerController)((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))));
-                    if ((mFollowerController.goToHome == 0))
+                    FollowerController mFollowerController = (FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController));
+                    if (mFollowerController.goToHome == 0)
                     {
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
-                        if (!(hit))
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
+                        if (!hit)
                         {
                             this.boomParticle();
-                            this.StartCoroutine_Auto(
-                                ((MayaCamera)
-                                 (
-                                 UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera)))).doShake());
+                            this.StartCoroutine_Auto(((MayaCamera)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))).doShake());
                         }
                         hit = true;
                     }
@@ -587,25 +556,14 @@ public class EnemyStinger : EnemyController
         {
             // The rays start one unit behind the boss, opposite the charge direction, and test 4
             // units toward the charge point.
-            UnityEngine.Vector3 dirBeforeAttack =
-                (this.transform.position - ((toPoint - this.transform.position).normalized));
-            int bitmask_staticOverlap;
-            {
-                bitmask_staticOverlap = 0;
-            }
+            UnityEngine.Vector3 rayOrigin = this.transform.position - (toPoint - this.transform.position).normalized;
             int layer_staticOverlap = 9;
-            bitmask_staticOverlap = (1 << layer_staticOverlap);
+            int bitmask_staticOverlap = 1 << layer_staticOverlap;
             UnityEngine.RaycastHit mHit = new UnityEngine.RaycastHit();
-            float maxDistanceToCheck = ((float)(100));
             // Static geometry ends the charge only after one second of checking, so a charge
             // starting near a wall is not cut short at once. The boss then goes back to state 0
             // without being stunned.
-            if (((timeToCheck > 1)
-                 &&
-                 UnityEngine.Physics.Raycast(
-                     (dirBeforeAttack), ((toPoint - dirBeforeAttack)), out mHit,
-                     ((float)(4)),
-                     bitmask_staticOverlap)))
+            if (timeToCheck > 1 && UnityEngine.Physics.Raycast(rayOrigin, toPoint - rayOrigin, out mHit, 4, bitmask_staticOverlap))
             {
                 atackAnim = 0;
                 this.agent.Stop(true);
@@ -614,14 +572,10 @@ public class EnemyStinger : EnemyController
                 timeToCheck = 0;
             }
             int layer_canDestroy = 17;
-            int bitmask_canDestroy = (1 << layer_canDestroy);
+            int bitmask_canDestroy = 1 << layer_canDestroy;
             // Hitting a breakable rock (layer 17) stuns the boss in state 3. The rock's parent
             // must carry Stinger_DestroyRoca.
-            if (
-                UnityEngine.Physics.Raycast(
-                    (dirBeforeAttack), ((toPoint - dirBeforeAttack)), out mHit,
-                    ((float)(4)),
-                    bitmask_canDestroy))
+            if (UnityEngine.Physics.Raycast(rayOrigin, toPoint - rayOrigin, out mHit, 4, bitmask_canDestroy))
             {
                 UnityEngine.Debug.Log("choque");
                 this.boomParticle();
@@ -630,15 +584,8 @@ public class EnemyStinger : EnemyController
                 enemyHit3.Play();
                 atackAnim = 0;
                 this.agent.Stop(true);
-                StartCoroutine_Auto(
-                    ((Stinger_DestroyRoca)
-                     (
-                     (mHit.collider.transform.parent).GetComponent(typeof(Stinger_DestroyRoca)))).
-                    waitForDisable());
-                StartCoroutine_Auto(((MayaCamera)
-                                     (
-                                     UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera)))).
-                                        doShake());
+                StartCoroutine_Auto(((Stinger_DestroyRoca)mHit.collider.transform.parent.GetComponent(typeof(Stinger_DestroyRoca))).waitForDisable());
+                StartCoroutine_Auto(((MayaCamera)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))).doShake());
                 this.enemyState = 3;
                 RestartState();
                 timeToCheck = 0;
@@ -663,35 +610,25 @@ public class EnemyStinger : EnemyController
         }
         else
         {
-            UnityEngine.Collider[] antColliders = null;
-            int mask;
-            {
-                mask = 0;
-            }
             int layer_numWorking = 11;
             int layer_Enemies = 12;
             int layer_Extra = 13;
             int bitmask_numWorking = 1 << layer_numWorking;
             int bitmask_Enemies = 1 << layer_Enemies;
             int bitmask_Extra = 1 << layer_Extra;
-            mask = bitmask_numWorking | bitmask_Enemies | bitmask_Extra;
-            antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, ((float)(5)), mask);
+            int mask = bitmask_numWorking | bitmask_Enemies | bitmask_Extra;
+            UnityEngine.Collider[] antColliders = UnityEngine.Physics.OverlapSphere(this.transform.position, 5, mask);
             bool hit = false;
             for (int i = 0; i < antColliders.Length; i++)
             {
-                if (((bool) ((FollowerController)
-                            ((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))))))
+                if ((FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController)))
                 {
-                    FollowerController mFollowerController =
-                        ((FollowerController)((antColliders[i]).gameObject.GetComponent(typeof(FollowerController))));
-                    if ((mFollowerController.goToHome == 0))
+                    FollowerController mFollowerController = (FollowerController)antColliders[i].gameObject.GetComponent(typeof(FollowerController));
+                    if (mFollowerController.goToHome == 0)
                     {
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
-                        ((FollowerController)
-                            ((antColliders[i]).GetComponent(typeof(FollowerController)))).Damage();
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
+                        ((FollowerController)antColliders[i].GetComponent(typeof(FollowerController))).Damage();
                         hit = true;
                     }
                 }
@@ -702,9 +639,7 @@ public class EnemyStinger : EnemyController
             {
                 this.numAtacksSuccesull++;
                 boomParticle();
-                this.StartCoroutine_Auto(
-                    ((MayaCamera)(UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))))
-                        .doShake());
+                this.StartCoroutine_Auto(((MayaCamera)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera))).doShake());
             }
         }
     }
@@ -750,8 +685,8 @@ public class EnemyStinger : EnemyController
                             // Stun is started once per stun state, because RestartState clears
                             // onceDamage. It is followed by StunLoop after 90 percent, or by
                             // Damaged while a hit is being shown, and StunLoop again after it.
-                            if ((!(this.onceDamage) && !(this.anim.IsPlaying("Stun")) &&
-                                 !(this.anim.IsPlaying("StunLoop"))))
+                            if (!this.onceDamage && !this.anim.IsPlaying("Stun") &&
+                                 !this.anim.IsPlaying("StunLoop"))
                             {
                                 this.anim.CrossFade("Stun", 0.1f);
                                 this.onceDamage = true;
@@ -813,7 +748,7 @@ public class EnemyStinger : EnemyController
     {
         // A new impact only plays once the previous particle has stopped, so overlapping hits
         // share one effect.
-        if ((this.particleAttack.isStopped == true))
+        if (this.particleAttack.isStopped)
         {
             if (!(UnityEngine.Random.value <= 0.5f))
             {
@@ -823,11 +758,10 @@ public class EnemyStinger : EnemyController
             {
                 enemyHit2.Play();
             }
-            (this.particleAttack.transform).parent = (null);
-            (this.particleAttack.transform).position = (this.transform.position);
-            (this.particleAttack.transform).position =
-                ((this.particleAttack.transform).position + (this.mesh.forward * 1.3f));
-            if ((this.particleAttack.isStopped == true))
+            this.particleAttack.transform.parent = null;
+            this.particleAttack.transform.position = this.transform.position;
+            this.particleAttack.transform.position = this.particleAttack.transform.position + this.mesh.forward * 1.3f;
+            if (this.particleAttack.isStopped)
             {
                 this.particleAttack.Play();
             }
@@ -841,7 +775,7 @@ public class EnemyStinger : EnemyController
         if (horizontalVel != UnityEngine.Vector3.zero)
         {
             UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(horizontalVel);
-            while ((UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2))
+            while (UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2)
             {
                 this.mesh.rotation =
                     UnityEngine.Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10f);
@@ -854,7 +788,7 @@ public class EnemyStinger : EnemyController
     {
         // After three charges the boss rests. On the second rest, if it still has full life, the
         // second tutorial is shown instead.
-        if ((this.numOfAttacks >= 3))
+        if (this.numOfAttacks >= 3)
         {
             this.numOfAttacks = 0;
             mTimeAttack = 0;
@@ -922,9 +856,9 @@ public class EnemyStinger : EnemyController
         warriorArray[indexOfWarrior].restartStateWithoutDeleting();
         warriorArray[indexOfWarrior] = null;
         numWarriorIndex[indexOfWarrior] = 0;
-        this.numWarriors = (this.numWarriors - 1);
+        this.numWarriors = this.numWarriors - 1;
         // The count is clamped so that it never goes below zero.
-        if ((this.numWarriors < 0))
+        if (this.numWarriors < 0)
         {
             this.numWarriors = 0;
         }
@@ -938,7 +872,7 @@ public class EnemyStinger : EnemyController
         yield return new UnityEngine.WaitForSeconds(0.1f);
         if (!mWarrior.shouldFollow)
         {
-            this.mayaController.addWarrior((FollowerController) mWarrior);
+            this.mayaController.addWarrior(mWarrior);
             mWarrior.shouldFollow = true;
         }
     }
@@ -948,13 +882,13 @@ public class EnemyStinger : EnemyController
         string doorName = "Door00";
         // Enabled agents are resumed for 0.01 seconds so the new mask takes effect, then they are
         // stopped again.
-        if (((UnityEngine.Behaviour) agent).enabled)
+        if (agent.enabled)
         {
             agent.Resume();
         }
         agent.walkableMask = 1 << UnityEngine.NavMesh.GetNavMeshLayerFromName(doorName) | agent.walkableMask;
         yield return new UnityEngine.WaitForSeconds(0.01f);
-        if (((UnityEngine.Behaviour) agent).enabled)
+        if (agent.enabled)
         {
             agent.Stop(true);
         }
