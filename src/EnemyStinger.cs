@@ -145,7 +145,7 @@ public class EnemyStinger : EnemyController
         this.mText2.text = "" + this.currentLife;
         // At zero life or below, every attached warrior is released before switching to the exit
         // state, so none stays bound to the boss.
-        if (!(this.currentLife > 0))
+        if (this.currentLife <= 0)
         {
             for (int i = 0; i < 25; i++)
             {
@@ -162,7 +162,7 @@ public class EnemyStinger : EnemyController
     {
         // goOutTime is raised above zero on the first run, so any later start of this coroutine
         // exits here.
-        if (!(this.goOutTime <= 0))
+        if (this.goOutTime > 0)
         {
             yield break;
         }
@@ -231,7 +231,7 @@ public class EnemyStinger : EnemyController
         if (this.moving && lookDirection != UnityEngine.Vector3.zero)
         {
             UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(lookDirection);
-            if (!(UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+            if (UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2)
             {
                 this.mesh.rotation = UnityEngine.Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10f);
             }
@@ -252,7 +252,7 @@ public class EnemyStinger : EnemyController
             this.state10Time = this.state10Time + UnityEngine.Time.deltaTime;
             // After 5 seconds of stand-by the attack count is reset and state 0 starts a new cycle
             // of charges.
-            if (!(this.state10Time < 5))
+            if (this.state10Time >= 5)
             {
                 this.numOfAttacks = 0;
                 this.enemyState = 0;
@@ -277,7 +277,7 @@ public class EnemyStinger : EnemyController
         if (this.moving && lookDirection != UnityEngine.Vector3.zero)
         {
             UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(lookDirection);
-            if (!(UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+            if (UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2)
             {
                 this.mesh.rotation = UnityEngine.Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10f);
             }
@@ -301,7 +301,7 @@ public class EnemyStinger : EnemyController
         {
             return;
         }
-        if (!(this.mTimeAttack >= 15))
+        if (this.mTimeAttack < 15)
         {
             this.mTimeAttack = this.mTimeAttack + UnityEngine.Time.deltaTime;
         }
@@ -317,7 +317,7 @@ public class EnemyStinger : EnemyController
     /// </summary>
     public virtual void windowTime()
     {
-        if (!(this.mTimeAttack >= 9))
+        if (this.mTimeAttack < 9)
         {
             this.mTimeAttack = this.mTimeAttack + UnityEngine.Time.deltaTime;
         }
@@ -341,11 +341,11 @@ public class EnemyStinger : EnemyController
         {
             // The 7 second stun timer only runs after the boss has lost life while stunned. Until
             // then it stays stunned.
-            if (!(this.currentLife < this.lifeBeforeAttack))
+            if (this.currentLife >= this.lifeBeforeAttack)
             {
                 return;
             }
-            if (!(this.mTimeAttack >= 7))
+            if (this.mTimeAttack < 7)
             {
                 this.mTimeAttack = this.mTimeAttack + UnityEngine.Time.deltaTime;
             }
@@ -379,13 +379,13 @@ public class EnemyStinger : EnemyController
             if (this.moving && lookDirection != UnityEngine.Vector3.zero)
             {
                 UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(lookDirection);
-                if (!(UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+                if (UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2)
                 {
                     this.mesh.rotation = UnityEngine.Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10f);
                 }
             }
         }
-        else if (!(this.mTimeAttack < 0.1f))
+        else if (this.mTimeAttack >= 0.1f)
         {
             this.numOfAttacks++;
             this.mTimeAttack = -1;
@@ -435,14 +435,14 @@ public class EnemyStinger : EnemyController
             if (horizontalVel != UnityEngine.Vector3.zero)
             {
                 UnityEngine.Quaternion rot = UnityEngine.Quaternion.LookRotation(horizontalVel);
-                if (!(UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+                if (UnityEngine.Quaternion.Angle(this.mesh.rotation, rot) > 2)
                 {
                     this.mesh.rotation = UnityEngine.Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10f);
                 }
             }
             // The direction is re-aimed at the player only during the first 0.3 seconds of
             // movement. After that the charge is locked in.
-            if (!(this.timeToCheck >= 0.3f))
+            if (this.timeToCheck < 0.3f)
             {
                 attackDirection = (this.attackTransform.position - this.transform.position).normalized;
             }
@@ -696,7 +696,7 @@ public class EnemyStinger : EnemyController
                                 if (this.isDamaging)
                                 {
                                     this.anim.CrossFade("Damaged", 0.1f);
-                                    if (!(this.anim["Damaged"].normalizedTime <= 0.9f))
+                                    if (this.anim["Damaged"].normalizedTime > 0.9f)
                                     {
                                         this.isDamaging = false;
                                         this.anim.CrossFade("StunLoop", 0.1f);
@@ -704,7 +704,7 @@ public class EnemyStinger : EnemyController
                                 }
                                 else
                                 {
-                                    if (!(this.anim["Stun"].normalizedTime <= 0.9f))
+                                    if (this.anim["Stun"].normalizedTime > 0.9f)
                                     {
                                         this.anim.CrossFade("StunLoop", 0.1f);
                                     }
@@ -719,7 +719,7 @@ public class EnemyStinger : EnemyController
                                 // before the charge phase begins.
                                 this.anim["Load_Attack"].speed = 2.5f;
                                 this.anim.CrossFade("Load_Attack", 0.1f);
-                                if (!(this.anim["Load_Attack"].normalizedTime <= 0.8f))
+                                if (this.anim["Load_Attack"].normalizedTime > 0.8f)
                                 {
                                     this.atackAnim = 2;
                                 }
@@ -750,7 +750,7 @@ public class EnemyStinger : EnemyController
         // share one effect.
         if (this.particleAttack.isStopped)
         {
-            if (!(UnityEngine.Random.value <= 0.5f))
+            if (UnityEngine.Random.value > 0.5f)
             {
                 enemyHit1.Play();
             }
