@@ -135,12 +135,12 @@ public class EnemyControllerKind02 : EnemyController
 	public virtual void checkDistanceToMayaAndAttack()
 	{
 		// Distances are squared: 5 here means a hit lands only within about 2.24 units.
-		float num = (transform.position - mayaTransform.position).sqrMagnitude;
-		if (num >= 5f)
+		float sqrDistance = (transform.position - mayaTransform.position).sqrMagnitude;
+		if (sqrDistance >= 5f)
 		{
 			return;
 		}
-		((MayaController)(mayaTransform.GetComponent(typeof(MayaController)))).Damage();
+		((MayaController)mayaTransform.GetComponent(typeof(MayaController))).Damage();
 	}
 
 	public virtual void animation()
@@ -190,22 +190,22 @@ public class EnemyControllerKind02 : EnemyController
 			mRandTime = Random.Range(4, 10);
 			moving = true;
 		}
-		else if (!(mTimeAttack >= mRandTime) && !(mTimeAttack < 0f))
+		else if (mTimeAttack < mRandTime && mTimeAttack >= 0f)
 		{
 			agent.Stop(true);
 			mTimeAttack += Time.deltaTime;
-			Vector3 vector = mayaTransform.position - transform.position;
-			vector.y = 0.0f;
-			if (moving && vector != Vector3.zero)
+			Vector3 lookDirection = mayaTransform.position - transform.position;
+			lookDirection.y = 0.0f;
+			if (moving && lookDirection != Vector3.zero)
 			{
-				Quaternion b = Quaternion.LookRotation(vector);
-				if (!(Quaternion.Angle(mesh.rotation, b) <= 2f))
+				Quaternion rot = Quaternion.LookRotation(lookDirection);
+				if (Quaternion.Angle(mesh.rotation, rot) > 2f)
 				{
-					mesh.rotation = Quaternion.Lerp(mesh.rotation, b, Time.deltaTime * 10f);
+					mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10f);
 				}
 			}
 		}
-		else if (!(mTimeAttack < mRandTime))
+		else if (mTimeAttack >= mRandTime)
 		{
 			// Setting -1 makes this branch fire once, so only one AttackMaya coroutine starts.
 			mTimeAttack = -1f;
@@ -224,24 +224,24 @@ public class EnemyControllerKind02 : EnemyController
 		moving = true;
 		agent.Resume();
 		agent.destination = pos;
-		float num = (transform.position - pos).sqrMagnitude;
+		float sqrDistance = (transform.position - pos).sqrMagnitude;
 		// The loop ends within about 1.41 units (squared 2); the attack animation begins within
 		// about 6.32 units (squared 40).
-		while (num > 2f)
+		while (sqrDistance > 2f)
 		{
-			num = (transform.position - pos).sqrMagnitude;
-			if (num < 40f)
+			sqrDistance = (transform.position - pos).sqrMagnitude;
+			if (sqrDistance < 40f)
 			{
 				atackAnim = true;
 			}
-			Vector3 vector = agent.velocity;
-			vector.y = 0.0f;
-			if (moving && vector != Vector3.zero)
+			Vector3 horizontalVel = agent.velocity;
+			horizontalVel.y = 0.0f;
+			if (moving && horizontalVel != Vector3.zero)
 			{
-				Quaternion b = Quaternion.LookRotation(vector);
-				if (!(Quaternion.Angle(mesh.rotation, b) <= 2f))
+				Quaternion rot = Quaternion.LookRotation(horizontalVel);
+				if (Quaternion.Angle(mesh.rotation, rot) > 2f)
 				{
-					mesh.rotation = Quaternion.Lerp(mesh.rotation, b, Time.deltaTime * 10f);
+					mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10f);
 				}
 			}
 			yield return null;
@@ -276,7 +276,7 @@ public class EnemyControllerKind02 : EnemyController
 		}
 		goToPoint = mAnt.position;
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
-		if (shouldFollow && !(mDistance <= 7f))
+		if (shouldFollow && mDistance > 7f)
 		{
 			agent.speed = speed;
 			moving = true;
@@ -284,7 +284,7 @@ public class EnemyControllerKind02 : EnemyController
 			agent.Resume();
 			agent.destination = goToPoint;
 		}
-		else if (!(mDistance > 7f) && mAnt != null)
+		else if (mDistance <= 7f && mAnt != null)
 		{
 			// Damage is delayed by a coroutine until the swing reaches mid-animation; mAnt is
 			// cleared right away so this branch fires once.
@@ -295,18 +295,18 @@ public class EnemyControllerKind02 : EnemyController
 			moving = false;
 			StartCoroutine(WaitAndNextAntOrMove());
 		}
-		if (!(mDistance >= 40f))
+		if (mDistance < 40f)
 		{
 			atackAnim = true;
 		}
-		Vector3 vector = goToPoint - transform.position;
-		vector.y = 0.0f;
-		if (vector != Vector3.zero)
+		Vector3 lookDirection = goToPoint - transform.position;
+		lookDirection.y = 0.0f;
+		if (lookDirection != Vector3.zero)
 		{
-			Quaternion b = Quaternion.LookRotation(vector);
-			if (!(Quaternion.Angle(mesh.rotation, b) <= 2f))
+			Quaternion rot = Quaternion.LookRotation(lookDirection);
+			if (Quaternion.Angle(mesh.rotation, rot) > 2f)
 			{
-				mesh.rotation = Quaternion.Lerp(mesh.rotation, b, Time.deltaTime * 10f);
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10f);
 			}
 		}
 	}
@@ -315,11 +315,11 @@ public class EnemyControllerKind02 : EnemyController
 	{
 		while(true)
 		{
-			float num = anim["Attack"].normalizedTime;
+			float normalizedTime = anim["Attack"].normalizedTime;
 			// If enemyState is no longer 1, this coroutine keeps waiting and deals no damage.
-			if (enemyState == 1 && num > 0.4f && num < 0.6f)
+			if (enemyState == 1 && normalizedTime > 0.4f && normalizedTime < 0.6f)
 			{
-				((FollowerController)(mAnt.GetComponent(typeof(FollowerController)))).Damage();
+				((FollowerController)mAnt.GetComponent(typeof(FollowerController))).Damage();
 				yield break;
 			}
 			yield return null;
@@ -345,16 +345,14 @@ public class EnemyControllerKind02 : EnemyController
 
 	public virtual void checkForMaya()
 	{
-		Collider[] array = null;
-		int mask;
 		// This is a single-layer bitmask, 1 << 18.
-		mask = 262144;
-		array = Physics.OverlapSphere(transform.position, 15, mask);
-		int num = 0;
+		int mask = 262144;
+		Collider[] hits = Physics.OverlapSphere(transform.position, 15, mask);
+		int i = 0;
 		// Only the first collider found is used; the loop body always returns on its first pass.
-		while (num < array.Length)
+		while (i < hits.Length)
 		{
-			mayaTransform = (Transform)array[num].gameObject.GetComponent(typeof(Transform));
+			mayaTransform = (Transform)hits[i].gameObject.GetComponent(typeof(Transform));
 			return;
 		}
 		mayaTransform = null;
@@ -380,7 +378,7 @@ public class EnemyControllerKind02 : EnemyController
 	{
 		goToPoint = points[currentPoint].position;
 		mDistance = (transform.position - goToPoint).sqrMagnitude;
-		if (shouldFollow && !(mDistance <= 7f))
+		if (shouldFollow && mDistance > 7f)
 		{
 			agent.speed = speed;
 			moving = true;
@@ -388,7 +386,7 @@ public class EnemyControllerKind02 : EnemyController
 			agent.Resume();
 			agent.destination = goToPoint;
 		}
-		else if (shouldFollow && !(mDistance <= 2f))
+		else if (shouldFollow && mDistance > 2f)
 		{
 			slowDown += Time.deltaTime * 5f;
 			agent.speed = speed / slowDown;
@@ -402,14 +400,14 @@ public class EnemyControllerKind02 : EnemyController
 			moving = false;
 			StartCoroutine(waitAndMove());
 		}
-		Vector3 vector = agent.velocity;
-		vector.y = 0.0f;
-		if (moving && vector != Vector3.zero)
+		Vector3 horizontalVel = agent.velocity;
+		horizontalVel.y = 0.0f;
+		if (moving && horizontalVel != Vector3.zero)
 		{
-			Quaternion b = Quaternion.LookRotation(vector);
-			if (!(Quaternion.Angle(mesh.rotation, b) <= 2f))
+			Quaternion rot = Quaternion.LookRotation(horizontalVel);
+			if (Quaternion.Angle(mesh.rotation, rot) > 2f)
 			{
-				mesh.rotation = Quaternion.Lerp(mesh.rotation, b, Time.deltaTime * 10f);
+				mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10f);
 			}
 		}
 		// Attached followers are checked before the player, so they get priority as targets.
@@ -444,10 +442,10 @@ public class EnemyControllerKind02 : EnemyController
 	public virtual IEnumerator waitAndMove()
 	{
 		yield return new WaitForSeconds(2f);
-		int num = currentPoint;
+		int lastPoint = currentPoint;
 		if (points.Length > 1)
 		{
-			while (num == currentPoint)
+			while (lastPoint == currentPoint)
 			{
 				currentPoint = Random.Range(0, points.Length);
 			}
