@@ -183,7 +183,7 @@ public class EnemyControllerKind04 : EnemyController
         // Distances here are squared. A value under 5 means a real distance under about 2.24
         // units.
         maya_distance = (transform.position - mayaTransform.position).sqrMagnitude;
-        if(!(maya_distance >= 5))
+        if(maya_distance < 5)
         {
             ((MayaController)mayaTransform.GetComponent(typeof(MayaController))).Damage();
         }
@@ -207,7 +207,7 @@ public class EnemyControllerKind04 : EnemyController
 
             // The sting effect only fires while the attack clip is strictly between 40% and 60% of
             // its length.
-            if(!(anim["Attack"].normalizedTime <= 0.4f || anim["Attack"].normalizedTime >= 0.6f))
+            if(anim["Attack"].normalizedTime > 0.4f && anim["Attack"].normalizedTime < 0.6f)
             {
                 boomParticle();
             }
@@ -216,7 +216,7 @@ public class EnemyControllerKind04 : EnemyController
             {
                 // Against the player, the distance check runs on every frame inside that window.
                 // The player may be damaged more than once per swing, depending on the frame rate.
-                if(!(anim["Attack"].normalizedTime <= 0.4f || anim["Attack"].normalizedTime >= 0.6f))
+                if(anim["Attack"].normalizedTime > 0.4f && anim["Attack"].normalizedTime < 0.6f)
                 {
                     checkDistanceToMayaAndAttack();
                     boomParticle();
@@ -224,7 +224,7 @@ public class EnemyControllerKind04 : EnemyController
             }
 
             // Past 90% of the clip the attack counts as finished, and the effect is stopped.
-            if(!(anim["Attack"].normalizedTime <= 0.9f))
+            if(anim["Attack"].normalizedTime > 0.9f)
             {
                 atackAnim = false;
                 particleAttack.Stop();
@@ -239,7 +239,7 @@ public class EnemyControllerKind04 : EnemyController
 
             anim.CrossFade("Damaged", 0.1f);
 
-            if(!(anim["Damaged"].normalizedTime <= 0.9f))
+            if(anim["Damaged"].normalizedTime > 0.9f)
             {
                 isDamaging = false;
             }
@@ -250,11 +250,11 @@ public class EnemyControllerKind04 : EnemyController
             
             // mDistance is squared. Above 7 (about 2.65 units away) Run plays at half speed, and
             // between 1 and 7 at 0.3. At 1 or below, the last speed set is kept.
-            if(!(mDistance <= 7))
+            if(mDistance > 7)
             {
                 anim["Run"].speed = 0.5f;
             } 
-            else if(!(mDistance <= 1))
+            else if(mDistance > 1)
             {
                 anim["Run"].speed = 0.3f;
             }
@@ -303,7 +303,7 @@ public class EnemyControllerKind04 : EnemyController
             this.enemyState = 1;
             RestartState();
         } 
-        else if(!(this.mTimeAttack >= mRandTime || this.mTimeAttack < 0))
+        else if(this.mTimeAttack < mRandTime && this.mTimeAttack >= 0)
         {
             agent.Stop(true);
             this.mTimeAttack += UnityEngine.Time.deltaTime;
@@ -316,14 +316,14 @@ public class EnemyControllerKind04 : EnemyController
                 {
                     var rot = Quaternion.LookRotation(horizontalVel);
 
-                    if(!(Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+                    if(Quaternion.Angle(this.mesh.rotation, rot) > 2)
                     {
                         this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
                     }
                 }
             }
         }
-        else if(!(this.mTimeAttack < this.mRandTime))
+        else if(this.mTimeAttack >= this.mRandTime)
         {
             mTimeAttack = -1;
             StartCoroutine(AttackMaya());
@@ -350,7 +350,7 @@ public class EnemyControllerKind04 : EnemyController
         while(maya_distance > 10)
         {
             maya_distance = (transform.position - a_position).sqrMagnitude;
-            if(!(maya_distance >= 40))
+            if(maya_distance < 40)
             {
                 this.atackAnim = true;
             }
@@ -362,7 +362,7 @@ public class EnemyControllerKind04 : EnemyController
                 if(horizontalVel != Vector3.zero)
                 {
                     var rot = Quaternion.LookRotation(horizontalVel);
-                    if(!(Quaternion.Angle(this.mesh.rotation, rot) <= 2))
+                    if(Quaternion.Angle(this.mesh.rotation, rot) > 2)
                     {
                         this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
                     }
@@ -427,7 +427,7 @@ public class EnemyControllerKind04 : EnemyController
             if(horizontalVel != Vector3.zero)
             {
                 var rot = Quaternion.LookRotation(horizontalVel);
-                if(!(Quaternion.Angle(mesh.rotation, rot) <= 2))
+                if(Quaternion.Angle(mesh.rotation, rot) > 2)
                 {
                     mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
                 }
@@ -435,7 +435,7 @@ public class EnemyControllerKind04 : EnemyController
         } 
 
         mDistance = (transform.position - mAnt.position).sqrMagnitude;
-        if(!(mDistance > 7 || mAnt == null))
+        if(mDistance <= 7 && mAnt != null)
         {
             agent.Stop(true);
             StartCoroutine(waitEndAnimAndDamageNormalAnt());
@@ -452,7 +452,7 @@ public class EnemyControllerKind04 : EnemyController
 
             // Waits until the attack clip reaches its 40% to 60% window while the wasp is still in
             // the ant state. Only then is the area damaged.
-            while(!(enemyState == 1 && !(anim["Attack"].normalizedTime <= 0.4f || anim["Attack"].normalizedTime >= 0.6f)))
+            while(!(enemyState == 1 && anim["Attack"].normalizedTime > 0.4f && anim["Attack"].normalizedTime < 0.6f))
             {
                 yield return null;
             }
@@ -502,7 +502,7 @@ public class EnemyControllerKind04 : EnemyController
 
             while(true)
             {
-                if(this.enemyState == 1 && !(anim["Attack"].normalizedTime <= 0.1f || anim["Attack"].normalizedTime >= 0.3f))
+                if(this.enemyState == 1 && anim["Attack"].normalizedTime > 0.1f && anim["Attack"].normalizedTime < 0.3f)
                 {
                     break;
                 }
@@ -514,7 +514,7 @@ public class EnemyControllerKind04 : EnemyController
 
             while(true)
             {
-                if(this.enemyState == 1 && !(anim["Attack"].normalizedTime <= 0.3f || anim["Attack"].normalizedTime >= 0.4f))
+                if(this.enemyState == 1 && anim["Attack"].normalizedTime > 0.3f && anim["Attack"].normalizedTime < 0.4f)
                 {
                     break;
                 }
@@ -526,7 +526,7 @@ public class EnemyControllerKind04 : EnemyController
 
             while(true)
             {
-                if(this.enemyState == 1 && !(anim["Attack"].normalizedTime <= 0.4f || anim["Attack"].normalizedTime >= 0.6f))
+                if(this.enemyState == 1 && anim["Attack"].normalizedTime > 0.4f && anim["Attack"].normalizedTime < 0.6f)
                 {
                     break;
                 }
@@ -572,7 +572,7 @@ public class EnemyControllerKind04 : EnemyController
         if(horizontalVel != Vector3.zero)
         {
             var rot = Quaternion.LookRotation(horizontalVel);
-			while(!(Quaternion.Angle(mesh.rotation, rot) <= 2))
+			while(Quaternion.Angle(mesh.rotation, rot) > 2)
 			{
                 mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
 				yield return null;
@@ -675,7 +675,7 @@ public class EnemyControllerKind04 : EnemyController
     {
         this.goToPoint = points[currentPoint].position;
         mDistance = (transform.position - goToPoint).sqrMagnitude;
-        if(shouldFollow && !(mDistance <= 7))
+        if(shouldFollow && mDistance > 7)
         {
             agent.speed = speed;
             moving = true;
@@ -683,7 +683,7 @@ public class EnemyControllerKind04 : EnemyController
             agent.Resume();
             agent.destination = goToPoint;
         }
-        else if(shouldFollow && !(mDistance <= 2))
+        else if(shouldFollow && mDistance > 2)
         {
             // For example, with speed 4, after 0.2 s here slowDown is 2, so agent.speed is 2.
             slowDown += UnityEngine.Time.deltaTime * 5;
@@ -706,7 +706,7 @@ public class EnemyControllerKind04 : EnemyController
             if(horizontalVel != Vector3.zero)
             {
                 var rot = Quaternion.LookRotation(horizontalVel);
-                if(!(Quaternion.Angle(mesh.rotation, rot) <= 2))
+                if(Quaternion.Angle(mesh.rotation, rot) > 2)
                 {
                     mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
                 }
