@@ -67,7 +67,7 @@ public class EnemyControllerKind04 : EnemyController
         mRandTime = UnityEngine.Random.Range(2, 6);
         particleAttack.Stop();
         particleAttack.loop = false;
-        mayaController = ((MayaController)(UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController))));
+        mayaController = (MayaController)GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController));
     }
 
     /// <summary>
@@ -98,8 +98,7 @@ public class EnemyControllerKind04 : EnemyController
     /// </summary>
     public override void removeWarrior(int indexOfWarrior)
     {
-        FollowerControllerWarrior mWarrior;
-        mWarrior = this.warriorArray[indexOfWarrior];
+        FollowerControllerWarrior mWarrior = this.warriorArray[indexOfWarrior];
         this.warriorArray[indexOfWarrior].restartStateWithoutDeleting();
         this.warriorArray[indexOfWarrior] = null;
         this.numWarriorIndex[indexOfWarrior] = 0;
@@ -171,7 +170,7 @@ public class EnemyControllerKind04 : EnemyController
                 }
             }
 
-            ((GameManagerTest)UnityEngine.GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(GameManagerTest))).AddTime();
+            ((GameManagerTest)GameObject.FindGameObjectWithTag("GameManager").GetComponent(typeof(GameManagerTest))).AddTime();
             // After this the object is inactive, so Update stops running.
             gameObject.active = false;
         }
@@ -179,11 +178,10 @@ public class EnemyControllerKind04 : EnemyController
 
     public virtual void checkDistanceToMayaAndAttack()
     {
-        float maya_distance;
         // Distances here are squared. A value under 5 means a real distance under about 2.24
         // units.
-        maya_distance = (transform.position - mayaTransform.position).sqrMagnitude;
-        if(maya_distance < 5)
+        float mDistanceMaya = (transform.position - mayaTransform.position).sqrMagnitude;
+        if(mDistanceMaya < 5)
         {
             ((MayaController)mayaTransform.GetComponent(typeof(MayaController))).Damage();
         }
@@ -306,7 +304,7 @@ public class EnemyControllerKind04 : EnemyController
         else if(this.mTimeAttack < mRandTime && this.mTimeAttack >= 0)
         {
             agent.Stop(true);
-            this.mTimeAttack += UnityEngine.Time.deltaTime;
+            this.mTimeAttack += Time.deltaTime;
             var horizontalVel = mayaTransform.position - transform.position;
             horizontalVel.y = 0;
 
@@ -318,7 +316,7 @@ public class EnemyControllerKind04 : EnemyController
 
                     if(Quaternion.Angle(this.mesh.rotation, rot) > 2)
                     {
-                        this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
+                        this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, Time.deltaTime * 10);
                     }
                 }
             }
@@ -337,20 +335,18 @@ public class EnemyControllerKind04 : EnemyController
     /// </summary>
     public virtual IEnumerator AttackMaya()
     {
-        Vector3 a_position;
-        float maya_distance;
-        UnityEngine.Debug.Log("AttackMaya");
-        a_position = this.mayaTransform.position;
+        Debug.Log("AttackMaya");
+        Vector3 mGoToPoint = this.mayaTransform.position;
         agent.speed = speed * 3;
         this.moving = true;
         agent.Resume();
-        agent.destination = a_position;
-        maya_distance = (transform.position - a_position).sqrMagnitude;
+        agent.destination = mGoToPoint;
+        float mDistanceMaya = (transform.position - mGoToPoint).sqrMagnitude;
 		
-        while(maya_distance > 10)
+        while(mDistanceMaya > 10)
         {
-            maya_distance = (transform.position - a_position).sqrMagnitude;
-            if(maya_distance < 40)
+            mDistanceMaya = (transform.position - mGoToPoint).sqrMagnitude;
+            if(mDistanceMaya < 40)
             {
                 this.atackAnim = true;
             }
@@ -364,7 +360,7 @@ public class EnemyControllerKind04 : EnemyController
                     var rot = Quaternion.LookRotation(horizontalVel);
                     if(Quaternion.Angle(this.mesh.rotation, rot) > 2)
                     {
-                        this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
+                        this.mesh.rotation = Quaternion.Lerp(this.mesh.rotation, rot, Time.deltaTime * 10);
                     }
                 }
             }
@@ -429,7 +425,7 @@ public class EnemyControllerKind04 : EnemyController
                 var rot = Quaternion.LookRotation(horizontalVel);
                 if(Quaternion.Angle(mesh.rotation, rot) > 2)
                 {
-                    mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
+                    mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10);
                 }
             }
         } 
@@ -447,7 +443,7 @@ public class EnemyControllerKind04 : EnemyController
         if(!isAttacking)
         {
             isAttacking = true;
-            UnityEngine.Debug.Log("end Wait");
+            Debug.Log("end Wait");
             atackAnim = true;
 
             // Waits until the attack clip reaches its 40% to 60% window while the wasp is still in
@@ -458,19 +454,16 @@ public class EnemyControllerKind04 : EnemyController
             }
 
             anim["Attack"].speed = 1;
-            Collider[] hit;
             // This layer mask is wider than the one used to search for ants, so the strike can hit
             // more objects than the search looks at.
             int layer = 14336;
-            hit = null;
-            hit = Physics.OverlapSphere(transform.position, 5, layer);
+            Collider[] hit = Physics.OverlapSphere(transform.position, 5, layer);
 			
 			for(int a = 0; a < hit.Length; ++a)
             {
                 if((FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController)))
                 {
-                    FollowerController mFollower;
-                    mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
+                    FollowerController mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
                     // Only followers that are not heading home take damage, and each takes three
                     // hits.
                     if(mFollower.goToHome == 0)
@@ -497,7 +490,7 @@ public class EnemyControllerKind04 : EnemyController
         {
             isAttacking = true;
             yield return new WaitForSeconds(3);
-            UnityEngine.Debug.Log("end Wait");
+            Debug.Log("end Wait");
             atackAnim = true;
 
             while(true)
@@ -535,18 +528,14 @@ public class EnemyControllerKind04 : EnemyController
             }
 
             anim["Attack"].speed = 1;
-            Collider[] hit;
             int layer = 14336;
-
-            hit = null;
-            hit = Physics.OverlapSphere(transform.position, 5, layer);
+            Collider[] hit = Physics.OverlapSphere(transform.position, 5, layer);
 			
 			for(int a = 0; a < hit.Length; ++a)
             {
                 if((FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController)))
                 {
-                    FollowerController mFollower;
-                    mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
+                    FollowerController mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
                     if(mFollower.goToHome == 0)
                     {
                         ((FollowerController)hit[a].GetComponent(typeof(FollowerController))).Damage();
@@ -574,7 +563,7 @@ public class EnemyControllerKind04 : EnemyController
             var rot = Quaternion.LookRotation(horizontalVel);
 			while(Quaternion.Angle(mesh.rotation, rot) > 2)
 			{
-                mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
+                mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10);
 				yield return null;
 			}
         }
@@ -587,10 +576,8 @@ public class EnemyControllerKind04 : EnemyController
     /// </summary>
     public virtual void checkForMaya()
     {
-        Collider[] hit;
         int layer = 262144;
-        hit = null;
-        hit = Physics.OverlapSphere(transform.position, 6, layer);
+        Collider[] hit = Physics.OverlapSphere(transform.position, 6, layer);
 		
         for(int a = 0; a < hit.Length; ++a)
         {
@@ -633,18 +620,14 @@ public class EnemyControllerKind04 : EnemyController
             }				
         }
         
-        Collider[] hit;
-        a = 0;
         int layer = 6144;
-        hit = null;
-        hit = Physics.OverlapSphere(transform.position, 13, layer);
+        Collider[] hit = Physics.OverlapSphere(transform.position, 13, layer);
 		
         for(a = 0; a < hit.Length; ++a)
         {
             if((FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController)))
             {
-                FollowerController mFollower;
-                mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
+                FollowerController mFollower = (FollowerController)hit[a].gameObject.GetComponent(typeof(FollowerController));
                 var path = new NavMeshPath();
                 agent.CalculatePath(((Transform)hit[a].gameObject.GetComponent(typeof(Transform))).position, path);
                 if(path.status == NavMeshPathStatus.PathPartial)
@@ -686,7 +669,7 @@ public class EnemyControllerKind04 : EnemyController
         else if(shouldFollow && mDistance > 2)
         {
             // For example, with speed 4, after 0.2 s here slowDown is 2, so agent.speed is 2.
-            slowDown += UnityEngine.Time.deltaTime * 5;
+            slowDown += Time.deltaTime * 5;
             agent.speed = speed / slowDown;
             moving = true;
             agent.Resume();
@@ -708,7 +691,7 @@ public class EnemyControllerKind04 : EnemyController
                 var rot = Quaternion.LookRotation(horizontalVel);
                 if(Quaternion.Angle(mesh.rotation, rot) > 2)
                 {
-                    mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, UnityEngine.Time.deltaTime * 10);
+                    mesh.rotation = Quaternion.Lerp(mesh.rotation, rot, Time.deltaTime * 10);
                 }
             }
         }
