@@ -78,8 +78,7 @@ public class DestroyObject_Bird : DestroyObject {
 		}
 	}
 	public override void removeWorker(int indexOfWorker){
-		FollowerControllerWorker mWorker = null;
-		mWorker =  workersArray[indexOfWorker];
+		FollowerControllerWorker mWorker = workersArray[indexOfWorker];
 		workersArray[indexOfWorker].restartStateWithoutDeleting();
 		workersArray[indexOfWorker] = null;
 		numWorkersIndex[indexOfWorker] = 0;
@@ -94,7 +93,7 @@ public class DestroyObject_Bird : DestroyObject {
 	public override IEnumerator waitAndCallAgain(FollowerControllerWorker mWorker){
 		yield return new WaitForSeconds(0.1f);
 		if(!mWorker.shouldFollow){
-			mayaController.addWorker(mWorker as FollowerController);
+			mayaController.addWorker(mWorker);
 			mWorker.shouldFollow = true;
 		}
 	}
@@ -174,6 +173,6 @@ public class DestroyObject_Bird : DestroyObject {
 		(fallBallTransport.GetComponent(typeof(Rigidbody)) as Rigidbody).isKinematic = true;
 		(fallBallTransport.GetComponent(typeof(NavMeshAgent)) as NavMeshAgent).enabled = true;
 		// The rigidbody is removed once landed, leaving the rock to its NavMeshAgent.
-		Destroy((fallBallTransport.GetComponent(typeof(Rigidbody)) as Rigidbody));
+		Destroy(fallBallTransport.GetComponent(typeof(Rigidbody)) as Rigidbody);
 	}
 }

@@ -94,9 +94,8 @@ public class DestroyObject_Stinger : DestroyObject
 	}
     override public void removeWorker(int indexOfWorker)
     {
-        FollowerControllerWorker tempWorker = null;
         // Kept before the slot is cleared so the delayed call can still hand this worker back.
-        tempWorker = workersArray[indexOfWorker];
+        FollowerControllerWorker tempWorker = workersArray[indexOfWorker];
         workersArray[indexOfWorker].restartStateWithoutDeleting();
         workersArray[indexOfWorker] = null;
         numWorkersIndex[indexOfWorker] = 0;

@@ -591,13 +591,10 @@ public class EnemyBirdShadow : EnemyController
 
     public virtual Transform checkFruit()
     {
-        Collider[] hitColliders = null;
-        int layerMask;
-
         // Returns the first collider on this layer within 15 units, or null if there is none. The
         // order among several hits follows the physics query.
-        layerMask = 16384;
-        hitColliders = Physics.OverlapSphere(transform.position, 15, layerMask);
+        int layerMask = 16384;
+        Collider[] hitColliders = Physics.OverlapSphere(transform.position, 15, layerMask);
         for (int i = 0; i < hitColliders.Length; i++)
             return hitColliders[i].transform;
 
@@ -606,11 +603,8 @@ public class EnemyBirdShadow : EnemyController
 
     public virtual bool checkDistance()
     {
-        Collider[] hitColliders = null;
-        int layerMask;
-
-        layerMask = 14336;
-        hitColliders = Physics.OverlapSphere(transform.position, 20, layerMask);
+        int layerMask = 14336;
+        Collider[] hitColliders = Physics.OverlapSphere(transform.position, 20, layerMask);
 
         for (int i = 0; i < hitColliders.Length; i++)
         {
