@@ -85,7 +85,7 @@ public class EnemyControllerKind03 : EnemyController
 
 		// Integer Random.Range excludes its upper bound, so this start index is drawn from 0 to
 		// points.Length-1.
-		currentPoint = currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length)); //For first start
+		currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length)); //For first start
 
 		warriorArray = new FollowerControllerWarrior[25];
 

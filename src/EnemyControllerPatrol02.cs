@@ -95,7 +95,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			//Select one point to go at randomly
 
 			//Initial variables
-			currentPoint = currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
+			currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
 			//Para almacenar los warrior
 			warriorArray = new FollowerControllerWarrior[25];
 			//Para saber cuando usamos o no usar un frame
