@@ -107,12 +107,9 @@ public class TecklaManager : EnemyController {
 			// Lerping toward 20 while looping until above 18 keeps the loop from waiting on a
 			// value the lerp only nears.
 			while(mesh.localPosition.y < 18){	
-				float oldZ;
-				Vector3 oldPos;
-				
-				oldZ = Mathf.Lerp(mesh.localPosition.y, 20, 5 * Time.deltaTime);
-				oldPos = mesh.localPosition;
-				oldPos.y = oldZ;			
+				float newY = Mathf.Lerp(mesh.localPosition.y, 20, 5 * Time.deltaTime);
+				Vector3 oldPos = mesh.localPosition;
+				oldPos.y = newY;			
 				mesh.localPosition = oldPos;				
 				yield return null;				
 			}
@@ -124,17 +121,14 @@ public class TecklaManager : EnemyController {
 			((AudioSource)GameObject.Find("Navigation01").GetComponent(typeof(AudioSource))).Play();
 			// The doors lerp toward -3 while the loop ends at -2, for the same reason.
 			while(door01.position.y > -2){	
-				float oldZ;
-				Vector3 oldPos;
-				
-				oldZ = Mathf.Lerp(door01.position.y, -3, 5 * Time.deltaTime);
-				oldPos = door01.position;
-				oldPos.y = oldZ;			
+				float newY = Mathf.Lerp(door01.position.y, -3, 5 * Time.deltaTime);
+				Vector3 oldPos = door01.position;
+				oldPos.y = newY;			
 				door01.position = oldPos;
 				
-				oldZ = Mathf.Lerp(door02.position.y, -3, 5 * Time.deltaTime);
+				newY = Mathf.Lerp(door02.position.y, -3, 5 * Time.deltaTime);
 				oldPos = door02.position;
-				oldPos.y = oldZ;			
+				oldPos.y = newY;			
 				door02.position = oldPos;					
 				yield return null;				
 			}
@@ -142,7 +136,7 @@ public class TecklaManager : EnemyController {
 			// Set before the agents are updated, so waitAndMask adds the "Door00" layer to every
 			// agent.
 			isDoor99 = true;			
-			NavMeshAgent [] agents = FindObjectsOfType(typeof(UnityEngine.NavMeshAgent)) as NavMeshAgent[];
+			NavMeshAgent [] agents = FindObjectsOfType(typeof(NavMeshAgent)) as NavMeshAgent[];
 			   for (int i = 0; i < agents.Length; ++i)
 				   if(agents[i].active)
 					StartCoroutine(waitAndMask(agents[i]));			
@@ -328,7 +322,7 @@ public class TecklaManager : EnemyController {
 	
 	public virtual IEnumerator updateActiveNavMesh(){
 		yield return new WaitForSeconds(0.1f);
-			NavMeshAgent [] agents = FindObjectsOfType(typeof(UnityEngine.NavMeshAgent)) as NavMeshAgent[];
+			NavMeshAgent [] agents = FindObjectsOfType(typeof(NavMeshAgent)) as NavMeshAgent[];
 			   for (int i = 0; i < agents.Length; ++i)
 				   StartCoroutine(waitAndMask(agents[i]));		
 	}
