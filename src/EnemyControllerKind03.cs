@@ -423,11 +423,11 @@ public class EnemyControllerKind03 : EnemyController
 				mTimeAttack += Time.deltaTime;
 
 				//STAND AT MAYA SHADOW
-				Vector3 mDistance = mayaTransform.position - transform.position; //mustn't be normalized
-				mDistance.y = 0;
+				Vector3 lookDirection = mayaTransform.position - transform.position; //mustn't be normalized
+				lookDirection.y = 0;
 
-				if(moving && mDistance != Vector3.zero){
-				Quaternion rot = Quaternion.LookRotation(mDistance);
+				if(moving && lookDirection != Vector3.zero){
+				Quaternion rot = Quaternion.LookRotation(lookDirection);
 				if(Quaternion.Angle(mesh.rotation, rot) > 2)
 				mesh.rotation = Quaternion.Lerp(mesh.rotation,rot,Time.deltaTime * 10);
 				}
