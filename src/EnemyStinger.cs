@@ -244,7 +244,7 @@ public class EnemyStinger : EnemyController
             this.enemyState = 101;
             RestartState();
             StartCoroutine_Auto(
-                ((popUpTutorial)(UnityEngine.GameObject.Find("AnimDialog01/Trigger").GetComponent(typeof(popUpTutorial))))
+                ((popUpTutorial)UnityEngine.GameObject.Find("AnimDialog01/Trigger").GetComponent(typeof(popUpTutorial)))
                     .OnTriggerEnter(UnityEngine.GameObject.FindGameObjectWithTag("Player").collider));
         }
         else
@@ -796,7 +796,7 @@ public class EnemyStinger : EnemyController
             if (this.currentLife == MaxLife && numWindowTimeState == 2)
             {
                 StartCoroutine_Auto(
-                    ((popUpTutorial)(UnityEngine.GameObject.Find("AnimDialog02/Trigger").GetComponent(typeof(popUpTutorial))))
+                    ((popUpTutorial)UnityEngine.GameObject.Find("AnimDialog02/Trigger").GetComponent(typeof(popUpTutorial)))
                         .OnTriggerEnter(UnityEngine.GameObject.FindGameObjectWithTag("Player").collider));
                 enemyState = 102;
                 RestartState();
