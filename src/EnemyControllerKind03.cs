@@ -85,7 +85,7 @@ public class EnemyControllerKind03 : EnemyController
 
 		// Integer Random.Range excludes its upper bound, so this start index is drawn from 0 to
 		// points.Length-1.
-		currentPoint = currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length)); //For first start
+		currentPoint = Mathf.RoundToInt(Random.Range(0, points.Length)); //For first start
 
 		warriorArray = new FollowerControllerWarrior[25];
 
@@ -96,7 +96,7 @@ public class EnemyControllerKind03 : EnemyController
 
 		moveDirection = new Vector3(0,0,0);
 
-		atckState = 0;
+		atckState = AttackState.NormalMove;
 		agent = GetComponent<NavMeshAgent>();
 		agent.speed = speed;
 
@@ -423,11 +423,11 @@ public class EnemyControllerKind03 : EnemyController
 				mTimeAttack += Time.deltaTime;
 
 				//STAND AT MAYA SHADOW
-				Vector3 mDistance = mayaTransform.position - transform.position; //mustn't be normalized
-				mDistance.y = 0;
+				Vector3 lookDirection = mayaTransform.position - transform.position; //mustn't be normalized
+				lookDirection.y = 0;
 
-				if(moving && mDistance != Vector3.zero){
-				Quaternion rot = Quaternion.LookRotation(mDistance);
+				if(moving && lookDirection != Vector3.zero){
+				Quaternion rot = Quaternion.LookRotation(lookDirection);
 				if(Quaternion.Angle(mesh.rotation, rot) > 2)
 				mesh.rotation = Quaternion.Lerp(mesh.rotation,rot,Time.deltaTime * 10);
 				}

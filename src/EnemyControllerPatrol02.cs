@@ -95,7 +95,7 @@ public class EnemyControllerPatrol02 : EnemyController
 			//Select one point to go at randomly
 
 			//Initial variables
-			currentPoint = currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
+			currentPoint = Mathf.RoundToInt(UnityEngine.Random.Range(0, points.Length));
 			//Para almacenar los warrior
 			warriorArray = new FollowerControllerWarrior[25];
 			//Para saber cuando usamos o no usar un frame
@@ -104,7 +104,7 @@ public class EnemyControllerPatrol02 : EnemyController
 				numWarriorIndex [i]=0;
 			moveDirection = new Vector3(0f,0f,0f);
 			//0: Waiting, 1: atacking, 2: Defending
-			atckState = 0;
+			atckState = AttackState.NormalMove;
 			agent = (NavMeshAgent) GetComponent(typeof(NavMeshAgent));
 			agent.speed = speed;
 			shouldFollow = true;
