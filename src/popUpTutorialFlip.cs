@@ -40,28 +40,23 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 			this.once = true;
 			// The far clip plane is raised to 150 while the tutorial camera looks at the target
 			// and restored to 80 in exitDialog.
-			UnityEngine.Camera.mainCamera.farClipPlane = ((float)(150));
+			UnityEngine.Camera.mainCamera.farClipPlane = 150;
 			UnityEngine.Debug.Log("entrando");
 			this.tutoText.text = string.Empty;
-			yield return new UnityEngine.WaitForSeconds(0.100000f);
+			yield return new UnityEngine.WaitForSeconds(0.1f);
 			this.StartCoroutine_Auto(this.gui.showTutorial());
 			this.maya.enterTutorial(this.mayaLookAt);
 			this.StartCoroutine_Auto(this.mCamera.changeTarget(this.lookAt));
 			// The second short wait lets enterTutorial and the camera change start before the
 			// look-at rotation is overridden.
-			yield return new UnityEngine.WaitForSeconds(0.100000f);
+			yield return new UnityEngine.WaitForSeconds(0.1f);
 			// With correctY the local Y rotation of mayaLookAt is forced to 34 degrees; exitDialog
 			// resets it to 0 whatever it was before.
 			if (this.correctY)
 			{
-				int angle;
-				int newAngle = (angle = 34);
-				UnityEngine.Vector3 currentEuler;
-				UnityEngine.Vector3 euler = (currentEuler = this.mayaLookAt.localEulerAngles);
-				float newY;
-				UnityEngine.Vector3 result;
-				euler.y = (newY = newAngle);
-				this.mayaLookAt.localEulerAngles = (result = euler);
+				UnityEngine.Vector3 euler = this.mayaLookAt.localEulerAngles;
+				euler.y = 34;
+				this.mayaLookAt.localEulerAngles = euler;
 			}
 			this.StartCoroutine_Auto(this.processDialog());
 		}
@@ -120,19 +115,14 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 	public virtual System.Collections.IEnumerator exitDialog()
 	{
 		UnityEngine.Debug.Log("exitDialog");
-		UnityEngine.Camera.mainCamera.farClipPlane = ((float)(80));
+		UnityEngine.Camera.mainCamera.farClipPlane = 80;
 		this.tutoText.text = string.Empty;
 		this.StartCoroutine_Auto(this.maya.exitTutorial());
 		this.StartCoroutine_Auto(this.mCamera.changeToMaya());
 		this.gui.unShowTutorial();
-		int angle;
-		int newAngle = (angle = 0);
-		UnityEngine.Vector3 currentEuler;
-		UnityEngine.Vector3 euler = (currentEuler = this.mayaLookAt.localEulerAngles);
-		float newY;
-		UnityEngine.Vector3 result;
-		euler.y = (newY = newAngle);
-		this.mayaLookAt.localEulerAngles = (result = euler);
+		UnityEngine.Vector3 euler = this.mayaLookAt.localEulerAngles;
+		euler.y = 0;
+		this.mayaLookAt.localEulerAngles = euler;
 		// An optional PaulFromA_to_B on the same object starts moving only once the dialog is
 		// over.
 		if ((((UnityEngine.Object)(PaulFromA_to_B)(object)this.GetComponent(typeof(PaulFromA_to_B))) != null))
@@ -154,7 +144,7 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 			this.tutoText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.tutoText.text, mNewText[i]);
 			i++;
 			this.textSound.Play();
-			yield return new UnityEngine.WaitForSeconds(0.010000f);
+			yield return new UnityEngine.WaitForSeconds(0.01f);
 			// If the text was cleared or replaced while typing (a tap started the next line), the
 			// label is shorter than the typed count, so this older typing coroutine stops instead
 			// of appending to the new line.
