@@ -21,11 +21,11 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 	}
 	public virtual void Start()
 	{
-		this.mCamera = ((MayaCamera)(object)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera)));
-		this.gui = ((ButtonCall)(object)UnityEngine.GameObject.Find("00GUIInGameCamera").GetComponent(typeof(ButtonCall)));
-		this.maya = ((MayaController)(object)UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController)));
-		this.tutoText = ((UnityEngine.TextMesh)(object)UnityEngine.GameObject.Find("00GUIInGameCamera/TutoText_maya").GetComponent(typeof(UnityEngine.TextMesh)));
-		this.textSound = ((UnityEngine.AudioSource)(object)UnityEngine.GameObject.Find("00GameCamera/Sounds/TextSound").GetComponent(typeof(UnityEngine.AudioSource)));
+		this.mCamera = ((MayaCamera)UnityEngine.Camera.mainCamera.GetComponent(typeof(MayaCamera)));
+		this.gui = ((ButtonCall)UnityEngine.GameObject.Find("00GUIInGameCamera").GetComponent(typeof(ButtonCall)));
+		this.maya = ((MayaController)UnityEngine.GameObject.FindGameObjectWithTag("Player").GetComponent(typeof(MayaController)));
+		this.tutoText = ((UnityEngine.TextMesh)UnityEngine.GameObject.Find("00GUIInGameCamera/TutoText_maya").GetComponent(typeof(UnityEngine.TextMesh)));
+		this.textSound = ((UnityEngine.AudioSource)UnityEngine.GameObject.Find("00GameCamera/Sounds/TextSound").GetComponent(typeof(UnityEngine.AudioSource)));
 	}
 	public virtual System.Collections.IEnumerator OnTriggerEnter(UnityEngine.Collider other)
 	{
@@ -69,7 +69,7 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 	{
 		// An empty dialog array ends here without calling exitDialog, so the camera, GUI and clip
 		// plane stay in tutorial mode.
-		if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(((System.Array)this.dialog).Length, 0))
+		if (this.dialog.Length == 0)
 		{
 			yield break;
 		}
@@ -78,10 +78,10 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 		this.inDialog = false;
 		while (true)
 		{
-			if (!(this.inDialog) && !(((System.Array)this.dialog).Length <= numDialog))
+			if (!(this.inDialog) && this.dialog.Length > numDialog)
 			{
 				this.inDialog = true;
-				if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(numDialog, 0))
+				if (numDialog == 0)
 				{
 					// Only the first line waits one second before typing, giving the camera time
 					// to turn to the target.
@@ -94,16 +94,16 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 			}
 			// A tap counts only after more than one second since the last advance (or since the
 			// dialog started), so the tap that opened a line cannot skip the next one.
-			if (!(mTapTime <= 1) && UnityEngine.Input.GetMouseButtonDown(0) && numDialog < ((System.Array)this.dialog).Length)
+			if (mTapTime > 1 && UnityEngine.Input.GetMouseButtonDown(0) && numDialog < this.dialog.Length)
 			{
-				((Boo.Lang.ICallable)this.@delegate).Call(new object[]{});
+				this.@delegate.Call(new object[]{});
 				mTapTime = 0;
 				this.inDialog = false;
 				numDialog++;
 			}
 			// After the last tap numDialog equals the array length, which ends the loop and hands
 			// control back to the player.
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(numDialog, ((System.Array)this.dialog).Length))
+			if (numDialog == this.dialog.Length)
 			{
 				this.StartCoroutine_Auto(this.exitDialog());
 				yield break;
@@ -125,9 +125,9 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 		this.mayaLookAt.localEulerAngles = euler;
 		// An optional PaulFromA_to_B on the same object starts moving only once the dialog is
 		// over.
-		if ((((UnityEngine.Object)(PaulFromA_to_B)(object)this.GetComponent(typeof(PaulFromA_to_B))) != null))
+		if (((PaulFromA_to_B)this.GetComponent(typeof(PaulFromA_to_B))) != null)
 		{
-			this.StartCoroutine_Auto(((PaulFromA_to_B)(object)this.GetComponent(typeof(PaulFromA_to_B))).startMoving());
+			this.StartCoroutine_Auto(((PaulFromA_to_B)this.GetComponent(typeof(PaulFromA_to_B))).startMoving());
 		}
 		yield return new UnityEngine.WaitForSeconds(1);
 	}
@@ -141,14 +141,14 @@ public class popUpTutorialFlip : UnityEngine.MonoBehaviour{
 		}
 		while (i < mNewText.Length)
 		{
-			this.tutoText.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.tutoText.text, mNewText[i]);
+			this.tutoText.text += mNewText[i];
 			i++;
 			this.textSound.Play();
 			yield return new UnityEngine.WaitForSeconds(0.01f);
 			// If the text was cleared or replaced while typing (a tap started the next line), the
 			// label is shorter than the typed count, so this older typing coroutine stops instead
 			// of appending to the new line.
-			if (((int)((UnityScript.Lang.Builtins.len(((object)(this.tutoText.text)))))) < i)
+			if (this.tutoText.text.Length < i)
 			{
 				yield break;
 			}
