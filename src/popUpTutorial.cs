@@ -109,10 +109,9 @@ public class popUpTutorial : MonoBehaviour{
 			// Sets mayaLookAt to a fixed local yaw of 34 degrees for this zone; exitDialog puts it
 			// back to 0.
 			if(correctY){
-				int y = 34;
-				Vector3 iTween = mayaLookAt.localEulerAngles;
-				iTween.y = y;
-				mayaLookAt.localEulerAngles = iTween;
+				Vector3 euler = mayaLookAt.localEulerAngles;
+				euler.y = 34;
+				mayaLookAt.localEulerAngles = euler;
 			}
 			
 			StartCoroutine(processDialog());
@@ -191,10 +190,9 @@ public class popUpTutorial : MonoBehaviour{
         yield return new WaitForSeconds(0.1f);
 
         if (correctY) {
-            int y = 34;
-            Vector3 iTween = mayaLookAt.localEulerAngles;
-            iTween.y = y;
-            mayaLookAt.localEulerAngles = iTween;
+            Vector3 euler = mayaLookAt.localEulerAngles;
+            euler.y = 34;
+            mayaLookAt.localEulerAngles = euler;
         }
 
         StartCoroutine(processDialog());
@@ -253,10 +251,9 @@ public class popUpTutorial : MonoBehaviour{
 		StartCoroutine(maya.exitTutorial());
 		StartCoroutine(mCamera.changeToMaya());
 		gui.unShowTutorial();
-		int y = 0;
-		Vector3 iTween = mayaLookAt.localEulerAngles;
-		iTween.y = y;
-		mayaLookAt.localEulerAngles = iTween;
+		Vector3 euler = mayaLookAt.localEulerAngles;
+		euler.y = 0;
+		mayaLookAt.localEulerAngles = euler;
 		
 		if(GetComponent("PaulFromA_to_B"))	StartCoroutine( (GetComponent("PaulFromA_to_B") as PaulFromA_to_B).startMoving() );
 		
@@ -275,17 +272,17 @@ public class popUpTutorial : MonoBehaviour{
 	
 	public virtual IEnumerator addText(string mNewText, bool wait){
 		tutoText.text = "";
-		int num = 0;
+		int i = 0;
 		if(wait)	yield return new WaitForSeconds(1);
-		while(num < mNewText.Length){
-			tutoText.text += mNewText[num];
-			num++;
+		while(i < mNewText.Length){
+			tutoText.text += mNewText[i];
+			i++;
 			textSound.Play();
 			yield return new WaitForSeconds(.01f);
 			
-			// A new line clears tutoText, so its length falls below num; this stops an older
+			// A new line clears tutoText, so its length falls below i; this stops an older
 			// typing coroutine once the next line has started.
-			if(tutoText.text.Length < num) yield break;
+			if(tutoText.text.Length < i) yield break;
 		}
 	}
 }
