@@ -5,15 +5,13 @@ public class correctRotation : MonoBehaviour {
 	
 	public virtual void Start ()
 	{
-		double y = 180;
-		
 		Quaternion quaternion= transform.localRotation;
 		
 		// rotate Euler to correct
-		Vector3 temp = quaternion.eulerAngles;
+		Vector3 euler = quaternion.eulerAngles;
 		// Keeps local x and z, forcing y to 180 degrees.
-		y = temp.y=(float)y;
-		quaternion.eulerAngles=temp;
+		euler.y=180;
+		quaternion.eulerAngles=euler;
 		
 		transform.localRotation=quaternion;
 	}
