@@ -34,15 +34,15 @@ public class BenController2 : MonoBehaviour
     /// </summary>
     public virtual void  sizeUp (){
     	transform.localScale = transform.localScale + new Vector3(0.1f,0.1f,0.1f);
-    	float newY= benMesh.localPosition.y+0.05f;
-    	Vector3 newLocal=benMesh.localPosition;
-		newLocal.y = newY;
-		benMesh.localPosition = newLocal;
+    	float meshY= benMesh.localPosition.y+0.05f;
+    	Vector3 meshLocal=benMesh.localPosition;
+		meshLocal.y = meshY;
+		benMesh.localPosition = meshLocal;
 		
-		float newY2= benTrigger.localPosition.y-0.05f;
-    	Vector3 newLocal2=benTrigger.localPosition;
-		newLocal2.y = newY2;
-		benTrigger.localPosition = newLocal2;
+		float triggerY= benTrigger.localPosition.y-0.05f;
+    	Vector3 triggerLocal=benTrigger.localPosition;
+		triggerLocal.y = triggerY;
+		benTrigger.localPosition = triggerLocal;
 	}
 
     public virtual void Start (){
@@ -62,15 +62,13 @@ public class BenController2 : MonoBehaviour
 		// 1.05 and trigger y -1.05.
 		transform.localScale=new Vector3(2,2,2);
 		
-		int newY=1;
-    	Vector3 newLocal=benMesh.localPosition;
-		newLocal.y = newY;
-		benMesh.localPosition = newLocal;
+    	Vector3 meshLocal=benMesh.localPosition;
+		meshLocal.y = 1;
+		benMesh.localPosition = meshLocal;
 		
-		int newY3=-1;
-    	Vector3 newLocal3=benTrigger.localPosition;
-		newLocal3.y = newY3;
-		benTrigger.localPosition = newLocal3;
+    	Vector3 triggerLocal=benTrigger.localPosition;
+		triggerLocal.y = -1;
+		benTrigger.localPosition = triggerLocal;
 		
 		sizeUp();
 	}
