@@ -61,7 +61,7 @@ public class beaController : MonoBehaviour
 		moveDirection.z = (mTouch.z - transform.position.z) * 10;
 		moveDirection.y = 0;
 		// Forward motion along x is always at the current speed.
-		moveDirection.x = (1) * speed;
+		moveDirection.x = speed;
 		directionBoat.y = 0;
 		
 		// LookRotation needs a non-zero direction, so the boat is not turned while it stands
@@ -95,8 +95,8 @@ public class beaController : MonoBehaviour
 		float mTime = 0;
 		auchSound.Play();
 		yield return new WaitForSeconds (1f);
-		GameObject mPlane = (GameObject)(GameObject.Find ("00GameCamera/Plano1x1"));
-		(mPlane.renderer as Renderer).enabled = true;
+		GameObject mPlane = GameObject.Find ("00GameCamera/Plano1x1");
+		mPlane.renderer.enabled = true;
 		// Starting at normalizedTime 1 with speed -1 runs the clip from its end back to its start.
 		mPlane.animation ["cameraTransitionIN"].speed = -1;
 		mPlane.animation ["cameraTransitionIN"].normalizedTime = 1;
