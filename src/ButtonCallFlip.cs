@@ -36,13 +36,13 @@ public class ButtonCallFlip : MonoBehaviour
 		
 		cam = (Camera)GetComponent(typeof(Camera));
 		
-		pauseCollider = (Collider)((GameObject)GameObject.Find("00GUI_FLIP/f_INGAME/PAUSE")).GetComponent(typeof(Collider));
+		pauseCollider = (Collider)GameObject.Find("00GUI_FLIP/f_INGAME/PAUSE").GetComponent(typeof(Collider));
 		
-		UnPauseCollider = (Collider)((GameObject)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Resume")).GetComponent(typeof(Collider));
-		mResetCollider = (Collider)((GameObject)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Replay")).GetComponent(typeof(Collider));
-		mHomeCollider = (Collider)((GameObject)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Back")).GetComponent(typeof(Collider));
-		pauseWin = (GameObject)GameObject.Find("f_PAUSE_ANIM");
-		pauseAnim = (Animation)((GameObject)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE")).GetComponent(typeof(Animation));
+		UnPauseCollider = (Collider)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Resume").GetComponent(typeof(Collider));
+		mResetCollider = (Collider)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Replay").GetComponent(typeof(Collider));
+		mHomeCollider = (Collider)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE/0Back").GetComponent(typeof(Collider));
+		pauseWin = GameObject.Find("f_PAUSE_ANIM");
+		pauseAnim = (Animation)GameObject.Find("00GUI_FLIP/f_PAUSE_ANIM/PAUSE").GetComponent(typeof(Animation));
 		
 		pauseWin.active = false;
 		
@@ -138,10 +138,10 @@ public class ButtonCallFlip : MonoBehaviour
 	public virtual IEnumerator  pauseAnimIN (){
 		
 		yield return null;
-		AudioSource tipSound = (AudioSource)((GameObject)GameObject.Find("00GUI_FLIP/Sounds/tipNotify")).GetComponent(typeof(AudioSource));
-		AudioSource tipSound2 = (AudioSource)((GameObject)GameObject.Find("00GUI_FLIP/Sounds/tipNotify2")).GetComponent(typeof(AudioSource));
-		AudioSource tipSound3 = (AudioSource)((GameObject)GameObject.Find("00GUI_FLIP/Sounds/tipNotify3")).GetComponent(typeof(AudioSource));
-		AudioSource showPause = (AudioSource)((GameObject)GameObject.Find("00GUI_FLIP/Sounds/sPause")).GetComponent(typeof(AudioSource));
+		AudioSource tipSound = (AudioSource)GameObject.Find("00GUI_FLIP/Sounds/tipNotify").GetComponent(typeof(AudioSource));
+		AudioSource tipSound2 = (AudioSource)GameObject.Find("00GUI_FLIP/Sounds/tipNotify2").GetComponent(typeof(AudioSource));
+		AudioSource tipSound3 = (AudioSource)GameObject.Find("00GUI_FLIP/Sounds/tipNotify3").GetComponent(typeof(AudioSource));
+		AudioSource showPause = (AudioSource)GameObject.Find("00GUI_FLIP/Sounds/sPause").GetComponent(typeof(AudioSource));
 		
 		pauseWin.active = true;
 		// At speed 10000 the clip still advances noticeably even under timeScale 0.0001: the
@@ -172,7 +172,7 @@ public class ButtonCallFlip : MonoBehaviour
 	/// 90%.
 	/// </summary>
 	public virtual IEnumerator  pauseAnimOUT (){
-		AudioSource ushowPause = (AudioSource)((GameObject)GameObject.Find("00GUI_FLIP/Sounds/uPause")).GetComponent(typeof(AudioSource));
+		AudioSource ushowPause = (AudioSource)GameObject.Find("00GUI_FLIP/Sounds/uPause").GetComponent(typeof(AudioSource));
 		ushowPause.Play();
 		pauseAnim["PAUSE_OUT"].speed = 10000;
 		pauseAnim.Play("PAUSE_OUT");
