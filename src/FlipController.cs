@@ -54,7 +54,6 @@ public class FlipController : MonoBehaviour
 	/// </summary>
 	public virtual void  normalMove (){
 		
-		moveDirection = new Vector3(0,0,0);
 		moveDirection = new Vector3(flipInput.xDir,0,0);
 		
 		if(moveDirection == new Vector3(0,0,0))
@@ -82,16 +81,16 @@ public class FlipController : MonoBehaviour
 				
 				// The same random value picks both the animation (in thirds) and the jump sound
 				// (in halves).
-				float xSign = Random.value;
+				float roll = Random.value;
 				
-				if(xSign<0.33f)
+				if(roll<0.33f)
 					anim.CrossFade("Jump1",0.1f);
-				else if(xSign<0.66f)
+				else if(roll<0.66f)
 					anim.CrossFade("Jump2", 0.1f);
 				else
 					anim.CrossFade("Jump3", 0.1f);
 				
-				if(xSign>0.5f)
+				if(roll>0.5f)
 					jumpSound01.Play();
 				else
 					jumpSound02.Play();

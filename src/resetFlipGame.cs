@@ -13,9 +13,8 @@ public class resetFlipGame : MonoBehaviour
 	/// </summary>
 	public virtual void  Awake (){
 		
-		resetFlipGame[] ttest;
-		ttest =(resetFlipGame[]) Object.FindObjectsOfType(typeof(resetFlipGame));
-		if(ttest.Length == 1)
+		resetFlipGame[] instances =(resetFlipGame[]) Object.FindObjectsOfType(typeof(resetFlipGame));
+		if(instances.Length == 1)
 		{
 			Object.DontDestroyOnLoad(gameObject);
 			isInit = true;
