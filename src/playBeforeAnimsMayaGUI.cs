@@ -52,10 +52,10 @@ public class playBeforeAnimsMayaGUI : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(UnityEngine.Random.Range(1.0f,3.0f));
 		// With a single animation the previous pick is not excluded.
-		int nextAnim = mRandomAnimName.Length > 1 ? currentAnim : -1;
+		int previousAnim = mRandomAnimName.Length > 1 ? currentAnim : -1;
 		// Rerolls until the pick differs from the previous one, so the same animation never plays
 		// twice in a row when there are several.
-		while(nextAnim == currentAnim)
+		while(previousAnim == currentAnim)
  		{
 			//Random between all the animations
 			currentAnim = UnityEngine.Random.Range(0,mRandomAnimName.Length);

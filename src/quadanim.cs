@@ -10,24 +10,24 @@ public class quadanim : MonoBehaviour
 	{
 		// Objects tagged "pTouched" play Water_Anim01 at 4x speed and objects tagged "ants" at 2x.
 		// This runs once at Start, so objects created later keep their own speed.
-		GameObject[] mGameObject = GameObject.FindGameObjectsWithTag ("pTouched");
+		GameObject[] touchedObjects = GameObject.FindGameObjectsWithTag ("pTouched");
 		
-		foreach (var currentObj in mGameObject) {
+		foreach (var currentObj in touchedObjects) {
 			// Objects without an Animation are skipped. Those that have one must contain a
 			// Water_Anim01 clip.
 			if ((currentObj.GetComponent (typeof(Animation)) as Animation)) {
 				var mAnimation = (currentObj.GetComponent (typeof(Animation)) as Animation);
-				var velocidad = (mAnimation["Water_Anim01"] as AnimationState);
+				var velocidad = mAnimation["Water_Anim01"];
 				velocidad.speed = 4;
 			}
 		}
 		
-		GameObject[] mGameObject1 = GameObject.FindGameObjectsWithTag ("ants");
+		GameObject[] antObjects = GameObject.FindGameObjectsWithTag ("ants");
 		
-		foreach (var currentObj1 in mGameObject1) {
-			if ((currentObj1.GetComponent (typeof(Animation)) as Animation)) {
-				var mAnimation = (currentObj1.GetComponent (typeof(Animation)) as Animation);
-				var velocidad = (mAnimation["Water_Anim01"] as AnimationState);
+		foreach (var currentObj in antObjects) {
+			if ((currentObj.GetComponent (typeof(Animation)) as Animation)) {
+				var mAnimation = (currentObj.GetComponent (typeof(Animation)) as Animation);
+				var velocidad = mAnimation["Water_Anim01"];
 				velocidad.speed = 2;
 			}
 		}
