@@ -11,7 +11,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		// editor.
 		Debug.Log(" UNITY_STANDALONE_OSX || UNITY_ANDROID ");
 		
-		if(( Application.platform == RuntimePlatform.WindowsEditor))
+		if( Application.platform == RuntimePlatform.WindowsEditor)
 		{
 			Debug.Log ( "Do something special here!");
 		}

@@ -13,22 +13,18 @@ public class waitSequencerStartPopUp : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(1);
 		
-		int i = 0;
 		// Normal cameras stay off while the sequence plays.
 		foreach(Camera c in normalCameras)
 		{
 			c.enabled=false;
-			i++;
 		}
 		
 		while(mSequence.IsPlaying) yield return null;
 		
 		// After the sequence stops the normal cameras return, and the pop-up starts a frame later.
-		int j = 0;
 		foreach(Camera c in normalCameras)
 		{
 			c.enabled=true;
-			j++;
 		}
 		
 		yield return null; // lo digo max de 1 frame en lo que tarda a activarrse 
