@@ -101,8 +101,7 @@ public class MaxController : MayaController {
 			controller.AddForce (moveDirection - controller.velocity, ForceMode.VelocityChange);
 		
 		//rotation
-		Vector3 velocity;
-		velocity = rigidbody.velocity;
+		Vector3 velocity = rigidbody.velocity;
 		velocity.y = 0;
 		if (moving && velocity != Vector3.zero) {
 			// Turning happens only above about 3.16 units per second. Turns of 5 degrees or less
@@ -151,8 +150,7 @@ public class MaxController : MayaController {
 		}
 		
 		
-		Vector3 moveInput;
-		moveInput = new Vector3(0,0,0);
+		Vector3 moveInput = new Vector3(0,0,0);
 				
 		moveInput.x = Input.GetAxis("Horizontal");
 		moveInput.z = Input.GetAxis("Vertical");	

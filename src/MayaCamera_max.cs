@@ -197,8 +197,7 @@ public class MayaCamera_max : MonoBehaviour {
 		Camera.mainCamera.nearClipPlane = 5;
 		
 		while (timeChange < 0.8f){
-			Vector3 wantedPosition;
-			wantedPosition = target.position;
+			Vector3 wantedPosition = target.position;
 			wantedPosition.y += height;
 			wantedPosition -= target.forward * distance;
 			
