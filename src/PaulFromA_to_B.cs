@@ -24,7 +24,7 @@ public class PaulFromA_to_B : MonoBehaviour {
 		walkSounds = new AudioSource[sounds.childCount];
 		foreach(Transform t in sounds)
 		{
-			walkSounds[i]= ((AudioSource)(t.GetComponent(typeof(AudioSource))));
+			walkSounds[i]= (AudioSource)t.GetComponent(typeof(AudioSource));
 			i++;
 		}
 		currentWalk = walkSounds[Random.Range(0,walkSounds.Length)];
@@ -37,7 +37,7 @@ public class PaulFromA_to_B : MonoBehaviour {
 	
 	public virtual IEnumerator startMoving ()
 	{
-		((Animation)(Paul.GetComponent(typeof(Animation)))).CrossFade("Move",0.1f);
+		((Animation)Paul.GetComponent(typeof(Animation))).CrossFade("Move",0.1f);
         
 		Vector3 horizontalVel;
 		// Stops once within about 0.32 units of pointB (0.1 is the squared distance).
@@ -63,7 +63,7 @@ public class PaulFromA_to_B : MonoBehaviour {
             }
 			yield return null;
 		}
-		((Animation)(Paul.GetComponent(typeof(Animation)))).CrossFade("Idle",0.1f);
+		((Animation)Paul.GetComponent(typeof(Animation))).CrossFade("Idle",0.1f);
 		
 		// lerp hasta la posicion 
 		horizontalVel= pointB.forward; horizontalVel.y = 0;
