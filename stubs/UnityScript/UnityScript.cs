@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript runtime that converted scripts call: Array, Builtins, UnityRuntimeServices,
+// Stand-in for the UnityScript runtime that converted scripts call: Array, UnityRuntimeServices,
 // and Boo's RuntimeServices and ICallable. Small, with real behaviour.
 using System;
 using System.Collections;
@@ -34,17 +34,6 @@ namespace UnityScript.Lang
 		}
 
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-	}
-
-	public static class Builtins
-	{
-		public static int len(object value)
-		{
-			if (value is string) return ((string)value).Length;
-			if (value is ICollection) return ((ICollection)value).Count;
-			if (value is Array) return ((Array)value).length;
-			throw new ArgumentException("len() expects a string, a collection or an Array");
-		}
 	}
 
 	public static class UnityRuntimeServices
@@ -99,7 +88,5 @@ namespace Boo.Lang.Runtime
 			return o is int || o is float || o is double || o is long || o is short || o is byte || o is decimal || o is uint || o is ulong || o is ushort || o is sbyte;
 		}
 
-		public static string op_Addition(string lhs, object rhs) { return lhs + (rhs == null ? "" : Convert.ToString(rhs, CultureInfo.InvariantCulture)); }
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 	}
 }
